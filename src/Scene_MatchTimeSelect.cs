@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using AddView;
 
 /// <summary>
 /// Menu screen for choosing the match length and, in single-player only, the CPU strength. Every

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MarchingBytes;
 
 public class Scene_Title : MonoBehaviour
 {
