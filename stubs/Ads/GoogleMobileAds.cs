@@ -1,4 +1,5 @@
 // Stand-in for Google Mobile Ads (AdMob, pre-v6 API): ads load at once, report it on the next frame, and print a line when shown.
+#pragma warning disable CS0067 // events of the SDK that the stand-in never has cause to raise
 using System;
 using UnityEngine;
 

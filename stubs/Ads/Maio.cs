@@ -1,4 +1,5 @@
 // Stand-in for the maio SDK: ready once started; a shown video plays to its end on the next frame and fires start, finish and close.
+#pragma warning disable CS0067 // events of the SDK that the stand-in never has cause to raise
 using System;
 using UnityEngine;
 

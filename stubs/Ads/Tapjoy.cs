@@ -1,4 +1,5 @@
 // Stand-in for the Tapjoy SDK: connects at once, keeps the currency balance in memory (no offers here, so it only goes down), and caches and shows placements; results come on the next frame.
+#pragma warning disable CS0067 // events of the SDK that the stand-in never has cause to raise
 using System;
 using UnityEngine;
 
