@@ -1,0 +1,22 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class HostTests : GameTest
+	{
+		[Fact]
+		public void BootRunsFramesAndSavedPrefsSurviveARestart()
+		{
+			Run("wait 1");
+			Assert.True(Time.frameCount >= 50);
+			Assert.Equal("Scene_Main", Engine.LoadedLevel);
+			PlayerPrefs.SetInt("K", 7);
+			PlayerPrefs.Save();
+			Restart();
+			Run("prefs");
+			Assert.Contains("K = 7", Log);
+		}
+	}
+}
