@@ -16,10 +16,10 @@ public class tk2dBaseSprite : MonoBehaviour
 	// One collection for every sprite: a name gets an id on its first use; id 0 is the blank sprite.
 	static readonly List<tk2dSpriteDefinition> sDefinitions = new List<tk2dSpriteDefinition> { new tk2dSpriteDefinition { name = "" } };
 
-	public Color color = Color.white;
-	public Vector3 scale = Vector3.one;
-	public int SortingOrder;
-	public int spriteId;
+	public Color color { get; set; } = Color.white;
+	public Vector3 scale { get; set; } = Vector3.one;
+	public int SortingOrder { get; set; }
+	public int spriteId { get; set; }
 
 	public tk2dSpriteDefinition CurrentSprite { get { return sDefinitions[spriteId]; } }
 
@@ -42,7 +42,7 @@ public class tk2dSprite : tk2dBaseSprite { }
 
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
-	public Vector2 dimensions = new Vector2(50, 50);
+	public Vector2 dimensions { get; set; } = new Vector2(50, 50);
 }
 
 public class tk2dTiledSprite : tk2dBaseSprite { }

@@ -3,5 +3,5 @@ using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
 {
-	public string text = "";
+	public string text { get; set; } = "";
 }

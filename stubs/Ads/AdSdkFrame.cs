@@ -20,7 +20,8 @@ internal class AdSdkFrame : MonoBehaviour
 
 	static IEnumerator Run(Action action)
 	{
-		yield return null;
+		int frame = Time.frameCount;
+		while (Time.frameCount == frame) yield return null;
 		action();
 	}
 }

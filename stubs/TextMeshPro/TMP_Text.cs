@@ -7,9 +7,9 @@ namespace TMPro
 {
 	public class TMP_Text : MonoBehaviour
 	{
-		public string text = "";
-		public Color color = Color.white;
-		public float fontSize = 36;
+		public string text { get; set; } = "";
+		public Color color { get; set; } = Color.white;
+		public float fontSize { get; set; } = 36;
 
 		// No font here: a full-width (CJK) character counts one em, any other half an em; rich-text tags take no room.
 		public float preferredWidth
