@@ -615,7 +615,7 @@ public class AdManager : MonoBehaviour
 	//-------------------------------------------------------
 	// バナー
 	//-------------------------------------------------------
-	public void ShowBanner (BANNER_POS _pos, bool _show)
+	public void ShowBanner (BANNER_POS _pos, bool _show = true)
 	{
 		if(IsAdActive() == false) {
 			return;

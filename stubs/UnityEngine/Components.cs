@@ -144,3 +144,19 @@ namespace UnityEngine
 	}
 	public class Animation : Behaviour { public bool Play() => true; public bool Play(string n) => true; public bool isPlaying => false; }
 }
+
+namespace UnityEngine
+{
+	/// <summary>Stand-in for the Android JNI bridge: no device here; an object answers the fields set on it
+	/// (DisplayMetrics' density is 2) and method calls return the object itself.</summary>
+	public class AndroidJavaObject
+	{
+		readonly System.Collections.Generic.Dictionary<string, object> mFields = new System.Collections.Generic.Dictionary<string, object> { { "density", 2.0f } };
+		public AndroidJavaObject(string className, params object[] args) { }
+		public T Get<T>(string field) => mFields.TryGetValue(field, out object v) && v is T t ? t : default;
+		public T GetStatic<T>(string field) => (T)(object)new AndroidJavaObject(field);
+		public T Call<T>(string method, params object[] args) => (T)(object)new AndroidJavaObject(method);
+		public void Call(string method, params object[] args) { }
+	}
+	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+}

@@ -36,6 +36,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
 		internal object mWait;
 		internal float mResumeAt;
+		internal int mFrame;
 		internal bool mDone;
 	}
 
@@ -240,6 +241,7 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator e2) { c.mStack.Push(e2); continue; }
 				c.mWait = y;
+				c.mFrame = Time.frameCount;
 				if (y is WaitForSeconds w) c.mResumeAt = Time.time + w.mSeconds;
 				return;
 			}
@@ -250,7 +252,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in sCoroutines.ToArray())
 			{
-				if (c.mDone || !kind(c.mWait)) continue;
+				if (c.mDone || !kind(c.mWait) || c.mFrame == Time.frameCount && !(c.mWait is WaitForEndOfFrame)) continue;
 				if (c.mOwner.mDestroyed || !c.mOwner.gameObject.activeInHierarchy) { c.mDone = true; sCoroutines.Remove(c); continue; }
 				if (c.mWait is WaitForSeconds && Time.time < c.mResumeAt) continue;
 				if (c.mWait is Coroutine other && !other.mDone) continue;
