@@ -59,7 +59,7 @@ namespace Host
 		/// <summary>"name: text" for each active text object of the scene.</summary>
 		public static string[] Texts() => Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
 			.Where(c => c.GetType().Name is "TextMeshPro" or "TextMeshProUGUI" or "TextMesh" or "tk2dTextMesh" or "Text")
-			.Select(c => c.name + ": " + c.GetType().GetProperty("text").GetValue(c)).ToArray();
+			.Select(c => (c.name, text: c.GetType().GetProperty("text").GetValue(c) as string)).Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text).ToArray();
 
 		/// <summary>A touch on a button whose event calls METHOD on the active component or GameObject NAME; runs a frame.</summary>
 		public static void Click(string name, string method, params string[] args)

@@ -26,6 +26,7 @@ public class GlobalCameraManager : SingletonCustom<GlobalCameraManager>
 
     public void Awake()
     {
+        SetInit(Screen.width, Screen.height, FindObjectOfType<tk2dCamera>());
         // The anchors must be placed before Awake, since the size is read once here.
         if (SHOW_WINDOW_SIZE)
         {

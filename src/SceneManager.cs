@@ -244,7 +244,7 @@ public class SceneManager : SingletonCustom<SceneManager>
         }
 
         // オーバーレイ画面閉じ
-        if(Scene_Help.Instance != null){ Scene_Help.Instance.CloseComplete(); }
+        if(Scene_Help.Instance != null && Scene_Help.Instance.IsOpen()){ Scene_Help.Instance.CloseComplete(); }
         DM.Instance.DialogClose(LayerCloseType.CHANGE_SCENE);
         PointGetProduction.Instance.ResetProduction();
         // Every close callback is dropped on a scene change; the new scene must register its own,

@@ -236,7 +236,7 @@ namespace UnityEngine
 				IEnumerator top = c.mStack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); more = false; c.mStack.Clear(); }
+				catch (Exception e) { Debug.LogException(e); c.mStack.Clear(); break; }
 				if (!more) { c.mStack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator e2) { c.mStack.Push(e2); continue; }
@@ -330,14 +330,22 @@ namespace UnityEngine
 			return g;
 		}
 		/// <summary>Gives a component's null serialized fields their defaults (see Build).</summary>
-		public static void Fill(object target, int depth, HashSet<Type> path)
+		public static void Fill(object target, int depth, HashSet<Type> path, GameObject owner = null)
 		{
 			if (target.GetType().Assembly == sStubs) return;
-			GameObject owner = (target as Component)?.gameObject;
+			owner = (target as Component)?.gameObject ?? owner;
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
-				if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+				if (!IsSerialized(f)) continue;
 				Type ft = f.FieldType;
+				if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.IsSerializable && ft.Assembly != sStubs && ft.Assembly != typeof(object).Assembly && depth < 6)
+				{
+					object boxed = f.GetValue(target);
+					Fill(boxed, depth + 1, path, owner);
+					f.SetValue(target, boxed);
+					continue;
+				}
+				if (f.GetValue(target) != null) continue;
 				object v = null;
 				if (ft == typeof(string)) v = "";
 				else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
@@ -352,7 +360,7 @@ namespace UnityEngine
 				else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && depth < 6)
 				{
 					v = Activator.CreateInstance(ft);
-					Fill(v, depth + 1, path);
+					Fill(v, depth + 1, path, owner);
 				}
 				if (v != null) f.SetValue(target, v);
 			}
