@@ -54,6 +54,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> sScenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> sPrefabs = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> sPrefabCache = new Dictionary<string, GameObject>();
+		static Dictionary<string, Type> sBehaviourTypes;
 		static readonly Dictionary<(Type, string, int), MethodInfo> sMethods = new Dictionary<(Type, string, int), MethodInfo>();
 		static string sPendingLevel;
 		/// <summary>Runs once a frame after FixedUpdate (the physics stand-in hooks here).</summary>
@@ -378,9 +379,13 @@ namespace UnityEngine
 			}
 			else
 			{
-				Type t = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != sStubs && !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-					.FirstOrDefault(x => x.Name == key && typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract);
-				if (t == null) return null;
+				if (sBehaviourTypes == null)
+				{
+					sBehaviourTypes = new Dictionary<string, Type>();
+					foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a != sStubs && !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.FullName == sStubs.FullName)))
+						foreach (Type x in a.GetTypes().Where(x => typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract)) sBehaviourTypes[x.Name] = x;
+				}
+				if (!sBehaviourTypes.TryGetValue(key, out Type t)) return null;
 				g = Build(t, key, null, true);
 				g.mActiveSelf = true;
 			}
