@@ -1,0 +1,105 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TitleTests : GameTest
+	{
+		/// <summary>Boot to the title and close what the start opens: login bonus, first-play help, a start ad.</summary>
+		void ToTitle()
+		{
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3");
+		}
+
+		[Fact]
+		public void StartShowsLoadingThenTitleWithLoginBonusVoiceAndBgm()
+		{
+			Run("wait 2");
+			Assert.Contains(Log, l => l.StartsWith("Create No = "));
+			Assert.Equal("TITLE", Host.GameHost.NowScene());
+			Assert.Contains("LoginBonus: +100P", Log);
+			Assert.Contains("AudioSource.Play: menu", Log);
+			ToTitle();
+			Assert.Contains("AudioSource.Play: title_call", Log);
+			Assert.Equal(1100, GameSaveData.GetHavePoint());
+		}
+
+		[Theory]
+		[InlineData("ClickSingleBtn", "MATCH_TIME_SELECT", GameSaveData.MainGameMode.SINGLE)]
+		[InlineData("ClickMultiBtn", "MATCH_TIME_SELECT", GameSaveData.MainGameMode.MULTI)]
+		[InlineData("ClickSchoolEditBtn", "SCHOOL_EDIT_SELECT", GameSaveData.MainGameMode.SCHOOL_EDIT)]
+		[InlineData("ClickPleasureBtn", "MINI_GAME", GameSaveData.MainGameMode.MINI_GAME)]
+		[InlineData("ClickEventBtn", "EVENT_SELECT", GameSaveData.MainGameMode.NONE)]
+		[InlineData("ClickRankingBtn", "ONLINE_BATTLE", GameSaveData.MainGameMode.NONE)]
+		[InlineData("ClickGachaBtn", "GACHA", GameSaveData.MainGameMode.NONE)]
+		public void TitleButtonsLeadToTheirScenesWithTheMode(string button, string scene, GameSaveData.MainGameMode mode)
+		{
+			ToTitle();
+			Run("click Scene_Title " + button, "wait 2");
+			Assert.Equal(scene, Host.GameHost.NowScene());
+			if (mode != GameSaveData.MainGameMode.NONE) Assert.True(GameSaveData.CheckSelectMainGameMode(mode));
+		}
+
+		[Fact]
+		public void HelpOverlayClosesAndShowsOnlyOnceOnFirstPlay()
+		{
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
+			Assert.True(Scene_Help.Instance.IsOpen());
+			Run("click Scene_Help ClickHelp", "wait 1");
+			Assert.False(Scene_Help.Instance.IsOpen());
+			Assert.Equal(1, PlayerPrefs.GetInt("PREF_FIRST_HELPPLAY_DESC"));
+			PlayerPrefs.Save();
+			Restart();
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
+			Assert.False(Scene_Help.Instance.IsOpen());
+		}
+
+		[Fact]
+		public void SoundSettingsSwitchOffAndSurviveARestart()
+		{
+			ToTitle();
+			Run("click Scene_Title ClickSoundBtn", "click SoundManager ClickBgmBtn", "click SoundManager ClickSeBtn", "click SoundManager ClickCloseBtn");
+			Assert.Contains("Sound: BGM OFF / SE OFF / VOICE ON", Log);
+			Assert.False(SingletonCustom<AudioManager>.Instance.IsBgmPlaying(AudioManager.BGM_INDEX.MENU));
+			Restart();
+			Run("wait 2");
+			Assert.False(SingletonCustom<AudioManager>.Instance.IsBgmFlg());
+			Assert.False(SingletonCustom<AudioManager>.Instance.IsSeFlg());
+			Assert.DoesNotContain("AudioSource.Play: menu", Log.SkipWhile(l => !l.StartsWith("Sound:")));
+		}
+
+		[Fact]
+		public void OneTimeGiftIsGivenOnceAndTheExpiredGiftIsNot()
+		{
+			ToTitle();
+			int points = GameSaveData.GetHavePoint();
+			Assert.Equal(1100, points);
+			Assert.Equal(1, PlayerPrefs.GetInt("PREF_SKI_RELEASE"));
+			PlayerPrefs.Save();
+			Restart();
+			ToTitle();
+			Assert.Equal(points, GameSaveData.GetHavePoint());
+		}
+
+		[Fact]
+		public void ShareOpensLineAndPostsToTwitterWithTheStoreUrl()
+		{
+			PostShare.ToLINE("1-0");
+			PostShare.ToTwitter();
+			Assert.Contains(Log, l => l.StartsWith("OpenURL: http://line.naver.jp/R/msg/text/?") && l.Contains(System.Uri.EscapeDataString(Define.URL_ANDROID_STORE)));
+			Assert.Contains(Log, l => l.StartsWith("Twitter.Post: ") && l.Contains(Define.URL_ANDROID_STORE));
+		}
+
+		[Fact]
+		public void InputFilterStripsSpacesAndListedWords()
+		{
+			var field = Engine.Build<InputCheck>();
+			var input = field.gameObject.AddComponent<UnityEngine.UI.InputField>();
+			Host.SceneSetup.Set(field, "text", input);
+			input.text = "高 校\tばーか";
+			field.Check();
+			Assert.Equal("高校", input.text);
+		}
+	}
+}
