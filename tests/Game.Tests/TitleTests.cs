@@ -101,5 +101,28 @@ namespace Game.Tests
 			field.Check();
 			Assert.Equal("高校", input.text);
 		}
+			[Fact]
+		public void BackKeyOpensAppQuitDialogWhoseCancelHidesItAndQuitEndsTheHost()
+		{
+			ToTitle();
+			var quit = Object.FindObjectOfType<AppQuitDialog>();
+			GameObject anchor = quit.transform.Find("dialogAnchor").gameObject;
+			Run("key Escape", "wait 0.5");
+			Assert.True(anchor.activeSelf);
+			Run("click AppQuitDialog ClickCancelBtn");
+			Assert.False(anchor.activeSelf);
+			Run("key Escape", "wait 0.5", "click AppQuitDialog ClickAppQuitBtn");
+			Assert.True(Engine.QuitRequested);
+		}
+
+		[Fact]
+		public void TitleDecorationsRunTheTrainAndTheSeaSound()
+		{
+			ToTitle();
+			Run("wait 25");
+			Assert.Contains("AudioSource.Play: sea_wave", Log);
+			Assert.Contains("AudioSource.Play: train", Log);
+			Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
+		}
 	}
 }
