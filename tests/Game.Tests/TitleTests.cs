@@ -9,8 +9,12 @@ namespace Game.Tests
 		/// <summary>Boot to the title and close what the start opens: login bonus, first-play help, a start ad.</summary>
 		void ToTitle()
 		{
-			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3");
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
+			CloseHelp();
+			Run("click adObj ClickClose", "wait 3");
 		}
+
+		void CloseHelp() { for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5"); }
 
 		[Fact]
 		public void StartShowsLoadingThenTitleWithLoginBonusVoiceAndBgm()
@@ -46,7 +50,7 @@ namespace Game.Tests
 		{
 			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
 			Assert.True(Scene_Help.Instance.IsOpen());
-			Run("click Scene_Help ClickHelp", "wait 1");
+			CloseHelp();
 			Assert.False(Scene_Help.Instance.IsOpen());
 			Assert.Equal(1, PlayerPrefs.GetInt("PREF_FIRST_HELPPLAY_DESC"));
 			PlayerPrefs.Save();
@@ -123,6 +127,55 @@ namespace Game.Tests
 			Assert.Contains("AudioSource.Play: sea_wave", Log);
 			Assert.Contains("AudioSource.Play: train", Log);
 			Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
+		}
+			[Fact]
+		public void HelpPagesStepDotsJumpAndTheLastPageClosesAndCallsBack()
+		{
+			ToTitle();
+			bool called = false;
+			Scene_Help.Instance.ShowHelp(Scene_Help.HelpType.PLAY_DESC, () => called = true);
+			Run("wait 1");
+			Assert.Contains("pageNo: 1/3", Host.GameHost.Texts());
+			Run("click Scene_Help ClickHelp", "wait 1");
+			Assert.Contains("pageNo: 2/3", Host.GameHost.Texts());
+			Run("click Scene_Help ClickPageDot 0", "wait 1");
+			Assert.Contains("pageNo: 1/3", Host.GameHost.Texts());
+			Run("click Scene_Help ClickPageDot 2", "wait 1", "click Scene_Help ClickHelp", "wait 1");
+			Assert.False(Scene_Help.Instance.IsOpen());
+			Assert.True(called);
+		}
+
+		[Fact]
+		public void ReviewPromptAsksOnTheThirdCountAndRateStopsAsking()
+		{
+			ToTitle();
+			PlayerPrefs.SetInt("SAVE_REVIEW_FLG0", 1);
+			ReviewDialog.Show();
+			ReviewDialog.Show();
+			Assert.False(SingletonCustom<DM>.Instance.IsOpen());
+			ReviewDialog.Show();
+			Assert.True(SingletonCustom<DM>.Instance.IsOpen());
+			Run("click DM ClickButton 0");
+			Assert.Contains(Log, l => l == "OpenURL: " + Define.URL_ANDROID_STORE);
+			for (int i = 0; i < 6; i++) ReviewDialog.Show();
+			Assert.False(SingletonCustom<DM>.Instance.IsOpen());
+		}
+
+		[Fact]
+		public void PointsDisplayCountsUpToTheSavedPointsAndDebugToolShowsFps()
+		{
+			ToTitle();
+			var display = Engine.Build<HavePointDisplay>();
+			display.gameObject.SetActive(true);
+			GameSaveData.AddHavePoint(250);
+			display.UpdateDisplay();
+			Run("wait 2");
+			Assert.Contains("havePointText: " + GameSaveData.GetHavePoint(), Host.GameHost.Texts());
+			var tool = Engine.Build<DebugTool>();
+			tool.mDebugTool = true;
+			tool.gameObject.SetActive(true);
+			Run("wait 1");
+			Assert.Contains(Host.GameHost.Texts(), t => t.StartsWith("mFPS: FPS : "));
 		}
 	}
 }
