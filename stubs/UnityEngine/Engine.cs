@@ -480,19 +480,24 @@ namespace UnityEngine
 			return v;
 		}
 
-		/// <summary>Resets the static fields of an assembly's types and re-runs their static initializers (a fresh boot).</summary>
+		static readonly Dictionary<FieldInfo, object> sStatics = new Dictionary<FieldInfo, object>();
+		/// <summary>A fresh boot for static state: the first call records a copy of each static field of the assembly's
+		/// types (as their initializers left it); every later call puts a fresh copy of that record back.</summary>
 		public static void ResetStatics(Assembly asm)
 		{
 			foreach (Type t in asm.GetTypes())
 			{
-				if (t.ContainsGenericParameters || t == typeof(Engine) || t.Namespace == "UnityEngine") continue;
-				try
+				if (t.ContainsGenericParameters || t.Namespace == "UnityEngine") continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					t.TypeInitializer?.Invoke(null, null);
+					if (f.IsLiteral || f.IsInitOnly) continue;
+					try
+					{
+						if (sStatics.TryGetValue(f, out object v)) f.SetValue(null, Remap(v, new Dictionary<object, object>(), 0));
+						else sStatics[f] = Remap(f.GetValue(null), new Dictionary<object, object>(), 0);
+					}
+					catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + "." + f.Name + ": " + e.Message); }
 				}
-				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}
 		}
 	}
