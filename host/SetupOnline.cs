@@ -1,5 +1,4 @@
 // The online menu's scene (Scene_OnlineBattle) and the schools already stored on the backend, as plain data.
-using System.Reflection;
 using Backend;
 using UnityEngine;
 
@@ -32,17 +31,14 @@ namespace Host
 			var dots = new SpriteRenderer[3];
 			for (int i = 0; i < dots.Length; i++) dots[i] = new GameObject("loadingDot" + i).AddComponent<SpriteRenderer>();
 			foreach (SpriteRenderer d in dots) d.transform.SetParent(access, false);
-			Set(access.GetComponent<OnlineAccessDialog>(), "loadingDot", dots);
+			SceneSetup.Set(access.GetComponent<OnlineAccessDialog>(), "loadingDot", dots);
 			Transform details = s.transform.Find("onlineRanking/schoolDetailsDialog");
 			var plates = new CharacterDataPlate[11];
 			for (int i = 0; i < plates.Length; i++) { plates[i] = Engine.Build<CharacterDataPlate>("characterDataPlate" + i, details); plates[i].gameObject.SetActive(true); }
-			Set(details.GetComponent<UserSchoolDetailsDialog>(), "characterDataPlate", plates);
+			SceneSetup.Set(details.GetComponent<UserSchoolDetailsDialog>(), "characterDataPlate", plates);
 			// The backend's debug panel, one button per request.
 			Engine.Build<NetworkTest>("NetworkTest", s.transform).gameObject.SetActive(true);
 			return s.gameObject;
 		}
-
-		static void Set(object target, string field, object value) =>
-			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 }
