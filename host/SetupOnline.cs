@@ -27,10 +27,11 @@ namespace Host
 			foreach (string n in new[] { "onlineProfile", "onlineMain", "onlineSelect", "onlineRanking", "accessFailedDialog", "battleDialog", "helpDialog", "serverDialog",
 				"onlineMain/accessDialog/dialog", "onlineMain/accessDialog/findDialog", "onlineRanking/schoolDetailsDialog" })
 				s.transform.Find(n).gameObject.SetActive(false);
-			Transform access = s.transform.Find("onlineMain/accessDialog");
+			// The search text and its three dots sit in the search dialog.
+			Transform access = s.transform.Find("onlineMain/accessDialog"), search = access.Find("dialog");
+			access.Find("text2").SetParent(search, false);
 			var dots = new SpriteRenderer[3];
-			for (int i = 0; i < dots.Length; i++) dots[i] = new GameObject("loadingDot" + i).AddComponent<SpriteRenderer>();
-			foreach (SpriteRenderer d in dots) d.transform.SetParent(access, false);
+			for (int i = 0; i < dots.Length; i++) { dots[i] = new GameObject("loadingDot" + i).AddComponent<SpriteRenderer>(); dots[i].transform.SetParent(search, false); }
 			SceneSetup.Set(access.GetComponent<OnlineAccessDialog>(), "loadingDot", dots);
 			Transform details = s.transform.Find("onlineRanking/schoolDetailsDialog");
 			var plates = new CharacterDataPlate[11];
