@@ -38,7 +38,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SignUpStoresTheSchoolAndOpensTheMainPanelButAnEmptyNameIsRefused()
+		public void SignUpStoresTheSchoolAndOpensTheMainPanelAnEditUpdatesItAndAnEmptyNameIsRefused()
 		{
 			EnterOnline();
 			Get<OnlineProfile>().InputName("");
@@ -53,6 +53,10 @@ namespace Game.Tests
 			Assert.Equal("星稜高校", SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.NETWORK_PROFILE));
 			Assert.True(Get<OnlineMain>().IsActive());
 			Assert.False(Get<OnlineProfile>().IsActive());
+
+			Run("click OnlineMain ClickProfile", "wait 1", "click OnlineProfile InputName 新星稜高校", "click OnlineProfile ClickDecide", "wait 2");
+			Assert.Equal("新星稜高校", Server.Login(stored.objectId).schoolName);
+			Assert.True(Get<OnlineMain>().IsActive());
 		}
 
 		[Fact]
