@@ -149,14 +149,21 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 	}
 
 	/// <summary>
-	/// 対戦相手を探す
+	/// 対戦相手を探す（自分のほかに学校がなければ失敗）
 	/// </summary>
 	public void CallFindRival(CallBackData _callBack) {
-		Access(_callBack, (data) => rivalData = Convert<UserData>(Server.FindRivals(myData.objectId, -1, 1)[0]));
+		Access(_callBack, (data) => {
+			User[] found = Server.FindRivals(myData.objectId, -1, 1);
+			if (found.Length == 0) {
+				data.result = RESULT.FALSE;
+				return;
+			}
+			rivalData = Convert<UserData>(found[0]);
+		});
 	}
 
 	/// <summary>
-	/// 大会の相手を探す（県大会は同じ県の学校）
+	/// 大会の相手を探す（県大会は同じ県の学校。足りない分は空のまま）
 	/// </summary>
 	public void CallFindRivalCompetition(COMPETITION _competition, CallBackData _callBack) {
 		Access(_callBack, (data) => rivalDataList = Convert<UserData[]>(Server.FindRivals(myData.objectId, _competition == COMPETITION.PREFECTURAL ? myData.address : -1, COMPETITION_RIVAL_NUM)));

@@ -99,9 +99,7 @@ namespace Backend
 		public static User[] FindRivals(string _id, int _address, int _num)
 		{
 			Open();
-			User[] list = sUsers.Where(u => u.objectId != _id && (_address < 0 || u.address == _address)).OrderBy(u => sRandom.Next()).Take(_num).ToArray();
-			if (list.Length == 0) throw new ServerException("no rival");
-			return list;
+			return sUsers.Where(u => u.objectId != _id && (_address < 0 || u.address == _address)).OrderBy(u => sRandom.Next()).Take(_num).ToArray();
 		}
 
 		/// <summary>A match against a stored school: both totals, the player's week, and one more match played while the rival was away.</summary>
