@@ -175,7 +175,7 @@ public class LoseProduction : MonoBehaviour
         //ワードセット
         SingletonCustom<CharacterManager>.Instance.ShowWord(TournamentManagerWordList.GetWordData().word, 0.75f);
         //音声再生
-        SingletonCustom<AudioManager>.Instance.VoicePlay(TournamentManagerWordList.GetWordData().voice, false, delay: 0.75f);
+        SingletonCustom<AudioManager>.Instance.VoicePlay(TournamentManagerWordList.GetWordData().voice, false, _delay: 0.75f);
         //現状表示、次に進むボタン
         Fade(navigatorBack, 0.5f, 0.5f);
         navigatorBack.gameObject.SetActive(true);
@@ -199,7 +199,7 @@ public class LoseProduction : MonoBehaviour
         //ワードセット
         SingletonCustom<CharacterManager>.Instance.ShowWord(TournamentManagerWordList.GetWordData().word,0);
         //音声再生
-        SingletonCustom<AudioManager>.Instance.VoicePlay(TournamentManagerWordList.GetWordData().voice,false,delay: 0);
+        SingletonCustom<AudioManager>.Instance.VoicePlay(TournamentManagerWordList.GetWordData().voice,false,_delay: 0);
         yield return new WaitForSeconds(1.5f);
         //タッチ待ち
         while (!SingletonCustom<TouchManager>.Instance.CheckHitObject(back.gameObject))

@@ -75,7 +75,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 	private static readonly JsonSerializerOptions JSON_OPTIONS = new JsonSerializerOptions { IncludeFields = true };
 
 	/// <summary>
-	/// サーバー時刻（最後の時間取得で合わせた時計）
+	/// サーバー時刻（最後の通信で合わせた時計）
 	/// </summary>
 	public DateTime GetClock() {
 		return DateTime.Now + mClockOffset;
@@ -246,6 +246,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 		ReturnData data = new ReturnData { result = RESULT.TRUE };
 		try {
 			_request(data);
+			mClockOffset = Server.Now - DateTime.Now;
 		} catch (ServerException e) {
 			Debug.Log("通信エラー : " + e.Message);
 			data = new ReturnData { result = RESULT.FALSE };

@@ -1296,7 +1296,7 @@ public class Scene_Tournament : MonoBehaviour
             // 戦う相手の勝率を取得
             winningPercentage = SchoolData.GetWinningPercentage(0, SchoolData.DataType.BATTLE_OPPONENT);
             // 勝率計算がまだの場合
-            if (winningPercentage < (-1))
+            if (winningPercentage < 0)
             {
                 winningPercentage = UnityEngine.Random.Range(0f, 0.8f);
             }

@@ -45,8 +45,10 @@ namespace Backend
 		static List<Weekly> sWeekly = new List<Weekly>();
 		static Random sRandom = new Random();
 
-		/// <summary>Server time: the machine's clock.</summary>
-		public static DateTime Now => DateTime.Now;
+		/// <summary>How far the server's clock runs ahead of the machine's (tests move the server's days with it).</summary>
+		public static TimeSpan ClockOffset;
+		/// <summary>Server time: the machine's clock plus the offset.</summary>
+		public static DateTime Now => DateTime.Now + ClockOffset;
 		public static DateTime WeekStart(DateTime _t) => _t.Date.AddDays(-(((int)_t.DayOfWeek + 6) % 7));
 
 		static void Open() { if (Down) throw new ServerException("server unreachable"); }

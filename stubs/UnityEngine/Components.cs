@@ -90,6 +90,11 @@ namespace UnityEngine
 		public void Simulate(float t) { }
 		public bool IsAlive() => isPlaying;
 		public bool IsAlive(bool withChildren) => isPlaying;
+		public struct MinMaxCurve { public float constant { get; set; } public static implicit operator MinMaxCurve(float c) => new MinMaxCurve { constant = c }; }
+		/// <summary>The main module: a view of its system's values.</summary>
+		public struct MainModule { internal ParticleSystem s; public MinMaxCurve startDelay { get => s.mStartDelay; set => s.mStartDelay = value; } }
+		MinMaxCurve mStartDelay;
+		public MainModule main => new MainModule { s = this };
 	}
 
 	public class AudioClip : Object { public float length { get; set; } = 1; }
