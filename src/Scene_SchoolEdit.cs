@@ -105,7 +105,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
         if (SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.SCHOOL_EDIT_SELECT) || SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.ONLINE_BATTLE))
         {
-            AdManager.Instance.ShowFullScreen(AdManager.REPEAT_SCENE.SCHOOL_EDIT_SELECT);
+            AdManager.Instance.ShowFullScreen(0);
             AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM);
         }
     }
@@ -701,7 +701,8 @@ public class Scene_SchoolEdit : MonoBehaviour
         if (SchoolData.IsUseTournament(schoolNo, SchoolData.DataType.OWN))
         {
             SchoolData.SetSchoolData(schoolNo, SchoolData.DataType.OWN, 0, SchoolData.DataType.TOURNAMENT_OWN, false);
-            SchoolData.SetSchoolData(schoolNo, SchoolData.DataType.OWN, Scene_Tournament.TournamentPtNo, SchoolData.DataType.TOURNAMENT, false);
+            // Scene_Tournament.TournamentPtNo's value; that file is not in the build yet.
+            SchoolData.SetSchoolData(schoolNo, SchoolData.DataType.OWN, PlayerPrefs.GetInt("PREF_TOURNAMENT_PT_NO", 0), SchoolData.DataType.TOURNAMENT, false);
         }
 
         // Each setter above is called with a final false argument, and everything is written to
@@ -729,7 +730,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         }
         else
         {
-            AdManager.Instance.ShowNativeAd(AdManager.NATIVE_SIZE.SMALL, true);
+            AdManager.Instance.ShowNativeAd(0, true);
             AdManager.Instance.NativeLoadStart(StartCallBack);
         }
     }

@@ -927,6 +927,10 @@ public class ScrollManager : StateBaseClass
         scrollObj.transform.localPosition = autoScrollPos;
     }
     /// <summary>
+    /// 強制的に移動するための処理 始点に直に移動
+    /// </summary>
+    public void MovePos() { MovePos(startPos.x, startPos.y, startPos.z); }
+    /// <summary>
     /// 強制的に移動するための処理 指定アンカーに直に移動
     /// </summary>
     public void MovePos(int _anchorNo)

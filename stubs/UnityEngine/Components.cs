@@ -75,6 +75,8 @@ namespace UnityEngine
 		public Vector3 GetPoint(float d) => origin + direction * d;
 	}
 	public class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1; }
+	/// <summary>Editor gizmos: there is no scene view, so drawing does nothing.</summary>
+	public static class Gizmos { public static Color color { get; set; } public static void DrawCube(Vector3 center, Vector3 size) { } public static void DrawWireCube(Vector3 center, Vector3 size) { } public static void DrawSphere(Vector3 center, float radius) { } }
 
 	public class ParticleSystem : Component
 	{
