@@ -649,7 +649,7 @@ public class AdManager : MonoBehaviour
 	/// <summary>
 	/// _no is ignored. This always goes through the MAX interstitial and its shared 1-in-6 counter.
 	/// </summary>
-	public void ShowFullScreen (int _no)
+	public void ShowFullScreen (int _no = 0)
 	{
 		if(IsAdActive() == false) {
 			return;
@@ -779,7 +779,7 @@ public class AdManager : MonoBehaviour
 	//-------------------------------------------------------
 	// Native広告表示
 	//-------------------------------------------------------
-	public void ShowNativeAd (int _no, bool _show = true)
+	public void ShowNativeAd (int _no = 0, bool _show = true)
 	{
 		//セパレート用
 		HouseAdManager houseAdMng = SingletonCustom<HouseAdManager>.Instance;

@@ -480,7 +480,9 @@ namespace UnityEngine
 			return v;
 		}
 
-		/// <summary>Resets the static fields of an assembly's types and re-runs their static initializers (a fresh boot).</summary>
+		static readonly Dictionary<FieldInfo, object> sStaticInit = new Dictionary<FieldInfo, object>();
+		/// <summary>Gives the static fields of an assembly's types their initial values again (a fresh boot). The runtime runs a
+		/// type initializer once only, so the values seen at the first reset (before any game code ran) are kept and copied back.</summary>
 		public static void ResetStatics(Assembly asm)
 		{
 			foreach (Type t in asm.GetTypes())
@@ -489,8 +491,11 @@ namespace UnityEngine
 				try
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					t.TypeInitializer?.Invoke(null, null);
+					{
+						if (f.IsLiteral || f.IsInitOnly) continue;
+						if (!sStaticInit.TryGetValue(f, out object v)) sStaticInit[f] = v = f.GetValue(null);
+						f.SetValue(null, v is Array a ? a.Clone() : (v is IList || v is IDictionary) && v.GetType().IsGenericType ? Activator.CreateInstance(v.GetType(), v) : v);
+					}
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}
