@@ -480,9 +480,7 @@ namespace UnityEngine
 			return v;
 		}
 
-		static readonly Dictionary<FieldInfo, object> sStaticInit = new Dictionary<FieldInfo, object>();
-		/// <summary>Gives the static fields of an assembly's types their initial values again (a fresh boot). The runtime runs a
-		/// type initializer once only, so the values seen at the first reset (before any game code ran) are kept and copied back.</summary>
+		/// <summary>Resets the static fields of an assembly's types and re-runs their static initializers (a fresh boot).</summary>
 		public static void ResetStatics(Assembly asm)
 		{
 			foreach (Type t in asm.GetTypes())
@@ -491,11 +489,15 @@ namespace UnityEngine
 				try
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (f.IsLiteral || f.IsInitOnly) continue;
-						if (!sStaticInit.TryGetValue(f, out object v)) sStaticInit[f] = v = f.GetValue(null);
-						f.SetValue(null, v is Array a ? a.Clone() : (v is IList || v is IDictionary) && v.GetType().IsGenericType ? Activator.CreateInstance(v.GetType(), v) : v);
-					}
+						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+					// Reflection's TypeInitializer.Invoke does nothing once a type is initialized, so the static
+					// constructor is called from IL to give the fields their initial values again.
+					if (t.TypeInitializer == null) continue;
+					var cctor = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+					System.Reflection.Emit.ILGenerator il = cctor.GetILGenerator();
+					il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+					il.Emit(System.Reflection.Emit.OpCodes.Ret);
+					cctor.Invoke(null, null);
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}

@@ -24,6 +24,9 @@ namespace Game.Tests
 		/// <summary>Runs typed commands, one per line.</summary>
 		protected void Run(params string[] commands) { foreach (string c in commands) GameHost.Execute(c); }
 
+		/// <summary>From the boot to a usable title: closes the login bonus, the first-play help and a start ad if one shows.</summary>
+		protected void ToTitle() => Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help CloseHelp", "wait 1", "click adObj ClickClose", "wait 3");
+
 		/// <summary>Boots again on the same save folder (a restart).</summary>
 		protected void Restart() => GameHost.Boot(SaveDir);
 

@@ -8,14 +8,17 @@ namespace Game.Tests
 	public class SchoolEditTests : GameTest
 	{
 		/// <summary>Boots to the title, closes what the start opens and taps a title button.</summary>
-		void FromTitle(string button) =>
-			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3", "click Scene_Title " + button, "wait 2");
+		void FromTitle(string button)
+		{
+			ToTitle();
+			Run("click Scene_Title " + button, "wait 2");
+		}
 
 		/// <summary>School edit mode: picks a school and closes the first-time help of the edit screen.</summary>
 		void EditSchool(int no)
 		{
 			FromTitle("ClickSchoolEditBtn");
-			Run("click Scene_SchoolEditSelect ClickSelectBtn " + no, "wait 2", "click Scene_Help ClickHelp", "wait 1");
+			Run("click Scene_SchoolEditSelect ClickSelectBtn " + no, "wait 2", "click Scene_Help CloseHelp", "wait 1");
 		}
 
 		/// <summary>Opens a scene with a mode set, as the screens that lead there would.</summary>

@@ -10,8 +10,9 @@ namespace Game.Tests
 		/// <summary>School edit mode on school 0, then one of the edit screen's buttons.</summary>
 		void EditThen(string button)
 		{
-			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3", "click Scene_Title ClickSchoolEditBtn", "wait 2");
-			Run("click Scene_SchoolEditSelect ClickSelectBtn 0", "wait 2", "click Scene_Help ClickHelp", "wait 1", "click Scene_SchoolEdit " + button, "wait 2");
+			ToTitle();
+			Run("click Scene_Title ClickSchoolEditBtn", "wait 2");
+			Run("click Scene_SchoolEditSelect ClickSelectBtn 0", "wait 2", "click Scene_Help CloseHelp", "wait 1", "click Scene_SchoolEdit " + button, "wait 2");
 		}
 
 		/// <summary>Saves the edit screen (and closes its dialog).</summary>
