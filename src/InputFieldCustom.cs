@@ -21,7 +21,7 @@ public class InputFieldCustom : MonoBehaviour
 	public Action OnInputOpenCancel;
 
 	[SerializeField, Header("表示テキスト")]
-	private TextMeshPro text;
+	private TextMeshPro inputText;
 
 	private string mText = "";
 	private bool mIsKeyboardOpen;
@@ -31,7 +31,7 @@ public class InputFieldCustom : MonoBehaviour
 		get { return mText; }
 		set {
 			mText = value;
-			text.text = value;
+			inputText.text = value;
 		}
 	}
 

@@ -38,7 +38,7 @@ namespace Game.Tests
 			Assert.Equal("SCHOOL_EDIT", GameHost.NowScene());
 			Assert.Equal(1, SchoolData.GetSelectSchoolNo(2));
 			Run("text");
-			Assert.Contains("text: ひまわり", Log);
+			Assert.Contains("inputText: ひまわり", Log);
 			Assert.Contains("schoolTypeText: 高校", Log);
 		}
 
