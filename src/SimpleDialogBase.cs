@@ -2,16 +2,19 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// シンプルなダイアログの基底クラス（開く・閉じる・ボタンを受け付けるか）
-/// 表示するダイアログ本体（SetDialog）は開くと表示、閉じると非表示にする
+/// シンプルなダイアログの基底クラス
+/// 開くと SceneManager にレイヤーを積み（下のシーンは IsActive でなくなる）、閉じるとレイヤーを外す
+/// バックキーは閉じると同じ。表示するダイアログ本体（SetDialog）は開くと表示、閉じると非表示にする
 /// </summary>
 public class SimpleDialogBase : MonoBehaviour
 {
 	/// <summary>閉じ終わった時に呼ぶ</summary>
 	public Action OnCloseComplete;
 
+	private bool mIsOpen;
+
 	/// <summary>表示するダイアログ本体</summary>
-	private GameObject dialog;
+	private GameObject mDialog;
 
 	/// <summary>
 	/// 開閉のアニメーション中か（このダイアログは即座に開閉する）
@@ -24,18 +27,30 @@ public class SimpleDialogBase : MonoBehaviour
 	/// 開く
 	/// </summary>
 	public void Open() {
-		gameObject.SetActive(true);
-		if (dialog != null) {
-			dialog.SetActive(true);
+		if (mIsOpen) {
+			return;
 		}
+		mIsOpen = true;
+		gameObject.SetActive(true);
+		if (mDialog != null) {
+			mDialog.SetActive(true);
+		}
+		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack(LayerClose);
 	}
 
 	/// <summary>
 	/// 閉じる
 	/// </summary>
 	public void Close() {
-		if (dialog != null) {
-			dialog.SetActive(false);
+		if (!mIsOpen) {
+			return;
+		}
+		mIsOpen = false;
+		if (IsTopLayer()) {
+			SingletonCustom<SceneManager>.Instance.CloseComplete();
+		}
+		if (mDialog != null) {
+			mDialog.SetActive(false);
 		}
 		gameObject.SetActive(false);
 		if (OnCloseComplete != null) {
@@ -47,21 +62,29 @@ public class SimpleDialogBase : MonoBehaviour
 	/// 開いているか
 	/// </summary>
 	public bool IsOpen() {
-		return gameObject.activeSelf;
+		return mIsOpen;
 	}
 
 	/// <summary>
-	/// ボタンを受け付けるか（開いている間）
+	/// ボタンを受け付けるか（開いていて一番上のレイヤー）
 	/// </summary>
 	public bool IsBtnActive() {
-		return gameObject.activeSelf;
+		return mIsOpen && IsTopLayer();
 	}
 
 	public GameObject GetDialog() {
-		return dialog;
+		return mDialog;
 	}
 
 	public void SetDialog(GameObject _dialog) {
-		dialog = _dialog;
+		mDialog = _dialog;
+	}
+
+	private bool IsTopLayer() {
+		return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == new SceneManager.LayerClose(LayerClose);
+	}
+
+	private void LayerClose(SceneManager.LayerCloseType _closeType) {
+		Close();
 	}
 }
