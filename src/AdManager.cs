@@ -180,6 +180,24 @@ public class AdManager : MonoBehaviour
 		TOP
 	}
 
+	/** フルスクリーン広告を出すシーン */
+	public enum REPEAT_SCENE
+	{
+		SCHOOL_EDIT_SELECT
+	}
+
+	/** ネイティブ広告のサイズ(枠0) */
+	public enum NATIVE_SIZE
+	{
+		SMALL
+	}
+
+	/** ネイティブ広告の種類(枠0) */
+	public enum NativeType
+	{
+		INTERSTITIAL
+	}
+
 	/** 連続でのネイティブ広告の表示を区別するための変数 */
 	public NATIVE_AD_PARAM imNativeAdParam_0;
 	public NATIVE_AD_PARAM imNativeAdParam_1;
@@ -649,13 +667,18 @@ public class AdManager : MonoBehaviour
 	/// <summary>
 	/// _no is ignored. This always goes through the MAX interstitial and its shared 1-in-6 counter.
 	/// </summary>
-	public void ShowFullScreen (int _no)
+	public void ShowFullScreen (int _no = 0)
 	{
 		if(IsAdActive() == false) {
 			return;
 		}		
 
 		ShowMaxInterstitial();
+	}
+
+	public void ShowFullScreen (REPEAT_SCENE _scene)
+	{
+		ShowFullScreen();
 	}
 
 	//-------------------------------------------------------
@@ -779,7 +802,17 @@ public class AdManager : MonoBehaviour
 	//-------------------------------------------------------
 	// Native広告表示
 	//-------------------------------------------------------
-	public void ShowNativeAd (int _no, bool _show = true)
+	public void ShowNativeAd (NATIVE_SIZE _size, bool _show = true)
+	{
+		ShowNativeAd(0, _show);
+	}
+
+	public void ShowNativeAd (NativeType _type, bool _show = true)
+	{
+		ShowNativeAd(0, _show);
+	}
+
+	public void ShowNativeAd (int _no = 0, bool _show = true)
 	{
 		//セパレート用
 		HouseAdManager houseAdMng = SingletonCustom<HouseAdManager>.Instance;
@@ -894,6 +927,11 @@ public class AdManager : MonoBehaviour
 		}
 	}
 	
+	public bool IsShowNativeAd (NativeType _type)
+	{
+		return IsShowNativeAd(0);
+	}
+
 	public bool IsShowNativeAd (int _no)
 	{
 		switch(_no) {

@@ -226,9 +226,14 @@ public class NativeAdManager : MonoBehaviour
 
 		gameObject.SetActive( _flg );
 
-		if( _openLayer )
+		// 表示中はこのパネルが最前面のレイヤー、閉じたら下のレイヤーに戻す
+		if( _flg && !IsActive() )
 		{
 		 	OpenLayer();
+		}
+		else if( !_flg && IsActive() )
+		{
+			SingletonCustom<SceneManager>.Instance.CloseComplete();
 		}
 
 		SetNativeObjActive( true );

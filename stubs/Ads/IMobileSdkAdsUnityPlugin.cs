@@ -14,7 +14,7 @@ public class IMobileSdkAdsUnityPlugin
 
 	static string sObserver;
 	static int sLastViewId;
-	static readonly Dictionary<int, bool> sViews = new Dictionary<int, bool>();
+	static Dictionary<int, bool> sViews = new Dictionary<int, bool>();
 
 	public static void registerFullScreen(string publisherId, string mediaId, string spotId) { }
 	public static void registerInline(string publisherId, string mediaId, string spotId) { }

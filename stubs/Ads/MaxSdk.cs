@@ -12,7 +12,7 @@ public class MaxSdkBase
 
 public class MaxSdkAndroid : MaxSdkBase
 {
-	static readonly HashSet<string> sInterstitials = new HashSet<string>(), sRewardeds = new HashSet<string>(), sBannersShown = new HashSet<string>();
+	static HashSet<string> sInterstitials = new HashSet<string>(), sRewardeds = new HashSet<string>(), sBannersShown = new HashSet<string>();
 
 	public static void SetSdkKey(string sdkKey) { }
 	public static void InitializeSdk() { AdSdkFrame.Next(() => MaxSdkCallbacks.OnSdkInitializedEvent?.Invoke(new SdkConfiguration())); }

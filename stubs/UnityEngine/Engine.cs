@@ -236,7 +236,7 @@ namespace UnityEngine
 				IEnumerator top = c.mStack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); more = false; c.mStack.Clear(); }
+				catch (Exception e) { Debug.LogException(e); c.mStack.Clear(); break; }
 				if (!more) { c.mStack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator e2) { c.mStack.Push(e2); continue; }
@@ -467,6 +467,21 @@ namespace UnityEngine
 			return v;
 		}
 
+		/// <summary>Runs a type's static initializer again (TypeInitializer.Invoke does not re-run it once the type is initialized).</summary>
+		static void RunTypeInitializer(Type t)
+		{
+			if (!sInitializers.TryGetValue(t, out Action run))
+			{
+				var dm = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+				System.Reflection.Emit.ILGenerator il = dm.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				sInitializers[t] = run = (Action)dm.CreateDelegate(typeof(Action));
+			}
+			run();
+		}
+		static readonly Dictionary<Type, Action> sInitializers = new Dictionary<Type, Action>();
+
 		/// <summary>Resets the static fields of an assembly's types and re-runs their static initializers (a fresh boot).</summary>
 		public static void ResetStatics(Assembly asm)
 		{
@@ -475,9 +490,10 @@ namespace UnityEngine
 				if (t.ContainsGenericParameters || t == typeof(Engine) || t.Namespace == "UnityEngine") continue;
 				try
 				{
+					bool reset = false;
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					t.TypeInitializer?.Invoke(null, null);
+						if (!f.IsLiteral && !f.IsInitOnly) { f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null); reset = true; }
+					if (reset && t.TypeInitializer != null) RunTypeInitializer(t);
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}

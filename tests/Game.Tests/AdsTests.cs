@@ -1,0 +1,90 @@
+// The ad jobs: banner, full-screen counter, native panel and match start, rewarded video, house ads, quit dialog.
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class AdsTests : GameTest
+	{
+		public AdsTests() { Run("wait 3"); }
+
+		static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
+		static HouseAdManager House => SingletonCustom<HouseAdManager>.Instance;
+		string LastLine(string prefix) => Log.LastOrDefault(l => l.StartsWith(prefix));
+
+		[Fact]
+		public void BannerShowsAndHidesAtTheBottom()
+		{
+			Run("click AdManager ShowBanner BOTTOM true");
+			Assert.Equal("MAX: banner max-banner shown", LastLine("MAX: banner"));
+			Run("click AdManager ShowBanner BOTTOM false");
+			Assert.Equal("MAX: banner max-banner hidden", LastLine("MAX: banner"));
+		}
+
+		[Fact]
+		public void EverySixthFullScreenShowsTheInterstitialAndTheCounterIsKept()
+		{
+			PlayerPrefs.SetInt("DEFINE_SKIP_AD", 0);
+			for (int i = 1; i <= 5; i++) Run("click AdManager ShowFullScreen 0");
+			Assert.Equal(5, PlayerPrefs.GetInt("DEFINE_SKIP_AD"));
+			Assert.DoesNotContain(Log, l => l.StartsWith("MAX: interstitial"));
+			AdManager.Instance.ShowFullScreen(AdManager.REPEAT_SCENE.SCHOOL_EDIT_SELECT);
+			Assert.Contains("MAX: interstitial max-interstitial shown", Log);
+			Assert.Equal(0, PlayerPrefs.GetInt("DEFINE_SKIP_AD"));
+		}
+
+		[Fact]
+		public void NativePanelStartButtonCallsTheSceneStartAfterTheLoadAndClosingRestoresTheLayerBelow()
+		{
+			SceneManager.LayerClose below = Scenes.GetNowLayerCloseCallBack();
+			bool started = false;
+			AdManager.Instance.ShowNativeAd(AdManager.NATIVE_SIZE.SMALL, true);   // a scene's decide button
+			AdManager.Instance.NativeLoadStart(() => started = true);
+			NativeAdManager panel = AdManager.Instance.imNativeAdParam_0.adObj;
+			Assert.True(AdManager.Instance.IsShowNativeAd(AdManager.NativeType.INTERSTITIAL));
+			Assert.Same(panel, Scenes.GetNowLayerCloseCallBack().Target);
+			Run("click NativeAd_0 ClickStart", "wait 1");
+			Assert.False(started);                                                  // still loading
+			Run("wait 7", "click NativeAd_0 ClickStart", "wait 1");
+			Assert.True(started);
+			Run("click NativeAd_0 ClickClose");
+			Assert.False(panel.IsShow());
+			Assert.Equal(below, Scenes.GetNowLayerCloseCallBack());
+		}
+
+		[Fact]
+		public void RewardedVideoPlaysToItsEndPaysOnceAndThenCoolsDown()
+		{
+			int before = GameSaveData.GetHavePoint();
+			SingletonCustom<PointGetManager>.Instance.OpenDialog(null);
+			Run("click DM ClickButton 0", "wait 1");
+			Assert.Contains(Log, l => l.StartsWith("MAX: rewarded video max-rewarded played to its end"));
+			Assert.Equal(before + 100, GameSaveData.GetHavePoint());
+			Assert.False(AdManager.Instance.IsCanPlayVideoAds());
+			Assert.True(AdManager.Instance.IsCanPlayVideoAds(true));
+		}
+
+		[Fact]
+		public void LineFriendAdPaysThousandPointsOnceOnly()
+		{
+			for (int i = 0; i < 3; i++) House.CheckShowLineFriendRegister();         // the third call shows the LINE ad
+			Assert.True(House.IsShowNative());
+			int before = GameSaveData.GetHavePoint();
+			Button ad = House.adObj.adTex.GetComponent<Button>();
+			ad.onClick.Invoke();
+			ad.onClick.Invoke();
+			Assert.Equal(2, Log.Count(l => l == "OpenURL: " + SetupAds.LINE_URL));
+			Assert.Equal(before + 1000, GameSaveData.GetHavePoint());
+		}
+
+		[Fact]
+		public void EveryHouseAdTypeHasAStoreUrl()
+		{
+			foreach (HouseAdManager.HouseAdType t in System.Enum.GetValues(typeof(HouseAdManager.HouseAdType)))
+				if (t != HouseAdManager.HouseAdType.MAX) Assert.StartsWith(t == HouseAdManager.HouseAdType.LORMERIO_LINE ? "https://line.me/" : "market://details?id=", House.GetAppUrl(t));
+		}
+	}
+}
