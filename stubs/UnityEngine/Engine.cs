@@ -54,6 +54,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> sScenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> sPrefabs = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> sPrefabCache = new Dictionary<string, GameObject>();
+		static Dictionary<string, Type> sBehaviourTypes;
 		static readonly Dictionary<(Type, string, int), MethodInfo> sMethods = new Dictionary<(Type, string, int), MethodInfo>();
 		static string sPendingLevel;
 		/// <summary>Runs once a frame after FixedUpdate (the physics stand-in hooks here).</summary>
@@ -330,14 +331,22 @@ namespace UnityEngine
 			return g;
 		}
 		/// <summary>Gives a component's null serialized fields their defaults (see Build).</summary>
-		public static void Fill(object target, int depth, HashSet<Type> path)
+		public static void Fill(object target, int depth, HashSet<Type> path, GameObject owner = null)
 		{
 			if (target.GetType().Assembly == sStubs) return;
-			GameObject owner = (target as Component)?.gameObject;
+			owner = (target as Component)?.gameObject ?? owner;
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
-				if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+				if (!IsSerialized(f)) continue;
 				Type ft = f.FieldType;
+				if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.IsSerializable && ft.Assembly != sStubs && ft.Assembly != typeof(object).Assembly && depth < 6)
+				{
+					object boxed = f.GetValue(target);
+					Fill(boxed, depth + 1, path, owner);
+					f.SetValue(target, boxed);
+					continue;
+				}
+				if (f.GetValue(target) != null) continue;
 				object v = null;
 				if (ft == typeof(string)) v = "";
 				else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
@@ -352,7 +361,7 @@ namespace UnityEngine
 				else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && depth < 6)
 				{
 					v = Activator.CreateInstance(ft);
-					Fill(v, depth + 1, path);
+					Fill(v, depth + 1, path, owner);
 				}
 				if (v != null) f.SetValue(target, v);
 			}
@@ -370,9 +379,13 @@ namespace UnityEngine
 			}
 			else
 			{
-				Type t = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != sStubs && !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-					.FirstOrDefault(x => x.Name == key && typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract);
-				if (t == null) return null;
+				if (sBehaviourTypes == null)
+				{
+					sBehaviourTypes = new Dictionary<string, Type>();
+					foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a != sStubs && !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.FullName == sStubs.FullName)))
+						foreach (Type x in a.GetTypes().Where(x => typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract)) sBehaviourTypes[x.Name] = x;
+				}
+				if (!sBehaviourTypes.TryGetValue(key, out Type t)) return null;
 				g = Build(t, key, null, true);
 				g.mActiveSelf = true;
 			}
