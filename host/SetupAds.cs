@@ -1,5 +1,6 @@
 // The ad objects' values in the boot scene, as plain data: SDK unit IDs (placeholders), the native ad panels with
 // their start button and turn-order roulette, the app-quit dialog, and the house-ad list (blank art, plain store URLs).
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,7 +28,7 @@ namespace Host
 		public const string LINE_URL = "https://line.me/R/ti/p/@house-ad";
 
 		/// <summary>Sets the ad values on the boot scene's AdManager and HouseAdManager, before they are activated.</summary>
-		public static void Main(AdManager ad, HouseAdManager house)
+		public static void MainScene(AdManager ad, HouseAdManager house)
 		{
 			// Application.platform is Android here, so the *_ANDROID IDs are the ones used.
 			ad.MAX_BANNER_UNIT_ID_ANDROID = "max-banner";
@@ -41,14 +42,13 @@ namespace Host
 			ad.IM_RECTANGLE_ID_ANDROID = "im-rectangle";
 			ad.FDP_UNIT_REC_TOP_ID_ANDROID = "admob-rectangle-top";
 			ad.FDP_UNIT_REC_BOTTOM_ID_ANDROID = "admob-rectangle-bottom";
-			ad.imNativeAdParam_0.adObj = Panel(Engine.Build<NativeAdManager>("NativeAd_0", ad.transform), true);
-			ad.imNativeAdParam_1.adObj = Panel(Engine.Build<NativeAdManager>("NativeAd_1", ad.transform), false);
-			ad.imNativeAdParam_2.adObj = Panel(Engine.Build<NativeAdManager>("NativeAd_2", ad.transform), false);
+			Panel(ad.imNativeAdParam_0.adObj, "NativeAd_0", true);
+			Panel(ad.imNativeAdParam_1.adObj, "NativeAd_1", false);
+			Panel(ad.imNativeAdParam_2.adObj, "NativeAd_2", false);
 			((GameObject)Get(ad.appQuitDialog, "dialogAnchor")).SetActive(false);
 
 			house.myType = T.SOCCER_ON_DESK;
-			house.adObj.name = "RecommendNativeAd";
-			Panel(house.adObj, false).gameObject.SetActive(false);
+			Panel(house.adObj, "RecommendNativeAd", false);
 			house.appDataList = new HouseAdManager.AppData[(int)T.MAX];
 			for (int i = 0; i < (int)T.MAX; i++)
 			{
@@ -61,32 +61,32 @@ namespace Host
 			house.appDataList[0].appleId = "948089675";
 		}
 
-		/// <summary>A native ad panel: clickable ad image and button, two start-button sprites, a gauge curve, a title marquee,
-		/// and, on the match-start panel, the turn-order roulette with its two entries per mode.</summary>
-		static NativeAdManager Panel(NativeAdManager p, bool roulette)
+		/// <summary>A native ad panel (hidden): clickable ad image and button, two start-button sprites, a gauge curve, a title
+		/// marquee, and, on the match-start panel, the turn-order roulette with its two entries per mode.</summary>
+		static void Panel(NativeAdManager p, string name, bool roulette)
 		{
+			p.name = name;
+			p.gameObject.SetActive(false);
 			p.adTex.gameObject.AddComponent<Button>();
 			p.adButton.gameObject.AddComponent<Button>();
 			NativeAdTextScroll scroll = p.adTitle.gameObject.AddComponent<NativeAdTextScroll>();
-			Set(scroll, "mText", p.adTitle);
-			Set(scroll, "SCROLL_SPEED", 60f);
-			Set(scroll, "START_INTERVAL", 1f);
-			Set(p, "startTex", new[] { new Sprite { name = "start_off" }, new Sprite { name = "start_on" } });
-			Set(p, "startText", new[] { new Sprite { name = "start_text_off" }, new Sprite { name = "start_text_on" } });
+			SceneSetup.Set(scroll, "mText", p.adTitle);
+			SceneSetup.Set(scroll, "SCROLL_SPEED", 60f);
+			SceneSetup.Set(scroll, "START_INTERVAL", 1f);
+			SceneSetup.Set(p, "startTex", new[] { new Sprite { name = "start_off" }, new Sprite { name = "start_on" } });
+			SceneSetup.Set(p, "startText", new[] { new Sprite { name = "start_text_off" }, new Sprite { name = "start_text_on" } });
 			((System.Collections.Generic.List<AnimationCurve>)Get(p, "animetionCarve")).Add(AnimationCurve.Linear(0, 0, 1, 1));
 			var r = (TurnOrderRouletteManager)Get(p, "rouletteManager");
-			if (!roulette) { Object.Destroy(r.gameObject); Set(p, "rouletteManager", null); return p; }
-			foreach (string anchors in new[] { "singleAttackAnchor", "battleAttackAnchor" })
+			if (!roulette)
 			{
-				var items = new Transform[2];
-				for (int i = 0; i < items.Length; i++) (items[i] = new GameObject(anchors + "_" + i).transform).SetParent(r.transform, false);
-				Set(r, anchors, items);
+				if (r != null) Object.Destroy(r.gameObject);
+				SceneSetup.Set(p, "rouletteManager", null);
+				return;
 			}
-			return p;
+			foreach (string anchors in new[] { "singleAttackAnchor", "battleAttackAnchor" })
+				SceneSetup.Set(r, anchors, SceneSetup.Children(r, anchors + "_0", anchors + "_1").Select(g => g.transform).ToArray());
 		}
 
-		static FieldInfo Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		static object Get(object o, string name) => Field(o, name).GetValue(o);
-		static void Set(object o, string name, object v) => Field(o, name).SetValue(o, v);
+		static object Get(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
 	}
 }
