@@ -48,7 +48,7 @@ namespace Host
 			((GameObject)Get(ad.appQuitDialog, "dialogAnchor")).SetActive(false);
 
 			house.myType = T.SOCCER_ON_DESK;
-			Panel(house.adObj, "RecommendNativeAd", false);
+			Panel(house.adObj, "adObj", false);
 			house.appDataList = new HouseAdManager.AppData[(int)T.MAX];
 			for (int i = 0; i < (int)T.MAX; i++)
 			{

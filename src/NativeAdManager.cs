@@ -165,6 +165,10 @@ public class NativeAdManager : MonoBehaviour
 	public void LoadStart( System.Action _callBack = null )
 	{
 		callBack = _callBack;
+		if( !IsActive() )
+		{
+			OpenLayer();                // ロード中～開始ボタンはこのパネルが最前面
+		}
 		loadTime = 0.0f;                // ロードタイムをリセット
 		isLoad = true;                  // ロード中のフラグを立てる
 		if( DebugManager.Instance.IsDebug( DebugManager.DEBUG_TYPE.MAX ) )
@@ -226,14 +230,13 @@ public class NativeAdManager : MonoBehaviour
 
 		gameObject.SetActive( _flg );
 
-		// 表示中はこのパネルが最前面のレイヤー、閉じたら下のレイヤーに戻す
-		if( _flg && !IsActive() )
+		if( _openLayer )
 		{
 		 	OpenLayer();
 		}
 		else if( !_flg && IsActive() )
 		{
-			SingletonCustom<SceneManager>.Instance.CloseComplete();
+			SingletonCustom<SceneManager>.Instance.CloseComplete();	// 閉じたら下のレイヤーに戻す
 		}
 
 		SetNativeObjActive( true );

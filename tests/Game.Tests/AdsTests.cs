@@ -11,6 +11,14 @@ namespace Game.Tests
 	{
 		public AdsTests() { Run("wait 3"); }
 
+		/// <summary>Closes what the title's start opens: login bonus, first-play help, a start ad.</summary>
+		void ToTitle()
+		{
+			Run("click LoginBonus ClickClose", "wait 1");
+			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
+			Run("click adObj ClickClose", "wait 3");
+		}
+
 		static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
 		static HouseAdManager House => SingletonCustom<HouseAdManager>.Instance;
 		string LastLine(string prefix) => Log.LastOrDefault(l => l.StartsWith(prefix));
@@ -65,12 +73,26 @@ namespace Game.Tests
 			Assert.Equal(before + 100, GameSaveData.GetHavePoint());
 			Assert.False(AdManager.Instance.IsCanPlayVideoAds());
 			Assert.True(AdManager.Instance.IsCanPlayVideoAds(true));
+			SingletonCustom<PointGetManager>.Instance.OpenDialog(null);
+			Assert.True(SingletonCustom<DM>.Instance.IsOpen());
+			Run("text");
+			Assert.Contains(Log, l => l.Contains("現在動画を再生できません"));
 		}
 
 		[Fact]
-		public void LineFriendAdPaysThousandPointsOnceOnly()
+		public void TitleRecommendedAppOpensItsStoreUrl()
 		{
-			for (int i = 0; i < 3; i++) House.CheckShowLineFriendRegister();         // the third call shows the LINE ad
+			ToTitle();
+			Run("click Scene_Title ClickRecommendAppButton");
+			string url = House.GetAppUrl((HouseAdManager.HouseAdType)House.showRecommendAppNo);
+			Assert.StartsWith("market://details?id=", url);
+			Assert.Equal("OpenURL: " + url, LastLine("OpenURL: "));
+		}
+
+		[Fact]
+		public void LineFriendAdFromTheReviewPromptPaysThousandPointsOnceOnly()
+		{
+			for (int i = 0; i < 3; i++) ReviewDialog.Show();                          // the third time shows the LINE ad instead
 			Assert.True(House.IsShowNative());
 			int before = GameSaveData.GetHavePoint();
 			Button ad = House.adObj.adTex.GetComponent<Button>();
@@ -78,6 +100,16 @@ namespace Game.Tests
 			ad.onClick.Invoke();
 			Assert.Equal(2, Log.Count(l => l == "OpenURL: " + SetupAds.LINE_URL));
 			Assert.Equal(before + 1000, GameSaveData.GetHavePoint());
+		}
+
+		[Fact]
+		public void BackKeyOnTheTitleShowsAHouseAdWhoseButtonOpensItsUrl()
+		{
+			ToTitle();
+			Run("key Escape", "wait 0.5", "click AppQuitDialog ClickAdBtn");
+			string url = House.GetNativeHouseAdData().GetUrl();
+			Assert.Contains(House.nativeAdList, n => House.GetAppUrl((HouseAdManager.HouseAdType)n) == url);
+			Assert.Equal("OpenURL: " + url, LastLine("OpenURL: "));
 		}
 
 		[Fact]
