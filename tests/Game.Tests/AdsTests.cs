@@ -11,14 +11,6 @@ namespace Game.Tests
 	{
 		public AdsTests() { Run("wait 3"); }
 
-		/// <summary>Closes what the title's start opens: login bonus, first-play help, a start ad.</summary>
-		void ToTitle()
-		{
-			Run("click LoginBonus ClickClose", "wait 1");
-			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
-			Run("click adObj ClickClose", "wait 3");
-		}
-
 		static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
 		static HouseAdManager House => SingletonCustom<HouseAdManager>.Instance;
 		string LastLine(string prefix) => Log.LastOrDefault(l => l.StartsWith(prefix));

@@ -6,14 +6,6 @@ namespace Game.Tests
 {
 	public class TitleTests : GameTest
 	{
-		/// <summary>Boot to the title and close what the start opens: login bonus, first-play help, a start ad.</summary>
-		void ToTitle()
-		{
-			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
-			CloseHelp();
-			Run("click adObj ClickClose", "wait 3");
-		}
-
 		void CloseHelp() { for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5"); }
 
 		[Fact]
