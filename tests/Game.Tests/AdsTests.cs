@@ -50,6 +50,7 @@ namespace Game.Tests
 			Assert.False(started);                                                  // still loading
 			Run("wait 7", "click NativeAd_0 ClickStart", "wait 1");
 			Assert.True(started);
+			Assert.Equal(1, PlayerPrefs.GetInt(TurnOrderRouletteManager.FIRST_PLAY));  // the loading roulette gave the first play first attack
 			Run("click NativeAd_0 ClickClose");
 			Assert.False(panel.IsShow());
 			Assert.Equal(below, Scenes.GetNowLayerCloseCallBack());
