@@ -105,7 +105,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
         if (SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.SCHOOL_EDIT_SELECT) || SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.ONLINE_BATTLE))
         {
-            AdManager.Instance.ShowFullScreen(0);
+            AdManager.Instance.ShowFullScreen(AdManager.REPEAT_SCENE.SCHOOL_EDIT_SELECT);
             AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM);
         }
     }
@@ -730,7 +730,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         }
         else
         {
-            AdManager.Instance.ShowNativeAd(0, true);
+            AdManager.Instance.ShowNativeAd(AdManager.NATIVE_SIZE.SMALL, true);
             AdManager.Instance.NativeLoadStart(StartCallBack);
         }
     }
