@@ -649,7 +649,7 @@ public class AdManager : MonoBehaviour
 	/// <summary>
 	/// _no is ignored. This always goes through the MAX interstitial and its shared 1-in-6 counter.
 	/// </summary>
-	public void ShowFullScreen (int _no)
+	public void ShowFullScreen (int _no = 0)
 	{
 		if(IsAdActive() == false) {
 			return;

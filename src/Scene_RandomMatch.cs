@@ -243,7 +243,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 		//ポイントが足りなかったら
 		if( GameSaveData.GetHavePoint() < PLAY_POINT_1ON1 )
 		{
-			SingletonCustom<DM>.Instance.OpenDialog( new object[]{ DM.PARAM_LIST.DIALOG_TEXT,"ポイントが足りません" } ) ;
+			OpenNotEnoughPointDialog( CompleteVideoAd, UpdateHavePoint ) ;
 			return ;
 		}
 

@@ -493,6 +493,8 @@ public class Scene_RoomMatch : Photon.PunBehaviour
         {
             playerNum = PlayerNum.PLAYER_2;
         }
+        // The match reads the random match's number.
+        Scene_RandomMatch.playerNum = (Scene_RandomMatch.PLAYER_NUM)playerNum;
 
         AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM, false);
         

@@ -236,7 +236,7 @@ namespace UnityEngine
 				IEnumerator top = c.mStack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); more = false; c.mStack.Clear(); }
+				catch (Exception e) { Debug.LogException(e); c.mStack.Clear(); break; }
 				if (!more) { c.mStack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator e2) { c.mStack.Push(e2); continue; }
@@ -467,7 +467,9 @@ namespace UnityEngine
 			return v;
 		}
 
-		/// <summary>Resets the static fields of an assembly's types and re-runs their static initializers (a fresh boot).</summary>
+		static readonly Dictionary<FieldInfo, object> sStaticInit = new Dictionary<FieldInfo, object>();
+		static object CopyStatic(object v) => v is Array a ? a.Clone() : v is ICollection && v.GetType().IsGenericType ? Activator.CreateInstance(v.GetType(), v) : v;
+		/// <summary>Resets the static fields of an assembly's types to their initial values (a fresh boot).</summary>
 		public static void ResetStatics(Assembly asm)
 		{
 			foreach (Type t in asm.GetTypes())
@@ -475,9 +477,14 @@ namespace UnityEngine
 				if (t.ContainsGenericParameters || t == typeof(Engine) || t.Namespace == "UnityEngine") continue;
 				try
 				{
+					// A type initializer runs once per process (invoking it again does nothing), so the first boot keeps
+					// each static's initial value and later boots put a copy of it back.
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					t.TypeInitializer?.Invoke(null, null);
+					{
+						if (f.IsLiteral || f.IsInitOnly) continue;
+						if (!sStaticInit.TryGetValue(f, out object v)) sStaticInit[f] = v = CopyStatic(f.GetValue(null));
+						f.SetValue(null, CopyStatic(v));
+					}
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}

@@ -47,7 +47,10 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			if (type == typeof(GameObject)) return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
-			return Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.mComponents).Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)).ToArray();
+			Component[] found = Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.mComponents).Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)).ToArray();
+			var typed = (Object[])Array.CreateInstance(type, found.Length);	// typed as asked, as Unity's is (callers cast with "as T[]")
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 	}
 
