@@ -106,17 +106,8 @@ namespace Host
 			Engine.Fill(c, 0, new HashSet<Type> { typeof(T) });
 			return c;
 		}
-		static FieldInfo Field(Type t, string name)
-		{
-			for (; t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null) return f;
-			}
-			throw new MissingFieldException(name);
-		}
-		static void Set(object o, string name, object value) => Field(o.GetType(), name).SetValue(o, value);
-		static object Get(object o, string name) => Field(o.GetType(), name).GetValue(o);
+		static void Set(object o, string name, object value) => SceneSetup.Set(o, name, value);
+		static object Get(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 	}
 
 	/// <summary>The second client: another device running the game, brought in by `click Opponent ...` or a test.</summary>
