@@ -15,7 +15,14 @@ namespace Host
 		{
 			Engine.RegisterScene("HeadSoccer", BuildHeadSoccer);
 			Engine.RegisterPrefab("Scene_RandomMatch", () => MatchScreen(typeof(Scene_RandomMatch), "battleDialog"));
-			Engine.RegisterPrefab("Scene_RoomMatch", () => MatchScreen(typeof(Scene_RoomMatch), null));
+			Engine.RegisterPrefab("Scene_RoomMatch", () =>
+			{
+				GameObject g = MatchScreen(typeof(Scene_RoomMatch), null);
+				var room = g.GetComponent<Scene_RoomMatch>();
+				((Component)Get(room, "roomId")).transform.SetParent(((GameObject)Get(room, "CreateObject")).transform, false);
+				((Component)Get(room, "idInput")).transform.SetParent(((GameObject)Get(room, "JoinObject")).transform, false);
+				return g;
+			});
 			var opponent = new GameObject("Opponent");
 			UnityEngine.Object.DontDestroyOnLoad(opponent);
 			opponent.AddComponent<Opponent>();
@@ -29,14 +36,14 @@ namespace Host
 			return g;
 		}
 
-		/// <summary>The field (x -8..8, ground at y 0), two goals, the ball and two players; match time 60 s.</summary>
+		/// <summary>The field (x -8..8, ground at y 0, ceiling at 6), two goals, the ball and two players; match time 60 s.</summary>
 		static void BuildHeadSoccer()
 		{
 			var root = new GameObject("HeadSoccer");
 			root.SetActive(false);
 			Add<TrueSyncManager>(Obj("TrueSyncManager", root));
-			Box("Ground", root, 0, -0.5f, 20, 1); Box("Ceiling", root, 0, 10.5f, 20, 1);
-			Box("WallL", root, -8.5f, 5, 1, 12); Box("WallR", root, 8.5f, 5, 1, 12);
+			Box("Ground", root, 0, -0.5f, 20, 1); Box("Ceiling", root, 0, 6.5f, 20, 1);
+			Box("WallL", root, -8.5f, 3, 1, 8); Box("WallR", root, 8.5f, 3, 1, 8);
 			Box("CrossbarL", root, -7.5f, 3.1f, 1, 0.2f); Box("CrossbarR", root, 7.5f, 3.1f, 1, 0.2f);
 
 			Transform fx = Obj("Effect", root).transform;

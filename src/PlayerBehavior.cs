@@ -94,7 +94,7 @@ public class PlayerBehavior : TrueSyncBehaviour
 		character.KickAnimation();
 		TSVector2 dis = ball.tsTransform2D.position - tsTransform2D.position;
 		if (dis.magnitude > kickRange || dis.x * Dir() < -0.2f) return;
-		ball.tsRigidBody2D.velocity = new TSVector2(kickSpeed * Dir(), kickSpeed * 0.6f);
+		ball.tsRigidBody2D.velocity = new TSVector2(kickSpeed * Dir(), kickSpeed * 0.3f);
 	}
 
 	/// <summary>CPU：ボールの後ろ（自陣側）へ回り、近ければ蹴り、頭上なら跳ぶ</summary>
