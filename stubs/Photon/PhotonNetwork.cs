@@ -38,7 +38,7 @@ public class PhotonView : MonoBehaviour
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		Room room = PhotonNetwork.room;
-		if (room == null) { Debug.LogError("PhotonView with ID 1 has no method \"" + methodName + "\" that takes 0 argument(s): not in a room"); return; }
+		if (room == null) { Debug.LogError("RPC " + methodName + " not sent: not in a room"); return; }
 		if (target != PhotonTargets.Others && (target != PhotonTargets.MasterClient || PhotonNetwork.isMasterClient)) Receive(methodName, parameters);
 		foreach (PhotonPlayer p in PhotonNetwork.otherPlayers) if (target != PhotonTargets.MasterClient || room.mPlayers[0] == p) p.mRemoteRpc?.Invoke(methodName, parameters);
 	}
@@ -111,6 +111,7 @@ public static class PhotonNetwork
 		if (!sInLobby || room != null) return false;
 		Later(() =>
 		{
+			if (connectionState != ConnectionState.Connected) return;
 			if (sRooms.Any(r => r.Name == roomName)) { Send("OnPhotonCreateRoomFailed", (object)new object[] { (short)32766, "A game with the specified id already exist." }); return; }
 			Open(sPlayer, roomName, options.MaxPlayers);
 			Send("OnCreatedRoom"); Send("OnJoinedRoom");
@@ -122,6 +123,7 @@ public static class PhotonNetwork
 		if (!sInLobby || room != null) return false;
 		Later(() =>
 		{
+			if (connectionState != ConnectionState.Connected) return;
 			Room r = sRooms.FirstOrDefault(x => x.Name == roomName);
 			if (r == null || !r.IsOpen || r.mMaxPlayers > 0 && r.PlayerCount >= r.mMaxPlayers) { Send("OnPhotonJoinRoomFailed", (object)new object[] { (short)32758, "Game does not exist" }); return; }
 			Enter(sPlayer, r);

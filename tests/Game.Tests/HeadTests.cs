@@ -55,7 +55,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithNobodyTheCpuPlaysAfterTwentySeconds()
+		public void AMatchLeftUnfinishedShowsAsALossWithoutARecord()
+		{
+			Open("RANDOM_MATCH");
+			Run("click Scene_RandomMatch ClickMatchingBtn", "wait 1", "click Opponent Match Rival區x區3", "wait 9");
+			Assert.Equal("HeadSoccer", Engine.LoadedLevel);
+			Restart();
+			Open("RANDOM_MATCH");
+			Run("text");
+			Assert.Contains("resultText: 敗北…", Log);
+			Assert.Contains("recordText: 0勝0負\n0引き分け", Log);
+		}
+
+		[Fact]
+		public void WithNobodyTheCpuPlaysAfterTwentySecondsAndBeatsAnIdlePlayer()
 		{
 			Open("RANDOM_MATCH");
 			Run("click Scene_RandomMatch ClickMatchingBtn", "wait 19");
@@ -65,6 +78,9 @@ namespace Game.Tests
 			Assert.True(Scene_RandomMatch.SINGLE_PLAY);
 			Run("wait 10");
 			Assert.NotEqual(4f, GameObject.Find("Player2").transform.position.x);
+			Run("wait 60", "text");
+			Assert.Equal(1, PlayerPrefs.GetInt(Scene_RandomMatch.PREF_1ON1_LOSE));
+			Assert.Contains("resultText: 敗北…", Log);
 		}
 
 		[Fact]
