@@ -6,9 +6,9 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, MasterClient }
 public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
-public enum DisconnectCause { DisconnectByServerUserLimit, ExceptionOnConnect, DisconnectByServerTimeout, Exception }
+public enum DisconnectCause { ExceptionOnConnect, DisconnectByServerTimeout }
 [AttributeUsage(AttributeTargets.Method)] public class PunRPC : Attribute { }
 public class TypedLobby { public static readonly TypedLobby Default = new TypedLobby(); }
 public class RoomOptions { public byte MaxPlayers; }

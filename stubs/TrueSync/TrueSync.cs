@@ -8,7 +8,7 @@ using UnityEngine;
 namespace TrueSync
 {
 	/// <summary>A fixed-point number, 32.32 bits.</summary>
-	public struct FP : IComparable<FP>
+	public struct FP
 	{
 		public long RawValue;
 		const long ONE = 1L << 32;
@@ -28,9 +28,7 @@ namespace TrueSync
 		public static bool operator !=(FP a, FP b) => a.RawValue != b.RawValue;
 		public override bool Equals(object o) => o is FP f && f.RawValue == RawValue;
 		public override int GetHashCode() => RawValue.GetHashCode();
-		public int CompareTo(FP o) => RawValue.CompareTo(o.RawValue);
-		public float AsFloat() => (float)this;
-		public override string ToString() => AsFloat().ToString("0.##");
+		public override string ToString() => ((float)this).ToString("0.##");
 	}
 
 	public static class TSMath
@@ -77,7 +75,6 @@ namespace TrueSync
 		public TSVector2 velocity;
 		public FP angularVelocity;
 		public FP mass = 1;
-		public FP gravityScale = 1;
 		public bool isKinematic;
 		public TSVector2 position { get => GetComponent<TSTransform2D>().position; set => GetComponent<TSTransform2D>().position = value; }
 	}
@@ -149,7 +146,7 @@ namespace TrueSync
 			foreach (TSRigidBody2D rb in FindObjectsOfType<TSRigidBody2D>())
 			{
 				if (rb.isKinematic) continue;
-				rb.velocity = rb.velocity + gravity * (rb.gravityScale * dt);
+				rb.velocity = rb.velocity + gravity * dt;
 				rb.position = rb.position + rb.velocity * dt;
 				rb.transform.localEulerAngles += new Vector3(0, 0, (float)(rb.angularVelocity * dt) * Mathf.Rad2Deg);
 			}
@@ -163,6 +160,7 @@ namespace TrueSync
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger) Resolve(a, b, n, depth);
 					if (mContacts.Contains((a, b))) continue;
+					if (b.isTrigger && !a.isTrigger) (a, b) = (b, a);	// the trigger's own object hears of it first
 					string msg = trigger ? "OnSyncedTriggerEnter" : "OnSyncedCollisionEnter";
 					Tell(a.gameObject, msg, b.gameObject); Tell(b.gameObject, msg, a.gameObject);
 				}
