@@ -480,9 +480,7 @@ namespace UnityEngine
 			return v;
 		}
 
-		static readonly Dictionary<FieldInfo, object> sStaticInit = new Dictionary<FieldInfo, object>();
-		static object CopyStatic(object v) => v is Array a ? a.Clone() : v is ICollection && v.GetType().IsGenericType ? Activator.CreateInstance(v.GetType(), v) : v;
-		/// <summary>Resets the static fields of an assembly's types to their initial values (a fresh boot).</summary>
+		/// <summary>Resets the static fields of an assembly's types and re-runs their static initializers (a fresh boot).</summary>
 		public static void ResetStatics(Assembly asm)
 		{
 			foreach (Type t in asm.GetTypes())
@@ -490,14 +488,16 @@ namespace UnityEngine
 				if (t.ContainsGenericParameters || t == typeof(Engine) || t.Namespace == "UnityEngine") continue;
 				try
 				{
-					// A type initializer runs once per process (invoking it again does nothing), so the first boot keeps
-					// each static's initial value and later boots put a copy of it back.
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (f.IsLiteral || f.IsInitOnly) continue;
-						if (!sStaticInit.TryGetValue(f, out object v)) sStaticInit[f] = v = CopyStatic(f.GetValue(null));
-						f.SetValue(null, CopyStatic(v));
-					}
+						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+					// Reflection's TypeInitializer.Invoke does nothing once a type is initialized, so the static
+					// constructor is called from IL to give the fields their initial values again.
+					if (t.TypeInitializer == null) continue;
+					var cctor = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+					System.Reflection.Emit.ILGenerator il = cctor.GetILGenerator();
+					il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+					il.Emit(System.Reflection.Emit.OpCodes.Ret);
+					cctor.Invoke(null, null);
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}
