@@ -779,7 +779,7 @@ public class AdManager : MonoBehaviour
 	//-------------------------------------------------------
 	// Native広告表示
 	//-------------------------------------------------------
-	public void ShowNativeAd (int _no, bool _show = true)
+	public void ShowNativeAd (int _no = 0, bool _show = true)
 	{
 		//セパレート用
 		HouseAdManager houseAdMng = SingletonCustom<HouseAdManager>.Instance;

@@ -102,7 +102,7 @@ namespace Game.Tests
 		public void RoomMatchByCodeAndAWrongCode()
 		{
 			Open("ROOM_MATCH");
-			Run("click Scene_RoomMatch ClickSelectJoinBtn", "click idInput InputText 999999", "click Scene_RoomMatch ClickJoinBtn", "wait 1", "text");
+			Run("click Scene_RoomMatch ClickSelectJoinBtn", "click idInput OnClick", "click idInput Submit 999999", "click Scene_RoomMatch ClickJoinBtn", "wait 1", "text");
 			Assert.Contains("dialogText: IDが間違っています！", Log);
 			Run("click DM ClickButton 0", "click Scene_RoomMatch ClickReturnBtn_Join", "click Scene_RoomMatch ClickSelectCreateBtn", "wait 1");
 			string code = GameObject.Find("roomId").GetComponent<TMPro.TextMeshPro>().text;
