@@ -208,9 +208,9 @@ public static class GameSaveData
 	/// <summary>敗退したか</summary>
 	public static bool IsTournamentLose() { return GetInt("TOURNAMENT_LOSE") != 0; }
 	public static void SetTournamentLose(bool _lose) { SetInt("TOURNAMENT_LOSE", _lose ? 1 : 0, false); }
-	/// <summary>組み合わせを作ったか</summary>
+	/// <summary>組み合わせを作ったか（作った組み合わせはその場で保存する）</summary>
 	public static bool IsLoadTournamentOpponent(TournamentType _type) { return GetInt("TOURNAMENT_LOAD_OPPONENT_" + TypeNo(_type)) != 0; }
-	public static void SetLoadTournamentOpponent(bool _load, TournamentType _type) { SetInt("TOURNAMENT_LOAD_OPPONENT_" + TypeNo(_type), _load ? 1 : 0, false); }
+	public static void SetLoadTournamentOpponent(bool _load, TournamentType _type) { SetInt("TOURNAMENT_LOAD_OPPONENT_" + TypeNo(_type), _load ? 1 : 0, true); }
 	/// <summary>プレイヤーの参加番号0〜7（敗退後に組み合わせを作ったときは8）</summary>
 	public static int GetTournamentPtNo(TournamentType _type = TournamentType.MAX) { return GetInt("TOURNAMENT_PT_NO_" + TypeNo(_type)); }
 	public static void SetTournamentPtNo(int _no, TournamentType _type, bool _save) { SetInt("TOURNAMENT_PT_NO_" + TypeNo(_type), _no, _save); }

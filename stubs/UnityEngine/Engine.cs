@@ -449,7 +449,15 @@ namespace UnityEngine
 		}
 		static object Remap(object v, Dictionary<object, object> map, int depth)
 		{
-			if (v == null || v is string || v.GetType().IsValueType || v is Delegate) return v;
+			if (v == null || v is string || v is Delegate) return v;
+			if (v.GetType().IsValueType)
+			{
+				// A serialized struct of the game's (boxed afresh by GetValue) gets its references remapped too.
+				Type vt = v.GetType();
+				if (vt.IsPrimitive || vt.IsEnum || vt.Assembly == sStubs || vt.Assembly == typeof(object).Assembly || depth > 6) return v;
+				foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(v, Remap(f.GetValue(v), map, depth + 1));
+				return v;
+			}
 			if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
 			if (v is Array a)
 			{

@@ -1,6 +1,8 @@
-// The tournament (issue 11): entry and bracket, rounds, loss, victory and rewards, draws and forfeits, the days, the navigator.
-using System.IO;
+// The tournament (issue 11): entry and bracket, a round, a loss, the final and its rewards, draws and forfeits, the days, the navigator's lines.
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Backend;
 using Host;
 using UnityEngine;
@@ -12,23 +14,20 @@ namespace Game.Tests
 	public class TournamentTests : GameTest
 	{
 		static Scene_Tournament Scene => Engine.SceneObjects().Select(g => g.GetComponent<Scene_Tournament>()).First(c => c != null);
+		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+		static DateTime Clock => SingletonCustom<NiftyNetwork>.Instance.GetClock();
+		static string StartButton => Field<tk2dSprite>(Scene, "startBtnText").CurrentSprite.name;
+		static string School(int slot) => SchoolData.GetSchoolName(slot, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.TOURNAMENT);
 
 		void Tap() => Run("touch 0 0", "release");
 
-		/// <summary>Screens of other issues not yet in the build (school select, the match) load as blank scenes.</summary>
-		static void BlankScenes()
-		{
-			foreach (string n in new[] { "Scene_SchoolEditSelect", "Scene_MainGame" })
-				if (typeof(Scene_Tournament).Assembly.GetType(n) == null) Engine.RegisterPrefab(n, () => new GameObject(n));
-		}
-
-		/// <summary>A signed-up profile in prefecture 12, where one stored school (青葉高校) plays.</summary>
+		/// <summary>A signed-up profile in prefecture 12, where one stored school (青葉高校) plays. The match screen (issue 9), while not yet in the build, loads as a blank scene.</summary>
 		void SignUp()
 		{
 			ToTitle();
 			Run("click SceneManager NextScene ONLINE_BATTLE OUT false 0", "wait 3", "click OnlineProfile InputName 星稜高校", "click OnlineProfile ClickAddress 12",
 				"click OnlineProfile ClickTactics 1", "click OnlineProfile ClickDecide", "wait 2");
-			BlankScenes();
+			if (typeof(Scene_Tournament).Assembly.GetType("Scene_MainGame") == null) Engine.RegisterPrefab("Scene_MainGame", () => new GameObject("Scene_MainGame"));
 		}
 
 		/// <summary>Event select's tournament button (issue 8): the mode, then the scene.</summary>
@@ -38,20 +37,182 @@ namespace Game.Tests
 			Run("click SceneManager NextScene TOURNAMENT OUT false 0", "wait " + wait);
 		}
 
-		[Fact]
-		public void Explore()
+		/// <summary>First entry: the opening (tap), school 1 chosen on the school select, the navigator (tap), the name roulette.</summary>
+		void Enter()
 		{
 			SignUp();
 			OpenTournament(8);
 			Tap();
-			Run("wait 2", "scene");
-			SchoolData.SetSelectSchoolNo(1, 2, true);
-			Run("click SceneManager NextScene TOURNAMENT OUT false 0", "wait 5");
+			Run("wait 2", "click Scene_SchoolEditSelect ClickSelectBtn 1", "wait 2", "click Scene_Help CloseHelp", "wait 3");
 			Tap();
-			Run("wait 8", "text", "scene");
-			Log.Add("=== START");
-			Run("click Scene_Tournament ClickStartBtn", "wait 4", "scene", "wait 8", "click adObj ClickStart", "wait 3", "scene", "text");
-			File.WriteAllLines("/tmp/explore.log", Log);
+			Run("wait 8");
+		}
+
+		/// <summary>A later day's event: the opening (tap), the navigator (tap), the roulette.</summary>
+		void NextDay(int days = 1)
+		{
+			Server.ClockOffset += TimeSpan.FromDays(days);
+			OpenTournament(8);
+			Tap();
+			Run("wait 3");
+			Tap();
+			Run("wait 8");
+		}
+
+		/// <summary>Start → the match → its result recorded as ResultManager does (player's score first) → back on the bracket.</summary>
+		void Play(int mine, int theirs)
+		{
+			Run("click Scene_Tournament ClickStartBtn", "wait 12", "click NativeAd_0 ClickStart", "wait 2");
+			Assert.Equal("MAIN_GAME", GameHost.NowScene());
+			SetTournamentBattleResult(mine, theirs, -1, -1, TournamentType.MAX, true, true);
+			Run("click SceneManager NextScene TOURNAMENT OUT false 0", "wait 10");
+		}
+
+		/// <summary>Every match of a round that is decided: a winner, no draw.</summary>
+		static void AssertRoundDecided(int round)
+		{
+			for (int j = 0; j < 4 >> round; j++)
+			{
+				Assert.True(IsTournamentBattled(round, j));
+				int p0 = GetTournamentResultPoint(0, round, j, TournamentType.MAX), p1 = GetTournamentResultPoint(1, round, j, TournamentType.MAX);
+				Assert.NotEqual(p0, p1);
+				Assert.Equal(p0 > p1 ? 0 : 1, GetTournamentBattleResult(round, j));
+			}
+		}
+
+		[Fact]
+		public void EnteringFetchesRivalsAndDrawsAnEightSchoolBracketWithThePlayersSchoolThatTheNextVisitKeeps()
+		{
+			Enter();
+			Assert.Contains("対戦相手データを引っ張ってきた", Log);
+			Assert.Contains("AudioSource.Play: tournament_open", Log);
+			Assert.Equal("TOURNAMENT", GameHost.NowScene());
+			Assert.True(IsTournamentPt() && IsLoadTournamentOpponent(TournamentType.PREFECTURAL_COMPE));
+			string[] bracket = Enumerable.Range(0, 8).Select(School).ToArray();
+			int me = GetTournamentPtNo();
+			Assert.Equal(SchoolData.GetSchoolName(1, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.OWN), bracket[me]);
+			Assert.Contains("青葉高校", bracket);
+			Assert.Equal(12, SchoolData.GetPrefectures(0, SchoolData.DataType.TOURNAMENT_OWN));
+			Assert.Equal("東京都大会", Field<TMPro.TextMeshPro>(Scene, "headLineText").text);
+			Assert.Equal(bracket, Field<TournamentSchoolData[]>(Scene, "schoolData").Select(p => Field<TMPro.TextMeshPro[]>(p, "schoolNameText")[0].text));
+			Assert.Equal("font_start", StartButton);
+
+			Run("click Scene_Tournament ClickReturnBtn", "wait 3");
+			Assert.Equal("EVENT_SELECT", GameHost.NowScene());
+			Restart();
+			SignUpAgain();
+			OpenTournament(4);
+			Assert.Equal(bracket, Enumerable.Range(0, 8).Select(School));
+			Assert.Equal(me, GetTournamentPtNo());
+			Assert.Equal(bracket, Field<TournamentSchoolData[]>(Scene, "schoolData").Select(p => Field<TMPro.TextMeshPro[]>(p, "schoolNameText")[0].text));
+		}
+
+		void SignUpAgain()
+		{
+			ToTitle();
+			if (typeof(Scene_Tournament).Assembly.GetType("Scene_MainGame") == null) Engine.RegisterPrefab("Scene_MainGame", () => new GameObject("Scene_MainGame"));
+		}
+
+		[Fact]
+		public void ARoundShowsThePlayersResultDecidesTheOtherMatchesAndTheWinnersMoveOn()
+		{
+			Enter();
+			int me = GetTournamentPtNo();
+			Run("click Scene_Tournament ClickStartBtn", "wait 4");
+			Assert.Equal("１回戦 第" + "１２３４"[me / 2] + "試合", Field<TMPro.TextMeshPro>(Field<BattleStartProduction>(Scene, "battleStartProduction"), "battleDataText").text);
+			Assert.Equal(School(me ^ 1), SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.BATTLE_OPPONENT));
+			Assert.True(CheckSelectMainGameMode(MainGameMode.TOURNAMENT));
+			Run("wait 8", "click NativeAd_0 ClickStart", "wait 2");
+			Assert.Equal("MAIN_GAME", GameHost.NowScene());
+			SetTournamentBattleResult(3, 1, -1, -1, TournamentType.MAX, true, true);
+			Run("click SceneManager NextScene TOURNAMENT OUT false 0", "wait 10");
+
+			AssertRoundDecided(0);
+			Assert.Equal(me & 1, GetTournamentBattleResult(0, me / 2));
+			Assert.Equal(3, GetTournamentResultPoint(me & 1, 0, me / 2, TournamentType.MAX));
+			Assert.Equal(1, GetTournamentBattleNum());
+			Assert.False(IsTournamentBattled(1, 0));
+			// The losers' plates turn grey; the player's line is drawn green.
+			TournamentSchoolData[] plates = Field<TournamentSchoolData[]>(Scene, "schoolData");
+			for (int j = 0; j < 4; j++)
+			{
+				int loser = j * 2 + 1 - GetTournamentBattleResult(0, j);
+				Assert.Equal(ColorPalet.gray, Field<tk2dButtonController>(plates[loser], "button").Color);
+				Assert.Equal(ColorPalet.white, Field<tk2dButtonController>(plates[loser ^ 1], "button").Color);
+			}
+			TournamentLine line = Field<List<Scene_Tournament.TournamentLineList>>(Scene, "tournamentLineList")[0].line[me / 2];
+			Assert.Equal(new Color32(0, 238, 11, 255), (Color32)Field<tk2dSlicedController[]>(line, "animationLine")[0].Color);
+			Assert.Equal("font_start", StartButton);
+
+			Play(2, 0);
+			AssertRoundDecided(1);
+			Assert.Equal(2, GetTournamentBattleNum());
+		}
+
+		[Fact]
+		public void ALossPlaysTheEliminationAndSaysWhenTheNextEventOpens()
+		{
+			Enter();
+			Play(0, 2);
+			// The elimination starts once every later round's lines are drawn.
+			Run("wait 8");
+			Assert.Contains("AudioSource.Play: lose", Log);
+			Assert.True(IsTournamentLose());
+			Assert.False(IsTournamentPt());
+			Assert.False(SchoolData.IsUseTournament(1, SchoolData.DataType.OWN));
+			AssertRoundDecided(0);
+			Assert.Equal("１回戦 第" + "１２３４"[GetTournamentPtNo() / 2] + "試合", Field<TMPro.TextMeshPro>(Field<LoseProduction>(Scene, "loseProduction"), "battleDataText").text);
+			Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1");
+			Assert.Contains("DM: 次の大会は3日後に 開催されます 今しばらくお待ち下さい [OK]", Log);
+			Assert.Equal("font_notice", StartButton);
+		}
+
+		[Fact]
+		public void WinningTheFinalPlaysTheVictoryAndRewardDialogAndAddsThePointsOnce()
+		{
+			Enter();
+			int points = GetHavePoint();
+			Play(1, 0);
+			Play(1, 0);
+			Play(2, 1);
+			Assert.Equal(points + 1000, GetHavePoint());
+			Assert.Equal(1, GetTournamentVictoryNum(TournamentType.PREFECTURAL_COMPE));
+			Run("wait 6");
+			Tap();
+			Run("wait 1");
+			TournamentRewardDialog dialog = Field<TournamentRewardDialog>(Scene, "tournamentRewardDialog");
+			Assert.True(dialog.IsOpen());
+			Assert.Equal("1000P", Field<TMPro.TextMeshPro[]>(dialog, "pointText")[0].text);
+			Run("click TournamentRewardDialog Close", "wait 2");
+			Assert.Contains("PointGetProduction: +1000P", Log);
+			Tap();
+			Run("wait 1");
+			Assert.Contains(Log, l => l.StartsWith("DM: ") && l.Contains("明日開催されます"));
+			Assert.Equal(points + 1000, GetHavePoint());
+			OpenTournament(4);
+			Assert.Equal(points + 1000, GetHavePoint());
+			Assert.Equal("font_notice", StartButton);
+		}
+
+		[Fact]
+		public void ANationalWinGivesTheRewardItemAndTheUniformsItsCountUnlocks()
+		{
+			Enter();
+			int points = GetHavePoint();
+			int item = GameDataParams.ITEM_REWORD_UNLOCK_DESC.Keys.First(), items = GetItemHaveNum(item);
+			foreach (TournamentType type in new[] { TournamentType.PREFECTURAL_COMPE, TournamentType.REGIONAL_COMPE, TournamentType.NATIONAL_COMPE })
+			{
+				if (type != TournamentType.PREFECTURAL_COMPE) NextDay();
+				Assert.Equal(type, GetNowTournamentType());
+				Play(1, 0);
+				Play(1, 0);
+				Play(1, 0);
+				Assert.Equal(1, GetTournamentVictoryNum(type));
+			}
+			Assert.Equal(points + 1000 + 1500 + 3000, GetHavePoint());
+			Assert.Equal(items + 1, GetItemHaveNum(item));
+			foreach (var u in GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_NEED_NUM) Assert.Equal(u.Value <= 1, GetUniformHaveNum(u.Key) > 0);
+			Assert.False(IsTournamentPt());
 		}
 	}
 }
