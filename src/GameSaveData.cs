@@ -177,7 +177,7 @@ public static class GameSaveData
 
 	/// <summary>
 	/// 今日プレイヤーが入る大会で、対戦相手を読み込む必要がある大会（なければ MAX）。
-	/// 参加していなくて新しい大会を始められるなら県大会、参加中で今の大会に優勝し今日が次の大会の日ならその大会
+	/// 参加していなくて新しい大会を始められるなら県大会、参加中で今の大会に優勝し次の大会の日が来たならその大会（その日を過ぎていても、不戦敗の組み合わせを作るため）
 	/// </summary>
 	public static TournamentType CheckNeedTournamentOpponent(DateTime _clock)
 	{
@@ -187,7 +187,7 @@ public static class GameSaveData
 		}
 		TournamentType now = GetNowTournamentType();
 		if (!IsTournamentLose() && now < TournamentType.NATIONAL_COMPE && IsTournamentBattled(2, 0) && CalcManager.CheckRange(GetTournamentBattleResult(2, 0), 0, 1)
-			&& CheckTournamentOpenElapsedDay(_clock) == (int)now + 1)
+			&& CheckTournamentOpenElapsedDay(_clock) > (int)now)
 		{
 			return now + 1;
 		}

@@ -214,5 +214,104 @@ namespace Game.Tests
 			foreach (var u in GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_NEED_NUM) Assert.Equal(u.Value <= 1, GetUniformHaveNum(u.Key) > 0);
 			Assert.False(IsTournamentPt());
 		}
+
+		[Fact]
+		public void ADrawOffersTheRematchAndLeavingAMatchFromThePauseForfeitsIt()
+		{
+			Enter();
+			int me = GetTournamentPtNo();
+			Play(1, 1);
+			Assert.Equal(2, GetTournamentBattleResult(0, me / 2));
+			Assert.Equal("font_rematch", StartButton);
+			Assert.False(IsTournamentBattled(0, (me / 2) ^ 1));
+			Assert.Equal(0, GetTournamentBattleNum());
+			Play(2, 1);
+			AssertRoundDecided(0);
+			Assert.Equal(1, GetTournamentBattleNum());
+
+			// The pause screen's title button in a tournament (PauseManager, issue 9): the match is retired, then the title.
+			Run("click Scene_Tournament ClickStartBtn", "wait 12", "click NativeAd_0 ClickStart", "wait 2");
+			TournamentRetire();
+			Run("click SceneManager NextScene TITLE OUT false 0", "wait 3");
+			OpenTournament(20);
+			Assert.True(IsTournamentLose());
+			Assert.Equal(1 - ((me >> 1) & 1), GetTournamentBattleResult(1, me / 4));
+			Assert.Contains("AudioSource.Play: lose", Log);
+			TournamentLine line = Field<List<Scene_Tournament.TournamentLineList>>(Scene, "tournamentLineList")[1].line[me / 4];
+			Assert.All(Field<TMPro.TextMeshPro[]>(line, "pointText"), t => Assert.Equal("-", t.text));
+		}
+
+		[Fact]
+		public void DaysMoveTheEventsOnAMissedDayForfeitsAndANewSeriesOpensAfterThree()
+		{
+			Enter();
+			Play(1, 0);
+			Assert.True(IsTournamentPt());
+			// The next day, in the middle of the prefectural event: a forfeit, and two days until the next series.
+			Server.ClockOffset = TimeSpan.FromDays(1);
+			OpenTournament(20);
+			Assert.Contains("大会の途中で日をまたいだので敗退", Log);
+			Assert.True(IsTournamentLose());
+			Assert.False(IsTournamentPt());
+			Assert.True(GetTournamentResultPoint(0, 1, GetTournamentPtNo() / 4, TournamentType.MAX) < 0);
+			// What event select shows ("開催まであと 2 日"): not taking part, nothing held, two days to go.
+			Assert.Equal(TournamentType.MAX, CheckNeedTournamentOpponent(Clock));
+			Assert.Equal(2, CheckNextTournamentOpenDays(Clock));
+			Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1");
+			Assert.Contains("DM: 次の大会は2日後に 開催されます 今しばらくお待ち下さい [OK]", Log);
+
+			// Three days after the opening a new series is held ("開催中") and starts with the school choice.
+			Server.ClockOffset = TimeSpan.FromDays(3);
+			SingletonCustom<NiftyNetwork>.Instance.CallLogin(d => { });
+			Run("wait 1");
+			Assert.Equal(TournamentType.PREFECTURAL_COMPE, CheckNeedTournamentOpponent(Clock));
+			OpenTournament(8);
+			Assert.Contains("新しい大会へ進める", Log);
+			Assert.False(IsTournamentLose());
+			Assert.Equal(Clock.Date, GetTournamentOpenDay().Date);
+			Tap();
+			Run("wait 2");
+			Assert.Equal("SCHOOL_EDIT_SELECT", GameHost.NowScene());
+		}
+
+		[Fact]
+		public void AnEventMissedWholeIsForfeitedWithFreshRivalsAndTheScreenSaysItEnded()
+		{
+			Enter();
+			Play(1, 0); Play(1, 0); Play(1, 0);
+			Server.ClockOffset = TimeSpan.FromDays(2);
+			OpenTournament(20);
+			Assert.Equal(TournamentType.REGIONAL_COMPE, GetNowTournamentType());
+			Assert.True(IsTournamentLose());
+			string[] bracket = Enumerable.Range(0, 8).Select(School).ToArray();
+			Assert.Single(bracket, SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.TOURNAMENT_OWN));
+			Run("wait 8");
+			Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1");
+			Assert.Contains(Log, l => l.StartsWith("DM: " + Field<TMPro.TextMeshPro>(Scene, "headLineText").text + "は 終了しました 次の大会は明日開催されます"));
+		}
+
+		/// <summary>Each navigator line is followed by the voice paired with it in TournamentManagerWordList.</summary>
+		[Fact]
+		public void TheNavigatorsLinesComeWithTheirMatchingVoice()
+		{
+			var pairs = new Dictionary<string, string>();
+			foreach (FieldInfo f in typeof(TournamentManagerWordList).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string[])))
+			{
+				var voices = (AudioManager.VOICE_GIRL_INDEX[])typeof(TournamentManagerWordList).GetField(f.Name + "_VOICE", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+				string[] words = (string[])f.GetValue(null);
+				Assert.Equal(words.Length, voices.Length);
+				for (int i = 0; i < words.Length; i++) pairs["Navigator: " + words[i].Replace("\n", " ")] = "AudioSource.Play: " + voices[i].ToString().ToLower();
+			}
+			Enter();
+			Play(2, 0);
+			Play(0, 1);
+			Run("wait 8");
+			Tap(); Run("wait 2");
+			string[] voiceNames = Enum.GetNames(typeof(AudioManager.VOICE_GIRL_INDEX)).Select(n => "AudioSource.Play: " + n.ToLower()).ToArray();
+			var shown = Log.Select((l, i) => (l, i)).Where(x => x.l.StartsWith("Navigator: ")).ToList();
+			Assert.Equal(new[] { "open", "match", "win", "match", "lose_regret", "lose_encourage" },
+				shown.Select(x => pairs[x.l].Split("tournament_")[1].TrimEnd('0', '1', '2', '3', '4').TrimEnd('_')));
+			foreach (var (l, i) in shown) Assert.Equal(pairs[l], Log.Skip(i + 1).First(x => voiceNames.Contains(x)));
+		}
 	}
 }
