@@ -107,6 +107,10 @@ namespace Game.Tests
 			Assert.True(anchor.activeSelf);
 			Run("click AppQuitDialog ClickCancelBtn");
 			Assert.False(anchor.activeSelf);
+			SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "test");
+			Run("key Escape", "wait 0.5");
+			Assert.False(SingletonCustom<DM>.Instance.IsOpen());
+			Assert.False(anchor.activeSelf);
 			Run("key Escape", "wait 0.5", "click AppQuitDialog ClickAppQuitBtn");
 			Assert.True(Engine.QuitRequested);
 		}
