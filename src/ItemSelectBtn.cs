@@ -65,7 +65,7 @@ public class ItemSelectBtn : MonoBehaviour
     public void SetData(int _no, int _itemNo,ItemSelectBtn.BtnCallBack _btnCallBack, bool _unlock)
     {
         //アイテムオブジェクト作成
-        itemObj = SingletonCustom<ItemListManager>.Instance.InstantiateObj(_no, transform.position, Quaternion.identity);
+        itemObj = SingletonCustom<ItemListManager>.Instance.InstantiateObj(_itemNo, transform.position, Quaternion.identity);
         itemObj.transform.parent = frame.transform;
         itemObj.transform.SetLocalPositionZ(-1);
         itemObj.transform.SetLocalScale(0.4f, 0.4f, 0.4f);

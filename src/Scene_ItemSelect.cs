@@ -91,7 +91,7 @@ public class Scene_ItemSelect : MonoBehaviour {
 		AdManager.Instance.ShowFullScreen();
 		AdManager.Instance.ShowBanner (AdManager.BANNER_POS.BOTTOM, true);
 
-		Invoke( ( ( System.Action )PlayTutorial ).ToString(), 0.1f );
+		Invoke( "PlayTutorial", 0.1f );
 	}
 
 	void Start() {
@@ -478,7 +478,7 @@ public class Scene_ItemSelect : MonoBehaviour {
 			GameSaveData.SetSelectItemNo( _itemNo );
 		}
 		else {
-			GameSaveData.SetSelectItemNo( _itemNo );
+			GameSaveData.SetSelectItemNo( _itemNo, _playerNo );
 		}
 	}
 
@@ -565,7 +565,7 @@ public class Scene_ItemSelect : MonoBehaviour {
 					isDecisionPlayer[ i ]	= true;
 					isSelectItem[ i ]		= true;
 					CalcManager.mCalcVector3 = playerMark[ i ].transform.localPosition;
-					playerMark[ i ].transform.parent = selectItemBtn[ GetSelectItemNo( i ) ].Button().transform;
+					playerMark[ i ].transform.parent = selectItemBtn[ System.Array.IndexOf( SingletonCustom<ItemListManager>.Instance.GetSelectItemOrder(), GetSelectItemNo( i ) ) ].Button().transform;
 					playerMark[ i ].transform.localPosition = CalcManager.mCalcVector3;
 					playerMark[ i ].transform.SetLocalScale( 1, 1, 1 );
 					playerMark[ i ].gameObject.SetActive( true );

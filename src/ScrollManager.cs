@@ -1016,7 +1016,7 @@ public class ScrollManager : StateBaseClass
         SetEndAnchorPos(_localPos.x, _localPos.y, _localPos.z);
     }
 
-    public void SetEndAnchorPos(float _localx,float _localy,float _localz)
+    public void SetEndAnchorPos(float _localx,float _localy,float _localz = 0)
     {
         if (endAnchor != null)
         {

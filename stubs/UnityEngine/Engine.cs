@@ -485,7 +485,15 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					t.TypeInitializer?.Invoke(null, null);
+					// Reflection will not run a type initializer twice, so it is called from emitted code.
+					if (t.TypeInitializer != null)
+					{
+						var rerun = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+						System.Reflection.Emit.ILGenerator il = rerun.GetILGenerator();
+						il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+						il.Emit(System.Reflection.Emit.OpCodes.Ret);
+						rerun.Invoke(null, null);
+					}
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}

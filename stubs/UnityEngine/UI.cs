@@ -19,6 +19,7 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 	public class UnityEvent
 	{
 		readonly List<UnityAction> mCalls = new List<UnityAction>();
@@ -34,6 +35,12 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction<T0> a) => mCalls.Remove(a);
 		public void RemoveAllListeners() => mCalls.Clear();
 		public void Invoke(T0 v) { foreach (UnityAction<T0> a in mCalls.ToArray()) a(v); }
+	}
+	public class UnityEvent<T0, T1>
+	{
+		readonly List<UnityAction<T0, T1>> mCalls = new List<UnityAction<T0, T1>>();
+		public void AddListener(UnityAction<T0, T1> a) => mCalls.Add(a);
+		public void Invoke(T0 v0, T1 v1) { foreach (UnityAction<T0, T1> a in mCalls.ToArray()) a(v0, v1); }
 	}
 }
 
