@@ -490,15 +490,14 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					// Reflection will not run a type initializer twice, so it is called from emitted code.
-					if (t.TypeInitializer != null)
-					{
-						var rerun = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
-						System.Reflection.Emit.ILGenerator il = rerun.GetILGenerator();
-						il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
-						il.Emit(System.Reflection.Emit.OpCodes.Ret);
-						rerun.Invoke(null, null);
-					}
+					// Reflection's TypeInitializer.Invoke does nothing once a type is initialized, so the static
+					// constructor is called from IL to give the fields their initial values again.
+					if (t.TypeInitializer == null) continue;
+					var cctor = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+					System.Reflection.Emit.ILGenerator il = cctor.GetILGenerator();
+					il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+					il.Emit(System.Reflection.Emit.OpCodes.Ret);
+					cctor.Invoke(null, null);
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}
