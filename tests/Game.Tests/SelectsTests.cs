@@ -1,0 +1,132 @@
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SelectsTests : GameTest
+	{
+		/// <summary>Boot to the title and close what the start opens: login bonus, first-play help, a start ad.</summary>
+		void ToTitle() => Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3");
+
+		/// <summary>Single play: match time, both schools, then the area select.</summary>
+		void ToAreaSelect()
+		{
+			ToTitle();
+			Run("click Scene_Title ClickSingleBtn", "wait 2", "click Scene_MatchTimeSelect ClickMatchTimeBtn 1", "wait 2",
+				"click Scene_SchoolEditSelect ClickSelectBtn 0", "click Scene_SchoolEditSelect ClickDecisionBtn",
+				"click Scene_SchoolEditSelect ClickSelectBtn 1", "click Scene_SchoolEditSelect ClickDecisionBtn",
+				"click Scene_SchoolEditSelect ClickAreaSelectBtn", "wait 2");
+		}
+
+		/// <summary>A touch somewhere on the screen, as the finger that presses a button makes.</summary>
+		static void Tap()
+		{
+			Input.SetMouse(true, Vector3.zero);
+			Engine.Step();
+			Input.SetMouse(false, Vector3.zero);
+			Engine.Step();
+		}
+
+		/// <summary>A finger put on the list, moved dx world units over ten frames, lifted, then two seconds.</summary>
+		void Drag(ScrollManager scroll, float dx)
+		{
+			Vector3 from = Camera.main.WorldToScreenPoint(scroll.transform.position);
+			Vector3 to = Camera.main.WorldToScreenPoint(scroll.transform.position + new Vector3(dx, 0, 0));
+			for (int i = 0; i <= 10; i++)
+			{
+				Input.SetMouse(true, Vector3.Lerp(from, to, i / 10f));
+				Engine.Step();
+			}
+			Input.SetMouse(false, to);
+			Run("wait 2");
+		}
+
+		static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).GetValue(target);
+
+		[Fact]
+		public void MatchTimeButtonSavesItsIndexAndTheSingleCpuStrengthIsReadBackNextVisit()
+		{
+			ToTitle();
+			Run("click Scene_Title ClickSingleBtn", "wait 2", "click Scene_MatchTimeSelect ClickEnemyPowerBtn",
+				"click Scene_MatchTimeSelect ClickEnemyPowerSettingBtn 3", "click Scene_MatchTimeSelect ClickEnemyPowerBtn");
+			Assert.Contains("DM: 「強い」に 設定されました [OK]", Log);
+			Assert.Equal(3, PlayerPrefs.GetInt("PREF_SINGLE_ENEMY_STRENGTH"));
+			Run("click DM ClickButton 0", "click Scene_MatchTimeSelect ClickTitleBtn", "wait 2");
+			Assert.Equal("TITLE", GameHost.NowScene());
+			GameSaveData.SetCpuStrength(0, false);
+			Run("click Scene_Title ClickSingleBtn", "wait 2");
+			Assert.Equal(3, GameSaveData.GetCpuStrength());
+			Run("click Scene_MatchTimeSelect ClickMatchTimeBtn 2", "wait 2");
+			Assert.Equal("SCHOOL_EDIT_SELECT", GameHost.NowScene());
+			Assert.Equal(2, (int)typeof(GameSaveData).GetField("matchTimeIndex", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+		}
+
+		[Fact]
+		public void AreaButtonsSaveTheAreaAndTheArrowsAndDragsTurnThePages()
+		{
+			ToAreaSelect();
+			Assert.Equal("AREA_SELECT", GameHost.NowScene());
+			ScrollManager scroll = Object.FindObjectOfType<ScrollManager>();
+			Run("click AreaBtn3 OnClick");
+			Assert.Equal(3, GameSaveData.GetSelectArea());
+			Run("click AreaBtn10 OnClick");
+			Assert.InRange(GameSaveData.GetSelectArea(), 0, 9);
+			Run("click Scene_AreaSelect ClickRightArrowBtn", "wait 1");
+			Assert.Equal(1, scroll.GetNowAnchorNo());
+			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
+			Tap();
+			Run("click Scene_AreaSelect ClickRightArrowBtn", "wait 1");
+			Assert.Equal(2, scroll.GetNowAnchorNo());
+			Drag(scroll, 100);
+			Assert.Equal(1, scroll.GetNowAnchorNo());
+			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
+			Drag(scroll, 5);
+			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
+		}
+
+		/// <summary>The asset's three sample controllers on a 100-high list of 9 rows.</summary>
+		[Theory]
+		[InlineData(typeof(ItemControllerInfinite))]
+		[InlineData(typeof(ItemControllerLimited))]
+		[InlineData(typeof(ItemControllerLoop))]
+		public void InfiniteScrollControllersFillAndRecycleTheirItems(System.Type controller)
+		{
+			ScrollRect view = Engine.Build<ScrollRect>("View");
+			InfiniteScroll list = Engine.Build<InfiniteScroll>("Content", view.transform);
+			list.gameObject.AddComponent(controller);
+			Item row = Engine.Build<Item>("Row", list.transform);
+			row.uiText = row.gameObject.AddComponent<Text>();
+			list.itemBase = (RectTransform)row.transform;
+			view.gameObject.SetActive(true);
+			list.gameObject.SetActive(true);
+			row.gameObject.SetActive(true);
+			Engine.Step();
+			string[] Rows() => list.GetComponentsInChildren<Item>().Select(i => i.uiText.text).ToArray();
+			Assert.Equal(new[] { "0", "1", "2", "3", "4", "5", "6", "7", "8" }, Rows());
+
+			((RectTransform)list.transform).anchoredPosition = new Vector2(0, 2850);
+			Engine.Step();
+			if (controller == typeof(ItemControllerLoop))
+			{
+				Assert.Equal(ScrollRect.MovementType.Unrestricted, view.movementType);
+				Assert.Equal(new[] { "0", "1", "2", "3", "4", "5", "6", "7", "8" }, Rows());
+			}
+			else if (controller == typeof(ItemControllerLimited))
+			{
+				Assert.Equal(3000, ((RectTransform)list.transform).sizeDelta.y);
+				Assert.Equal(new[] { "28", "29" }, Rows().OrderBy(int.Parse));
+			}
+			else
+			{
+				Assert.Equal(Enumerable.Range(28, 9).Select(n => n.ToString()), Rows().OrderBy(int.Parse));
+				((RectTransform)list.transform).anchoredPosition = new Vector2(0, -250);
+				Engine.Step();
+				Assert.Equal(Enumerable.Range(-3, 9).Select(n => n.ToString()), Rows().OrderBy(int.Parse));
+			}
+		}
+	}
+}
