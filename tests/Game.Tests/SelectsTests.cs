@@ -88,6 +88,43 @@ namespace Game.Tests
 			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
 		}
 
+		[Fact]
+		public void EventStatusFollowsTheSavedTournamentStateAndTheServerClock()
+		{
+			ToTitle();
+			Run("click Scene_Title ClickEventBtn", "wait 2", "text");
+			Assert.Contains("JointText0: 開催中", Log);
+			GameSaveData.SetLoadTournamentOpponent(true, GameSaveData.TournamentType.PREFECTURAL_COMPE);
+			GameSaveData.SetTournamentOpenDay(NiftyNetwork.Instance.GetClock().AddDays(-1));
+			Run("click Scene_EventSelect ClickReturnBtn", "wait 2", "click Scene_Title ClickEventBtn", "wait 2", "text");
+			Assert.Contains("JointText1: 開催まであと 2 日", Log);
+			GameSaveData.SetTournamentPt(true, true);
+			Run("click Scene_EventSelect ClickReturnBtn", "wait 2", "click Scene_Title ClickEventBtn", "wait 2", "text");
+			Assert.Contains("JointText0: 参加中", Log);
+		}
+
+		[Theory]
+		[InlineData(0, "ONLINE_BATTLE", GameSaveData.MainGameMode.NETWORK)]
+		[InlineData(1, "TOURNAMENT", GameSaveData.MainGameMode.TOURNAMENT)]
+		[InlineData(2, "RANDOM_MATCH", GameSaveData.MainGameMode.RANDOM_MATCH)]
+		public void EventButtonsLeadToTheirScenesAndTournamentAndRandomMatchNeedAProfile(int no, string scene, GameSaveData.MainGameMode mode)
+		{
+			ToTitle();
+			Run("click Scene_Title ClickEventBtn", "wait 2");
+			if (no > 0)
+			{
+				Run("click Scene_EventSelect ClickEventBtn " + no, "wait 2");
+				Assert.Contains("DM: 全国遠征でプロフィールを 設定してください [OK]", Log);
+				Assert.Equal("EVENT_SELECT", GameHost.NowScene());
+				Run("click DM ClickButton 0");
+				PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
+			}
+			Run("click Scene_EventSelect ClickEventBtn " + no, "wait 2");
+			Assert.Equal(scene, GameHost.NowScene());
+			Assert.True(GameSaveData.CheckSelectMainGameMode(mode));
+			if (no == 0) Assert.Equal((int)PlayerRankingListLayer.PlayerRankingCategory.NORMAL_100_RANKING, PlayerPrefs.GetInt("DEFINE_OPEN_RANKING", -1));
+		}
+
 		/// <summary>The asset's three sample controllers on a 100-high list of 9 rows.</summary>
 		[Theory]
 		[InlineData(typeof(ItemControllerInfinite))]
