@@ -9,8 +9,13 @@ namespace Game.Tests
 {
 	public class SelectsTests : GameTest
 	{
-		/// <summary>Boot to the title and close what the start opens: login bonus, first-play help, a start ad.</summary>
-		void ToTitle() => Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3");
+		/// <summary>Boot to the title and close what the start opens: login bonus, a start ad on top, the first-play help.</summary>
+		void ToTitle()
+		{
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click RecommendNativeAd ClickClose", "wait 0.5");
+			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
+			Run("wait 3");
+		}
 
 		/// <summary>Single play: match time, both schools, then the area select.</summary>
 		void ToAreaSelect()
@@ -123,6 +128,91 @@ namespace Game.Tests
 			Assert.Equal(scene, GameHost.NowScene());
 			Assert.True(GameSaveData.CheckSelectMainGameMode(mode));
 			if (no == 0) Assert.Equal((int)PlayerRankingListLayer.PlayerRankingCategory.NORMAL_100_RANKING, PlayerPrefs.GetInt("DEFINE_OPEN_RANKING", -1));
+		}
+
+		/// <summary>From the title through the match time to the item select.</summary>
+		void ToItemSelect(string titleButton) => Run("click Scene_Title " + titleButton, "wait 2", "click Scene_MatchTimeSelect ClickDecisionBtn", "wait 2");
+
+		[Fact]
+		public void ItemGridHoldsEveryItemAndSinglePlaySavesAnOwnedPickButRefusesALockedOne()
+		{
+			ToTitle();
+			GameSaveData.AddItemHaveNum(5);
+			ToItemSelect("ClickSingleBtn");
+			ItemSelectBtn[] buttons = Object.FindObjectsOfType<ItemSelectBtn>();
+			Assert.Equal(ItemListManager.Instance.GetNum(), buttons.Length);
+			Assert.Equal(buttons.Length - 2, buttons.Count(b => !b.IsUnlock()));
+			Run("click Scene_ItemSelect ClickItemSelectBtn 5 5", "text");
+			Assert.Equal(5, GameSaveData.GetSelectItemNo());
+			Assert.Contains("itemNameText: ソックス", Log);
+			Run("click Scene_ItemSelect ClickItemSelectBtn 3 3", "click Scene_ItemSelect ClickDecisionBtn");
+			Assert.Contains("DM: 解放されていないアイテムのため 選択できません [OK]", Log);
+			Run("click DM ClickButton 0", "click Scene_ItemSelect ClickItemSelectBtn 3 3");
+			Assert.Contains("DM: ガチャで獲得することで 解放されます [閉じる] [ガチャへ]", Log);
+			Run("click DM ClickButton 0", "click Scene_ItemSelect ClickReturnBtn", "wait 2");
+			Assert.Equal("MATCH_TIME_SELECT", GameHost.NowScene());
+			Assert.Equal(0, GameSaveData.GetSelectItemNo());
+		}
+
+		[Fact]
+		public void EditModeSavesThePickToTheEditSlotAndRefusesAnItemOthersUseUp()
+		{
+			ToTitle();
+			GameSaveData.AddItemHaveNum(5);
+			GameSaveData.SetEditSchoolData(true);
+			GameSaveData.SetItemUseNumList(0, 5);
+			ToItemSelect("ClickSingleBtn");
+			Run("click Scene_ItemSelect ClickItemSelectBtn 5 5", "click Scene_ItemSelect ClickDecisionBtn");
+			Assert.Equal(5, GameSaveData.GetSchoolEditSelectItemNo());
+			Assert.Contains("DM: 他の選手がすべて使用してい るため使用できません [OK]", Log);
+			Run("click DM ClickButton 0", "click Scene_ItemSelect ClickItemSelectBtn 0 0", "click Scene_ItemSelect ClickDecisionBtn", "wait 2");
+			Assert.Equal("SCHOOL_EDIT", GameHost.NowScene());
+			Assert.Equal(0, GameSaveData.GetSchoolEditSelectItemNo());
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void MultiPlayersPickInTurnThenCpuItemsAndTheAreaSelectButton(bool vsCpu)
+		{
+			ToTitle();
+			GameSaveData.AddItemHaveNum(5);
+			GameSaveData.AddItemHaveNum(3);
+			Run("click Scene_Title ClickMultiBtn", "wait 2");
+			GameSaveData.SetIsVsCpu(vsCpu);
+			Run("click Scene_MatchTimeSelect ClickDecisionBtn", "wait 2");
+			Scene_ItemSelect scene = Object.FindObjectOfType<Scene_ItemSelect>();
+			GameObject areaButton = Field<tk2dButtonController>(scene, "areaSelectBtn").gameObject;
+			Run("click Scene_ItemSelect ClickItemSelectBtn 5 5", "click Scene_ItemSelect ClickDecisionBtn");
+			if (!vsCpu) Run("click Scene_ItemSelect ClickItemSelectBtn 3 3", "click Scene_ItemSelect ClickDecisionBtn");
+			Assert.Equal(5, GameSaveData.GetSelectItemNo(0));
+			if (vsCpu)
+			{
+				int cpuItem = GameSaveData.GetSelectItemNo(1);
+				ItemSelectBtn cpuButton = Object.FindObjectsOfType<ItemSelectBtn>()[System.Array.IndexOf(ItemListManager.Instance.GetSelectItemOrder(), cpuItem)];
+				Assert.Same(cpuButton.Button().transform, Field<Transform[]>(scene, "playerMark")[1].parent);
+				Assert.False(areaButton.activeSelf);
+				Run("click Scene_ItemSelect ClickDecisionBtn");
+			}
+			else Assert.Equal(3, GameSaveData.GetSelectItemNo(1));
+			Assert.True(areaButton.activeSelf);
+			Run("click Scene_ItemSelect ClickAreaSelectBtn", "wait 2");
+			Assert.Equal("AREA_SELECT", GameHost.NowScene());
+		}
+
+		[Fact]
+		public void DragMovesTheItemGridWithinItsEnds()
+		{
+			ToTitle();
+			ToItemSelect("ClickSingleBtn");
+			ScrollManager scroll = Object.FindObjectOfType<ScrollManager>();
+			float end = -(((ItemListManager.Instance.GetNum() + 1) / 2) - 3) * 48f;
+			Drag(scroll, -100);
+			Assert.InRange(scroll.scrollObj.transform.localPosition.x, end, -90);
+			Drag(scroll, -1000);
+			Assert.Equal(end, scroll.scrollObj.transform.localPosition.x);
+			Drag(scroll, 1000);
+			Assert.Equal(0, scroll.scrollObj.transform.localPosition.x);
 		}
 
 		/// <summary>The asset's three sample controllers on a 100-high list of 9 rows.</summary>
