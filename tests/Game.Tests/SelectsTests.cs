@@ -71,7 +71,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AreaButtonsSaveTheAreaAndTheArrowsAndDragsTurnThePages()
+		public void AreaButtonsSaveTheAreaArrowsAndDragsTurnThePagesAndTheNativePanelStartsTheMatch()
 		{
 			ToAreaSelect();
 			Assert.Equal("AREA_SELECT", GameHost.NowScene());
@@ -91,6 +91,10 @@ namespace Game.Tests
 			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
 			Drag(scroll, 5);
 			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
+			Run("click Scene_AreaSelect ClickDecisionBtn", "wait 1");
+			Assert.True(AdManager.Instance.IsShowNativeAd(0));
+			Run("wait 8", "click NativeAd_0 ClickStart", "wait 2");
+			Assert.Equal("MAIN_GAME", GameHost.NowScene());
 		}
 
 		[Fact]
