@@ -9,14 +9,6 @@ namespace Game.Tests
 {
 	public class SelectsTests : GameTest
 	{
-		/// <summary>Boot to the title and close what the start opens: login bonus, a start ad on top, the first-play help.</summary>
-		void ToTitle()
-		{
-			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click RecommendNativeAd ClickClose", "wait 0.5");
-			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
-			Run("wait 3");
-		}
-
 		/// <summary>Single play: match time, both schools, then the area select.</summary>
 		void ToAreaSelect()
 		{
