@@ -74,6 +74,7 @@ namespace Game.Tests
 			Assert.InRange(GameSaveData.GetSelectArea(), 0, 9);
 			Run("click Scene_AreaSelect ClickRightArrowBtn", "wait 1");
 			Assert.Equal(1, scroll.GetNowAnchorNo());
+			Assert.Equal("2", Field<tk2dSpriteController>(Object.FindObjectOfType<Scene_AreaSelect>(), "nowPage").TextureName);
 			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
 			Tap();
 			Run("click Scene_AreaSelect ClickRightArrowBtn", "wait 1");
