@@ -30,11 +30,15 @@ namespace Game.Tests
 			if (typeof(Scene_Tournament).Assembly.GetType("Scene_MainGame") == null) Engine.RegisterPrefab("Scene_MainGame", () => new GameObject("Scene_MainGame"));
 		}
 
-		/// <summary>Event select's tournament button (issue 8): the mode, then the scene.</summary>
-		void OpenTournament(float wait = 3)
+		/// <summary>Event select, then its tournament button.</summary>
+		void OpenTournament(float wait = 3) => Run("click SceneManager NextScene EVENT_SELECT OUT false 0", "wait 2", "click Scene_EventSelect ClickEventBtn 1", "wait " + wait);
+
+		/// <summary>The tournament status that event select shows.</summary>
+		string EventStatus()
 		{
-			SetSelectMainGameMode(MainGameMode.TOURNAMENT);
-			Run("click SceneManager NextScene TOURNAMENT OUT false 0", "wait " + wait);
+			Run("click SceneManager NextScene EVENT_SELECT OUT false 0", "wait 2");
+			Scene_EventSelect e = Engine.SceneObjects().Select(g => g.GetComponent<Scene_EventSelect>()).First(c => c != null && c.isActiveAndEnabled);
+			return Field<TMPro.TextMeshPro[]>(e, "jointText")[Field<GameObject[]>(e, "tournamentDataObj")[0].activeSelf ? 0 : 1].text;
 		}
 
 		/// <summary>First entry: the opening (tap), school 1 chosen on the school select, the navigator (tap), the name roulette.</summary>
@@ -100,17 +104,11 @@ namespace Game.Tests
 			Run("click Scene_Tournament ClickReturnBtn", "wait 3");
 			Assert.Equal("EVENT_SELECT", GameHost.NowScene());
 			Restart();
-			SignUpAgain();
+			ToTitle();
 			OpenTournament(4);
 			Assert.Equal(bracket, Enumerable.Range(0, 8).Select(School));
 			Assert.Equal(me, GetTournamentPtNo());
 			Assert.Equal(bracket, Field<TournamentSchoolData[]>(Scene, "schoolData").Select(p => Field<TMPro.TextMeshPro[]>(p, "schoolNameText")[0].text));
-		}
-
-		void SignUpAgain()
-		{
-			ToTitle();
-			if (typeof(Scene_Tournament).Assembly.GetType("Scene_MainGame") == null) Engine.RegisterPrefab("Scene_MainGame", () => new GameObject("Scene_MainGame"));
 		}
 
 		[Fact]
@@ -213,6 +211,16 @@ namespace Game.Tests
 			Assert.Equal(items + 1, GetItemHaveNum(item));
 			foreach (var u in GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_NEED_NUM) Assert.Equal(u.Value <= 1, GetUniformHaveNum(u.Key) > 0);
 			Assert.False(IsTournamentPt());
+			// The reward dialog: the national points and win count, then the page of the uniform just unlocked.
+			Run("wait 6");
+			Tap();
+			Run("wait 1");
+			TournamentRewardDialog dialog = Field<TournamentRewardDialog>(Scene, "tournamentRewardDialog");
+			Assert.Equal(("3000P", "1回"), (Field<TMPro.TextMeshPro[]>(dialog, "pointText")[0].text, Field<TMPro.TextMeshPro[]>(dialog, "tournamentVictoryNumText")[0].text));
+			Assert.Equal("nationalResultDialog", dialog.GetDialog().name);
+			Run("click TournamentRewardDialog ClickPageChange");
+			Assert.Equal("uniformPage0", dialog.GetDialog().name);
+			Assert.Equal(1, PlayerPrefs.GetInt("PREF_UNIFORM_GET_DIALOG_37"));
 		}
 
 		[Fact]
@@ -246,26 +254,25 @@ namespace Game.Tests
 		{
 			Enter();
 			Play(1, 0);
-			Assert.True(IsTournamentPt());
+			Assert.Equal("参加中", EventStatus());
 			// The next day, in the middle of the prefectural event: a forfeit, and two days until the next series.
 			Server.ClockOffset = TimeSpan.FromDays(1);
-			OpenTournament(20);
+			Run("click Scene_EventSelect ClickEventBtn 1", "wait 20");
 			Assert.Contains("大会の途中で日をまたいだので敗退", Log);
 			Assert.True(IsTournamentLose());
 			Assert.False(IsTournamentPt());
 			Assert.True(GetTournamentResultPoint(0, 1, GetTournamentPtNo() / 4, TournamentType.MAX) < 0);
-			// What event select shows ("開催まであと 2 日"): not taking part, nothing held, two days to go.
-			Assert.Equal(TournamentType.MAX, CheckNeedTournamentOpponent(Clock));
-			Assert.Equal(2, CheckNextTournamentOpenDays(Clock));
 			Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1");
 			Assert.Contains("DM: 次の大会は2日後に 開催されます 今しばらくお待ち下さい [OK]", Log);
+			Assert.Equal("開催まであと 2 日", EventStatus());
 
-			// Three days after the opening a new series is held ("開催中") and starts with the school choice.
+			// Three days after the opening a new series is held and starts with the school choice.
 			Server.ClockOffset = TimeSpan.FromDays(3);
+			// Any server answer brings the game's clock to the server's.
 			SingletonCustom<NiftyNetwork>.Instance.CallLogin(d => { });
 			Run("wait 1");
-			Assert.Equal(TournamentType.PREFECTURAL_COMPE, CheckNeedTournamentOpponent(Clock));
-			OpenTournament(8);
+			Assert.Equal("開催中", EventStatus());
+			Run("click Scene_EventSelect ClickEventBtn 1", "wait 8");
 			Assert.Contains("新しい大会へ進める", Log);
 			Assert.False(IsTournamentLose());
 			Assert.Equal(Clock.Date, GetTournamentOpenDay().Date);
