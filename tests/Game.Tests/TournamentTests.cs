@@ -53,9 +53,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>A later day's event: the opening (tap), the navigator (tap), the roulette.</summary>
-		void NextDay(int days = 1)
+		void NextDay()
 		{
-			Server.ClockOffset += TimeSpan.FromDays(days);
+			Server.ClockOffset += TimeSpan.FromDays(1);
 			OpenTournament(8);
 			Tap();
 			Run("wait 3");
@@ -176,6 +176,8 @@ namespace Game.Tests
 			Assert.Equal(points + 1000, GetHavePoint());
 			Assert.Equal(1, GetTournamentVictoryNum(TournamentType.PREFECTURAL_COMPE));
 			Run("wait 6");
+			Assert.Contains("AudioSource.Play: tournament_victory", Log);
+			Assert.True(Field<FireWorksManager>(Field<VictoryProduction>(Scene, "victoryProduction"), "fireWorksManager").transform.childCount > 4);
 			Tap();
 			Run("wait 1");
 			TournamentRewardDialog dialog = Field<TournamentRewardDialog>(Scene, "tournamentRewardDialog");
@@ -185,7 +187,7 @@ namespace Game.Tests
 			Assert.Contains("PointGetProduction: +1000P", Log);
 			Tap();
 			Run("wait 1");
-			Assert.Contains(Log, l => l.StartsWith("DM: ") && l.Contains("明日開催されます"));
+			Assert.Contains(Log, l => l.StartsWith("DM: ") && l.Contains("大会は 明日開催されます"));
 			Assert.Equal(points + 1000, GetHavePoint());
 			OpenTournament(4);
 			Assert.Equal(points + 1000, GetHavePoint());
@@ -319,6 +321,41 @@ namespace Game.Tests
 			Assert.Equal(new[] { "open", "match", "win", "match", "lose_regret", "lose_encourage" },
 				shown.Select(x => pairs[x.l].Split("tournament_")[1].TrimEnd('0', '1', '2', '3', '4').TrimEnd('_')));
 			foreach (var (l, i) in shown) Assert.Equal(pairs[l], Log.Skip(i + 1).First(x => voiceNames.Contains(x)));
+		}
+
+		[Fact]
+		public void AFailedRivalSearchOffersTheTitleOrARetry()
+		{
+			SignUp();
+			Server.Down = true;
+			OpenTournament();
+			Assert.Contains("DM: 通信に失敗しました 通信環境のよい場所 でお試しください [タイトル] [リトライ]", Log);
+			Assert.False(IsLoadTournamentOpponent(TournamentType.PREFECTURAL_COMPE));
+			Server.Down = false;
+			Run("click DM ClickButton 1", "wait 2");
+			Assert.Contains("対戦相手データを引っ張ってきた", Log);
+		}
+
+		[Fact]
+		public void TheScheduleHoldsOneEventADayAndANewSeriesFromTheThirdDay()
+		{
+			DateTime open = new DateTime(2026, 12, 1, 23, 0, 0);
+			SetTournamentOpenDay(open);
+			SetLoadTournamentOpponent(true, TournamentType.PREFECTURAL_COMPE);
+			// Not taking part: the series started at 23:00 counts that day as its first, the next series opens on day 3.
+			Assert.Equal(new[] { 3, 2, 1, 0 }, Enumerable.Range(0, 4).Select(d => CheckNextTournamentOpenDays(open.Date.AddDays(d).AddHours(1))));
+			Assert.Equal(TournamentType.PREFECTURAL_COMPE, CheckNeedTournamentOpponent(open.AddDays(3)));
+			Assert.Equal(TournamentType.MAX, CheckNeedTournamentOpponent(open.AddDays(2)));
+			// Taking part and the prefectural final won: the regional event is held from the next day on.
+			SetTournamentPt(true, false);
+			SetTournamentPtNo(0, TournamentType.MAX, false);
+			SetTournamentBattleResult(1, 0, 2, 0, TournamentType.MAX, false);
+			SetTournamentBattled(true, 2, 0, TournamentType.MAX);
+			Assert.False(CheckNextTournamentOpenDay(open.AddMinutes(59)));
+			Assert.Equal(TournamentType.MAX, CheckNeedTournamentOpponent(open.AddMinutes(59)));
+			Assert.True(CheckNextTournamentOpenDay(open.AddHours(1)));
+			Assert.Equal(TournamentType.REGIONAL_COMPE, CheckNeedTournamentOpponent(open.AddHours(1)));
+			Assert.Equal(TournamentType.REGIONAL_COMPE, CheckNeedTournamentOpponent(open.AddDays(2)));
 		}
 	}
 }
