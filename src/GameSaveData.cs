@@ -143,7 +143,9 @@ public static class GameSaveData
 	public static int GetPlayerNum() { return isVsCpu ? 1 : GlobalDefine.synchroMax; }
 	public static int GetCpuNum() { return GlobalDefine.synchroMax - GetPlayerNum(); }
 	public static void SetFirstPlayerFirstAttack(bool _first) { isFirstPlayerFirstAttack = _first; }
+	public static bool IsFirstPlayerFirstAttack() { return isFirstPlayerFirstAttack; }
 	public static void SetSelectMatchTimeIndex(int _index) { matchTimeIndex = _index; }
+	public static int GetSelectMatchTimeIndex() { return matchTimeIndex; }
 	public static int GetSelectArea() { return GetInt("SELECT_AREA"); }
 	public static void SetSelectArea(int _area, bool _save = false) { SetInt("SELECT_AREA", _area, _save); }
 	public static int GetCpuStrength() { return GetInt("CPU_STRENGTH", (int)CpuStrenght.WEAK); }

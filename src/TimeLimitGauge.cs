@@ -1,4 +1,3 @@
-using TrueSync;
 using UnityEngine;
 
 public class TimeLimitGauge : MonoBehaviour
