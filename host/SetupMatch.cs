@@ -15,7 +15,12 @@ namespace Host
 		public static void Register()
 		{
 			Engine.RegisterPrefab("Scene_MainGame", BuildMainGame);
-			Engine.RegisterPrefab("PauseManager", () => Pairs(Engine.Build<PauseManager>()).gameObject);
+			Engine.RegisterPrefab("PauseManager", () =>
+			{
+				PauseManager pause = Pairs(Engine.Build<PauseManager>());
+				Under(pause, "pauseObj", typeof(PauseManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.Name).Where(n => n != "pauseObj").ToArray());
+				return pause.gameObject;
+			});
 			Engine.RegisterPrefab("ResultManager", () => Pairs(Engine.Build<ResultManager>()).gameObject);
 			foreach (string name in new[] { "WinEffect", "LoseEffect", "DrawEffect", "ReMatchEffect" }) Engine.RegisterPrefab(name, () => new GameObject(name));
 		}
@@ -29,7 +34,10 @@ namespace Host
 				g.SetActive(true);
 				Pairs(g.GetComponent(t));
 			}
-			ControllerManager controller = root.GetComponentInChildren<ControllerManager>();
+			GameUiManager ui = root.GetComponentInChildren<GameUiManager>(true);
+			Under(ui, "addScoreObj", "addScoreSchoolNameText", "addScoreGroup", "hyphen", "addScorePlayer0", "addScorePlayer1", "addBeforeScoreGroup", "addBeforeScorePlayer0", "addBeforeScorePlayer1");
+			Under(ui, "halfTimeScoreObj", "halfTimeTex", "halfTimeSchoolNameText", "halfTimeScorePlayer0", "halfTimeScorePlayer1", "halfTimeHyphen");
+			ControllerManager controller = root.GetComponentInChildren<ControllerManager>(true);
 			var sticks = new ControllerManager.StickObj[2];
 			for (int i = 0; i < sticks.Length; i++)
 			{
@@ -37,9 +45,23 @@ namespace Host
 				back.SetParent(controller.transform, false);
 				sticks[i] = new ControllerManager.StickObj { back = back, stick = Child(back, "stick"), button = Child(back, "button") };
 			}
-			Set(controller, "stickObj", sticks);
-			Set(controller, "touchArea", null);
+			SceneSetup.Set(controller, "stickObj", sticks);
+			SceneSetup.Set(controller, "touchArea", null);
 			return root;
+		}
+
+		/// <summary>Puts the objects of the fields under the object of the parent field, which starts hidden.</summary>
+		static void Under(Component c, string parent, params string[] fields)
+		{
+			FieldInfo F(string n) => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			GameObject p = (GameObject)F(parent).GetValue(c);
+			p.SetActive(false);
+			foreach (string n in fields)
+			{
+				object v = F(n).GetValue(c);
+				foreach (object o in v is Array a ? a.Cast<object>() : new[] { v })
+					if (o is Component oc) oc.transform.SetParent(p.transform, false); else if (o is GameObject og) og.transform.SetParent(p.transform, false);
+			}
 		}
 
 		static Transform Child(Transform parent, string name)
@@ -48,9 +70,6 @@ namespace Host
 			t.SetParent(parent, false);
 			return t;
 		}
-
-		static void Set(object target, string field, object value) =>
-			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 
 		/// <summary>Gives every serialized array of objects two entries (blank placeholder children where none is set).</summary>
 		static T Pairs<T>(T c) where T : Component

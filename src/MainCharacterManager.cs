@@ -114,7 +114,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 		ControllerManager controller = SingletonCustom<ControllerManager>.Instance;
 		int no = _chara.TeamNo;
 		if (controller.IsMove(no)) {
-			_chara.Move(controller.GetMoveDir(no) * GetStickSign(no), controller.GetMoveLength(no));
+			_chara.Move(controller.GetMoveDir(no), controller.GetMoveLength(no));
 		}
 		if (controller.IsTap(no)) {
 			if (GetHaveBallChara() == _chara) {
@@ -149,7 +149,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 		restartTime += Time.deltaTime;
 		if (IsPlayer(no)) {
 			if (controller.IsMove(no)) {
-				chara.SetPos(chara.GetPos(), controller.GetMoveDir(no) * GetStickSign(no));
+				chara.SetPos(chara.GetPos(), controller.GetMoveDir(no));
 			}
 			if (controller.IsTap(no)) {
 				controller.ResetTapData(no);
@@ -299,14 +299,6 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 	private float GetCpuSpeedRate()
 	{
 		return 0.8f + 0.05f * GameSaveData.GetCpuStrength();
-	}
-
-	/// <summary>
-	/// 対戦モードのプレイヤー2は向かい側から見るのでスティックが逆
-	/// </summary>
-	private float GetStickSign(int _playerNo)
-	{
-		return (_playerNo == 1 && GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI)) ? -1.0f : 1.0f;
 	}
 
 	private float GetTapPower(int _playerNo)

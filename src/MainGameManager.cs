@@ -20,7 +20,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 	}
 
 	/// <summary>試合時間の番号ごとの前後半それぞれの長さ（秒）</summary>
-	private static readonly float[] HALF_TIME = { 60.0f, 90.0f, 120.0f };
+	private static readonly float[] HALF_TIME = { 30.0f, 60.0f, 90.0f };
 	/// <summary>前後半それぞれの表示上の長さ（分）</summary>
 	private const float HALF_MINUTES = 45.0f;
 	/// <summary>ゴールとハーフタイムの後、キックオフまでの時間</summary>

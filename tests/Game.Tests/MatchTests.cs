@@ -1,0 +1,139 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MatchTests : GameTest
+	{
+		static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+		static CharacterScript[] Team(int team) => Object.FindObjectsOfType<CharacterScript>().Where(c => c.TeamNo == team).ToArray();
+
+		/// <summary>From the title with the mode's button to a started match (match time 0: 30 s halves).</summary>
+		void StartMatch(string modeButton, System.Action settings = null)
+		{
+			Random.InitState(3);
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3");
+			Run("click Scene_Title " + modeButton, "wait 2");
+			settings?.Invoke();
+			Run("click SceneManager NextScene MAIN_GAME OUT false 0", "wait 2");
+			Assert.Equal("MAIN_GAME", Host.GameHost.NowScene());
+		}
+
+		[Fact]
+		public void SingleMatchRunsThroughHalfTimeToTheResultOfTheRealScore()
+		{
+			StartMatch("ClickSingleBtn");
+			Run("wait 40");
+			Assert.False(Find<MainGameManager>().IsFirstHalf());
+			Assert.Contains(Log, l => l.StartsWith("halfTimeSchoolNameText0: "));
+			Run("wait 60", "text");
+			GameUiManager ui = Find<GameUiManager>();
+			var goals = new[] { Find<MainGameManager>().GetGoalDataListTeam(0), Find<MainGameManager>().GetGoalDataListTeam(1) };
+			Assert.True(goals[0].Length + goals[1].Length > 0);
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Equal(goals[i].Length, ui.GetTotalScore(i));
+				Assert.Contains("playerScore" + i + ": " + goals[i].Length, Log);
+			}
+			Assert.NotNull(Find<ResultManager>());
+			string effect = goals[0].Length > goals[1].Length ? "WinEffect" : goals[0].Length < goals[1].Length ? "LoseEffect" : "DrawEffect";
+			Assert.NotNull(GameObject.Find(effect + "(Clone)"));
+			Assert.Contains(Log, l => l.StartsWith("goalCharaTimeList1: ") && l.Contains(goals[1].Last().isOwn ? "O.G" : goals[1].Last().chara.GetName()));
+		}
+
+		[Fact]
+		public void MultiMatchGivesEachTeamToItsOwnPlayersTouches()
+		{
+			StartMatch("ClickMultiBtn");
+			Assert.True(Find<MainCharacterManager>().IsPlayer(0) && Find<MainCharacterManager>().IsPlayer(1));
+			// team 1 kicks off; player 2 (top half) taps and the kick-off is taken at once
+			Touch(new Vector3(200, 1000), new Vector3(200, 1000), 0.3f);
+			Assert.Null(Find<BallManager>().GetHaveChara());
+			Assert.True(Find<BallManager>().GetVelocity().magnitude > 5);
+			// each player's stick (left of their own view) runs one of their own team the way it is dragged
+			Run("wait 4");
+			float[] x0 = Team(0).Select(c => c.GetPos().x).ToArray(), x1 = Team(1).Select(c => c.GetPos().x).ToArray();
+			Touch(new Vector3(100, 300), new Vector3(185, 300), 1.0f);
+			Assert.Contains(Team(0).Select((c, i) => c.GetPos().x - x0[i]), d => d > 4);
+			Touch(new Vector3(650, 1000), new Vector3(565, 1000), 1.0f);
+			Assert.Contains(Team(1).Select((c, i) => x1[i] - c.GetPos().x), d => d > 4);
+		}
+
+		[Fact]
+		public void WatchingModeLetsTheCpuPlayBothTeamsToAResult()
+		{
+			StartMatch("ClickSingleBtn", () => MainCharacterManager.SetGameWatchingMode(true));
+			Assert.False(Find<MainCharacterManager>().IsPlayer(0) || Find<MainCharacterManager>().IsPlayer(1));
+			Run("wait 100");
+			Assert.NotNull(Find<ResultManager>());
+			Assert.True(Find<GameUiManager>().GetTotalScore(0) + Find<GameUiManager>().GetTotalScore(1) > 0);
+		}
+
+		[Fact]
+		public void PauseStopsTheMatchShowsTheScoreAndCloseResumesIt()
+		{
+			StartMatch("ClickSingleBtn");
+			Run("wait 20", "click Scene_MainGame ClickPauseButton", "text");
+			Assert.True(Find<PauseManager>().IsShow());
+			Vector3 pos = Team(1)[9].GetPos();
+			Run("wait 3");
+			Assert.Equal(pos, Team(1)[9].GetPos());
+			int score = Find<GameUiManager>().GetTotalScore(1);
+			Assert.Contains("goalTimeList1: " + string.Join(System.Environment.NewLine, Find<MainGameManager>().GetGoalDataListTeam(1).Select(g => "<color=#F9E00FFF>前半" + (int)g.time + "分</color>")), Log);
+			Run("click PauseManager ClickCloseButton", "wait 1");
+			Assert.False(Find<PauseManager>().IsShow());
+			Assert.NotEqual(pos, Team(1)[9].GetPos());
+			Run("click Scene_MainGame ClickPauseButton", "click PauseManager ClickTitleButton", "click DM ClickButton 0", "wait 2");
+			Assert.Equal("TITLE", Host.GameHost.NowScene());
+		}
+
+		[Fact]
+		public void TitleFromPauseInATournamentForfeitsTheMatch()
+		{
+			StartMatch("ClickSingleBtn", () => GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.TOURNAMENT));
+			Run("click Scene_MainGame ClickPauseButton", "click PauseManager ClickTitleButton", "click DM ClickButton 1");
+			Assert.True(Find<PauseManager>().IsShow());
+			Run("click PauseManager ClickTitleButton", "click DM ClickButton 0", "wait 2");
+			Assert.Equal("TITLE", Host.GameHost.NowScene());
+			Assert.Equal(1, GameSaveData.GetTournamentBattleResult(-1, -1));
+		}
+
+		[Theory]
+		[InlineData("ClickTitleButton", "TITLE")]
+		[InlineData("ClickRtnButton", "TITLE")]
+		[InlineData("ClickRetryButton", "MAIN_GAME")]
+		public void ResultButtonsShareAndLeaveForTheirScene(string button, string scene)
+		{
+			StartMatch("ClickSingleBtn");
+			Run("wait 80", "click ResultManager ClickLineButton", "click ResultManager ClickTwitterButton");
+			Assert.Contains(Log, l => l.StartsWith("OpenURL: http://line.naver.jp/"));
+			Assert.Contains(Log, l => l.StartsWith("Twitter.Post: "));
+			ResultManager result = Find<ResultManager>();
+			Run("click ResultManager " + button, "wait 3");
+			Assert.Equal(scene, Host.GameHost.NowScene());
+			Assert.True(result == null);
+			if (scene == "MAIN_GAME") Assert.Equal(0, Find<GameUiManager>().GetTotalScore(0) + Find<GameUiManager>().GetTotalScore(1));
+		}
+
+		[Theory]
+		[InlineData(true, 0)]
+		[InlineData(false, 1)]
+		public void TheSideThatWonTheFirstAttackKicksOff(bool playerFirst, int team)
+		{
+			StartMatch("ClickSingleBtn", () => GameSaveData.SetFirstPlayerFirstAttack(playerFirst));
+			Assert.Equal(team, Find<BallManager>().GetHaveChara().TeamNo);
+			Assert.Equal(Vector3.zero, Find<BallManager>().GetHaveChara().GetPos());
+		}
+
+		void Touch(Vector3 from, Vector3 to, float seconds)
+		{
+			Input.SetMouse(true, from);
+			Run("wait 0.1");
+			Input.SetMouse(true, to);
+			Run("wait " + seconds);
+			Input.SetMouse(false, to);
+			Run("wait 0.04");
+		}
+	}
+}
