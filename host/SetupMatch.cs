@@ -18,7 +18,7 @@ namespace Host
 			Engine.RegisterPrefab("PauseManager", () =>
 			{
 				PauseManager pause = Pairs(Engine.Build<PauseManager>());
-				Under(pause, "pauseObj", typeof(PauseManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.Name).Where(n => n != "pauseObj").ToArray());
+				Under(pause, "pauseObj", typeof(PauseManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Select(f => f.Name).Where(n => n != "pauseObj").ToArray());
 				return pause.gameObject;
 			});
 			Engine.RegisterPrefab("ResultManager", () => Pairs(Engine.Build<ResultManager>()).gameObject);

@@ -64,7 +64,7 @@ public class TimeLimitGauge : MonoBehaviour
         else
         {
             showPosOffset[0] = 60f;
-            showPosOffset[0] = 60f;
+            showPosOffset[1] = 60f;
         }
     }
 

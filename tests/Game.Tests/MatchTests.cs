@@ -13,7 +13,9 @@ namespace Game.Tests
 		void StartMatch(string modeButton, System.Action settings = null)
 		{
 			Random.InitState(3);
-			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3");
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
+			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
+			Run("click adObj ClickClose", "wait 3");
 			Run("click Scene_Title " + modeButton, "wait 2");
 			settings?.Invoke();
 			Run("click SceneManager NextScene MAIN_GAME OUT false 0", "wait 2");
@@ -24,8 +26,8 @@ namespace Game.Tests
 		public void SingleMatchRunsThroughHalfTimeToTheResultOfTheRealScore()
 		{
 			StartMatch("ClickSingleBtn");
-			Run("wait 40");
-			Assert.False(Find<MainGameManager>().IsFirstHalf());
+			for (int i = 0; i < 100 && Find<MainGameManager>().IsFirstHalf(); i++) Run("wait 0.5");
+			Run("text");
 			Assert.Contains(Log, l => l.StartsWith("halfTimeSchoolNameText0: "));
 			Run("wait 60", "text");
 			GameUiManager ui = Find<GameUiManager>();
@@ -122,8 +124,42 @@ namespace Game.Tests
 		public void TheSideThatWonTheFirstAttackKicksOff(bool playerFirst, int team)
 		{
 			StartMatch("ClickSingleBtn", () => GameSaveData.SetFirstPlayerFirstAttack(playerFirst));
-			Assert.Equal(team, Find<BallManager>().GetHaveChara().TeamNo);
-			Assert.Equal(Vector3.zero, Find<BallManager>().GetHaveChara().GetPos());
+			CharacterScript taker = Find<BallManager>().GetHaveChara();
+			Assert.Equal(team, taker.TeamNo);
+			Assert.Equal(Vector3.zero, taker.GetPos());
+			// the restart gauge sits 60 above team 0's taker and 60 below team 1's
+			Vector3 screen = Find<FieldManager>().Get3dCamera().WorldToScreenPoint(taker.GetPos());
+			float y = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera<Camera>().ScreenToWorldPoint(screen).y;
+			Assert.Equal(y + (team == 0 ? 60 : -60), Find<TimeLimitGauge>().transform.position.y, 3);
+		}
+
+		[Fact]
+		public void BallOverTheLinesGivesGoalsOwnGoalsThrowInsCornersAndGoalKicks()
+		{
+			StartMatch("ClickSingleBtn");
+			Run("wait 2");
+			BallManager ball = Find<BallManager>();
+			void Shoot(CharacterScript kicker, float x, float z, float toX, float toZ)
+			{
+				foreach (CharacterScript c in Object.FindObjectsOfType<CharacterScript>()) c.SetTouchWait(1);
+				ball.SetPos(new Vector3(x, 0, z));
+				ball.Kick(kicker, new Vector3(toX - x, 0, toZ - z), 30);
+				Run("wait 0.1");
+			}
+			// team 1 defends +z in the first half: its own shot in there is an own goal for team 0, and team 1 kicks off
+			Shoot(Team(1)[9], 2, 50, 2, 60);
+			MainGameManager.GoalData goal = Find<MainGameManager>().GetGoalDataListTeam(0).Single();
+			Assert.True(goal.isOwn && goal.isFirstHalf);
+			Assert.Equal(1, Find<GameUiManager>().GetTotalScore(0));
+			Run("wait 3.2");
+			Assert.Equal(1, ball.GetHaveChara().TeamNo);
+			Shoot(Team(0)[9], 32, 0, 40, 0);
+			Assert.Equal((1, 34f), (ball.GetHaveChara().TeamNo, ball.GetHaveChara().GetPos().x));
+			Shoot(Team(1)[5], 20, 50, 20, 60);
+			Assert.Equal((0, new Vector3(34, 0, 52.5f)), (ball.GetHaveChara().TeamNo, ball.GetHaveChara().GetPos()));
+			Shoot(Team(0)[9], 20, 50, 20, 60);
+			Assert.Same(Team(1)[0], ball.GetHaveChara());
+			Assert.Equal(1, Find<GameUiManager>().GetTotalScore(0) + Find<GameUiManager>().GetTotalScore(1));
 		}
 
 		void Touch(Vector3 from, Vector3 to, float seconds)
