@@ -165,6 +165,10 @@ public class NativeAdManager : MonoBehaviour
 	public void LoadStart( System.Action _callBack = null )
 	{
 		callBack = _callBack;
+		if( !IsActive() )
+		{
+			OpenLayer();                // ロード中～開始ボタンはこのパネルが最前面
+		}
 		loadTime = 0.0f;                // ロードタイムをリセット
 		isLoad = true;                  // ロード中のフラグを立てる
 		if( DebugManager.Instance.IsDebug( DebugManager.DEBUG_TYPE.MAX ) )
@@ -229,6 +233,10 @@ public class NativeAdManager : MonoBehaviour
 		if( _openLayer )
 		{
 		 	OpenLayer();
+		}
+		else if( !_flg && IsActive() )
+		{
+			SingletonCustom<SceneManager>.Instance.CloseComplete();	// 閉じたら下のレイヤーに戻す
 		}
 
 		SetNativeObjActive( true );

@@ -927,6 +927,10 @@ public class ScrollManager : StateBaseClass
         scrollObj.transform.localPosition = autoScrollPos;
     }
     /// <summary>
+    /// 強制的に移動するための処理 始点に直に移動
+    /// </summary>
+    public void MovePos() { MovePos(startPos.x, startPos.y, startPos.z); }
+    /// <summary>
     /// 強制的に移動するための処理 指定アンカーに直に移動
     /// </summary>
     public void MovePos(int _anchorNo)
@@ -1012,7 +1016,7 @@ public class ScrollManager : StateBaseClass
         SetEndAnchorPos(_localPos.x, _localPos.y, _localPos.z);
     }
 
-    public void SetEndAnchorPos(float _localx,float _localy,float _localz)
+    public void SetEndAnchorPos(float _localx,float _localy,float _localz = 0)
     {
         if (endAnchor != null)
         {
