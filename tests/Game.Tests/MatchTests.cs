@@ -9,14 +9,17 @@ namespace Game.Tests
 		static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 		static CharacterScript[] Team(int team) => Object.FindObjectsOfType<CharacterScript>().Where(c => c.TeamNo == team).ToArray();
 
-		/// <summary>From the title with the mode's button to a started match (match time 0: 30 s halves).</summary>
-		void StartMatch(string modeButton, System.Action settings = null)
+		/// <summary>From the title: the mode's button, match time 0 (30 s halves), the schools of both sides (the extra
+		/// commands before the picks), then the match (the area select and its start button are issue 8's).</summary>
+		void StartMatch(string modeButton, System.Action settings = null, params string[] beforePicks)
 		{
 			Random.InitState(3);
 			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
 			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
-			Run("click adObj ClickClose", "wait 3");
-			Run("click Scene_Title " + modeButton, "wait 2");
+			Run("click adObj ClickClose", "wait 3", "click Scene_Title " + modeButton, "wait 2", "click Scene_MatchTimeSelect ClickMatchTimeBtn 0", "wait 2");
+			Run(beforePicks);
+			Run("click Scene_SchoolEditSelect ClickSelectBtn 0", "click Scene_SchoolEditSelect ClickDecisionBtn",
+				"click Scene_SchoolEditSelect ClickSchoolBtnOther", "click Scene_SchoolEditSelect ClickDecisionBtn");
 			settings?.Invoke();
 			Run("click SceneManager NextScene MAIN_GAME OUT false 0", "wait 2");
 			Assert.Equal("MAIN_GAME", Host.GameHost.NowScene());
@@ -65,7 +68,7 @@ namespace Game.Tests
 		[Fact]
 		public void WatchingModeLetsTheCpuPlayBothTeamsToAResult()
 		{
-			StartMatch("ClickSingleBtn", () => MainCharacterManager.SetGameWatchingMode(true));
+			StartMatch("ClickSingleBtn", null, "click Scene_SchoolEditSelect ClickGameWatchingBtn", "click DM ClickButton 0");
 			Assert.False(Find<MainCharacterManager>().IsPlayer(0) || Find<MainCharacterManager>().IsPlayer(1));
 			Run("wait 100");
 			Assert.NotNull(Find<ResultManager>());
@@ -76,14 +79,17 @@ namespace Game.Tests
 		public void PauseStopsTheMatchShowsTheScoreAndCloseResumesIt()
 		{
 			StartMatch("ClickSingleBtn");
-			Run("wait 20", "click Scene_MainGame ClickPauseButton", "text");
+			MainGameManager game = Find<MainGameManager>();
+			for (int i = 0; i < 120 && game.GetGoalDataListTeam(1).Length == 0; i++) Run("wait 0.5");
+			Run("click Scene_MainGame ClickPauseButton", "text");
 			Assert.True(Find<PauseManager>().IsShow());
 			Vector3 pos = Team(1)[9].GetPos();
 			Run("wait 3");
 			Assert.Equal(pos, Team(1)[9].GetPos());
-			int score = Find<GameUiManager>().GetTotalScore(1);
-			Assert.Contains("goalTimeList1: " + string.Join(System.Environment.NewLine, Find<MainGameManager>().GetGoalDataListTeam(1).Select(g => "<color=#F9E00FFF>前半" + (int)g.time + "分</color>")), Log);
-			Run("click PauseManager ClickCloseButton", "wait 1");
+			MainGameManager.GoalData goal = game.GetGoalDataListTeam(1).Single();
+			Assert.Contains("goalTimeList1: <color=#F9E00FFF>" + (goal.isFirstHalf ? "前半" : "後半") + (int)goal.time + "分</color>", Log);
+			Assert.Contains("goalCharaTimeList1: " + (goal.isOwn ? "<color=#E94173FF>O.G</color>" : goal.chara.GetName()), Log);
+			Run("click PauseManager ClickCloseButton", "wait 4");
 			Assert.False(Find<PauseManager>().IsShow());
 			Assert.NotEqual(pos, Team(1)[9].GetPos());
 			Run("click Scene_MainGame ClickPauseButton", "click PauseManager ClickTitleButton", "click DM ClickButton 0", "wait 2");
