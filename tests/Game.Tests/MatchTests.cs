@@ -13,6 +13,14 @@ namespace Game.Tests
 		/// commands before the picks), then the match (the area select and its start button are issue 8's).</summary>
 		void StartMatch(string modeButton, System.Action settings = null, params string[] beforePicks)
 		{
+			PickSchools(modeButton, beforePicks);
+			settings?.Invoke();
+			Run("click SceneManager NextScene MAIN_GAME OUT false 0", "wait 2");
+			Assert.Equal("MAIN_GAME", Host.GameHost.NowScene());
+		}
+
+		void PickSchools(string modeButton, params string[] beforePicks)
+		{
 			Random.InitState(3);
 			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
 			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
@@ -20,9 +28,6 @@ namespace Game.Tests
 			Run(beforePicks);
 			Run("click Scene_SchoolEditSelect ClickSelectBtn 0", "click Scene_SchoolEditSelect ClickDecisionBtn",
 				"click Scene_SchoolEditSelect ClickSchoolBtnOther", "click Scene_SchoolEditSelect ClickDecisionBtn");
-			settings?.Invoke();
-			Run("click SceneManager NextScene MAIN_GAME OUT false 0", "wait 2");
-			Assert.Equal("MAIN_GAME", Host.GameHost.NowScene());
 		}
 
 		[Fact]
@@ -125,18 +130,25 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(true, 0)]
-		[InlineData(false, 1)]
-		public void TheSideThatWonTheFirstAttackKicksOff(bool playerFirst, int team)
+		[InlineData(true)]
+		[InlineData(false)]
+		public void TheSideTheLoadingRouletteStopsOnKicksOff(bool firstPlay)
 		{
-			StartMatch("ClickSingleBtn", () => GameSaveData.SetFirstPlayerFirstAttack(playerFirst));
+			if (!firstPlay) PlayerPrefs.SetInt(TurnOrderRouletteManager.FIRST_PLAY, 1);
+			PickSchools("ClickSingleBtn");
+			// what the area select's start does: the loading panel with the roulette, then its start button
+			AdManager.Instance.ShowNativeAd(AdManager.NATIVE_SIZE.SMALL, true);
+			AdManager.Instance.NativeLoadStart(() => SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.MAIN_GAME));
+			Run("wait 8", "click NativeAd_0 ClickStart", "wait 2");
+			int stop = AdManager.Instance.imNativeAdParam_0.adObj.GetComponentInChildren<TurnOrderRouletteManager>(true).GetStopRouletteNo();
+			if (firstPlay) Assert.Equal(0, stop);
 			CharacterScript taker = Find<BallManager>().GetHaveChara();
-			Assert.Equal(team, taker.TeamNo);
+			Assert.Equal(stop, taker.TeamNo);
 			Assert.Equal(Vector3.zero, taker.GetPos());
 			// the restart gauge sits 60 above team 0's taker and 60 below team 1's
 			Vector3 screen = Find<FieldManager>().Get3dCamera().WorldToScreenPoint(taker.GetPos());
 			float y = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera<Camera>().ScreenToWorldPoint(screen).y;
-			Assert.Equal(y + (team == 0 ? 60 : -60), Find<TimeLimitGauge>().transform.position.y, 3);
+			Assert.Equal(y + (stop == 0 ? 60 : -60), Find<TimeLimitGauge>().transform.position.y, 3);
 		}
 
 		[Fact]
@@ -165,6 +177,13 @@ namespace Game.Tests
 			Assert.Equal((0, new Vector3(34, 0, 52.5f)), (ball.GetHaveChara().TeamNo, ball.GetHaveChara().GetPos()));
 			Shoot(Team(0)[9], 20, 50, 20, 60);
 			Assert.Same(Team(1)[0], ball.GetHaveChara());
+			// the idle player's throw-in waits for the 4 s gauge, then is taken for them
+			Shoot(Team(1)[9], 32, 0, 40, 0);
+			CharacterScript taker = ball.GetHaveChara();
+			Run("wait 3.5");
+			Assert.Equal((0, taker), (taker.TeamNo, ball.GetHaveChara()));
+			Run("wait 1");
+			Assert.NotSame(taker, ball.GetHaveChara());
 			Assert.Equal(1, Find<GameUiManager>().GetTotalScore(0) + Find<GameUiManager>().GetTotalScore(1));
 		}
 
