@@ -92,9 +92,4 @@ public class BallManager : SingletonCustom<BallManager>
 	{
 		return pos;
 	}
-
-	public Vector3 GetVelocity()
-	{
-		return velocity;
-	}
 }

@@ -19,7 +19,6 @@ public class CharacterScript : MonoBehaviour
 	private float touchWait;
 
 	public int TeamNo { get { return teamNo; } }
-	public int CharaNo { get { return charaNo; } }
 	public GameDataParams.PositionType PositionType { get { return positionType; } }
 	public Vector2 FormationPos { get { return formationPos; } }
 	public Vector3 Dir { get { return dir; } }

@@ -60,7 +60,8 @@ namespace Game.Tests
 			// team 1 kicks off; player 2 (top half) taps and the kick-off is taken at once
 			Touch(new Vector3(200, 1000), new Vector3(200, 1000), 0.3f);
 			Assert.Null(Find<BallManager>().GetHaveChara());
-			Assert.True(Find<BallManager>().GetVelocity().magnitude > 5);
+			Run("wait 0.5");
+			Assert.True(Find<BallManager>().GetPos().magnitude > 5);
 			// each player's stick (left of their own view) runs one of their own team the way it is dragged
 			Run("wait 4");
 			float[] x0 = Team(0).Select(c => c.GetPos().x).ToArray(), x1 = Team(1).Select(c => c.GetPos().x).ToArray();
