@@ -13,7 +13,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 	/// <summary>キーパーがキャッチできる距離</summary>
 	private const float CATCH_LENGTH = 1.8f;
 	/// <summary>キーパーがキャッチに成功する割合</summary>
-	private const float CATCH_RATE = 0.5f;
+	private const float CATCH_RATE = 0.35f;
 	/// <summary>キーパーがキャッチできるゴールラインからの距離（ペナルティエリア）</summary>
 	private const float PENALTY_AREA_LENGTH = 16.5f;
 	/// <summary>ボールを持つ相手から1秒あたりに奪える割合</summary>
@@ -134,7 +134,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 			_chara.Move(goal - _chara.GetPos(), GetCpuSpeedRate());
 			return;
 		}
-		goal.x = Random.Range(-1.0f, 1.0f) * FieldManager.GOAL_HALF_WIDTH * (2.0f - 0.25f * GameSaveData.GetCpuStrength());
+		goal.x = Random.Range(-1.0f, 1.0f) * FieldManager.GOAL_HALF_WIDTH * (1.5f - 0.2f * GameSaveData.GetCpuStrength());
 		SingletonCustom<BallManager>.Instance.Kick(_chara, goal - _chara.GetPos(), 20.0f + 2.0f * GameSaveData.GetCpuStrength());
 	}
 
