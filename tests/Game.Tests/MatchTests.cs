@@ -9,17 +9,9 @@ namespace Game.Tests
 		static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 		static CharacterScript[] Team(int team) => Object.FindObjectsOfType<CharacterScript>().Where(c => c.TeamNo == team).ToArray();
 
-		/// <summary>From the title: the mode's button, match time 0 (30 s halves), the schools of both sides (the extra
-		/// commands before the picks), then the match (the area select and its start button are issue 8's).</summary>
+		/// <summary>From the title as a player goes: the mode's button, match time 0 (30 s halves), the schools of both sides
+		/// (the extra commands before the picks), area 1, then the start button of the loading panel once its roulette stops.</summary>
 		void StartMatch(string modeButton, System.Action settings = null, params string[] beforePicks)
-		{
-			PickSchools(modeButton, beforePicks);
-			settings?.Invoke();
-			Run("click SceneManager NextScene MAIN_GAME OUT false 0", "wait 2");
-			Assert.Equal("MAIN_GAME", Host.GameHost.NowScene());
-		}
-
-		void PickSchools(string modeButton, params string[] beforePicks)
 		{
 			Random.InitState(3);
 			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
@@ -27,7 +19,11 @@ namespace Game.Tests
 			Run("click adObj ClickClose", "wait 3", "click Scene_Title " + modeButton, "wait 2", "click Scene_MatchTimeSelect ClickMatchTimeBtn 0", "wait 2");
 			Run(beforePicks);
 			Run("click Scene_SchoolEditSelect ClickSelectBtn 0", "click Scene_SchoolEditSelect ClickDecisionBtn",
-				"click Scene_SchoolEditSelect ClickSchoolBtnOther", "click Scene_SchoolEditSelect ClickDecisionBtn");
+				"click Scene_SchoolEditSelect ClickSchoolBtnOther", "click Scene_SchoolEditSelect ClickDecisionBtn",
+				"click Scene_SchoolEditSelect ClickAreaSelectBtn", "wait 2", "click AreaBtn1 OnClick");
+			settings?.Invoke();
+			Run("click Scene_AreaSelect ClickDecisionBtn", "wait 8", "click NativeAd_0 ClickStart", "wait 2");
+			Assert.Equal("MAIN_GAME", Host.GameHost.NowScene());
 		}
 
 		[Fact]
@@ -57,8 +53,10 @@ namespace Game.Tests
 		{
 			StartMatch("ClickMultiBtn");
 			Assert.True(Find<MainCharacterManager>().IsPlayer(0) && Find<MainCharacterManager>().IsPlayer(1));
-			// team 1 kicks off; player 2 (top half) taps and the kick-off is taken at once
+			// the first play's roulette gives team 0 the kick-off; a tap on player 2's half leaves it, player 1's tap takes it
 			Touch(new Vector3(200, 1000), new Vector3(200, 1000), 0.3f);
+			Assert.Equal(0, Find<BallManager>().GetHaveChara().TeamNo);
+			Touch(new Vector3(600, 300), new Vector3(600, 300), 0.3f);
 			Assert.Null(Find<BallManager>().GetHaveChara());
 			Run("wait 0.5");
 			Assert.True(Find<BallManager>().GetPos().magnitude > 5);
@@ -136,11 +134,7 @@ namespace Game.Tests
 		public void TheSideTheLoadingRouletteStopsOnKicksOff(bool firstPlay)
 		{
 			if (!firstPlay) PlayerPrefs.SetInt(TurnOrderRouletteManager.FIRST_PLAY, 1);
-			PickSchools("ClickSingleBtn");
-			// what the area select's start does: the loading panel with the roulette, then its start button
-			AdManager.Instance.ShowNativeAd(AdManager.NATIVE_SIZE.SMALL, true);
-			AdManager.Instance.NativeLoadStart(() => SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.MAIN_GAME));
-			Run("wait 8", "click NativeAd_0 ClickStart", "wait 2");
+			StartMatch("ClickSingleBtn");
 			int stop = AdManager.Instance.imNativeAdParam_0.adObj.GetComponentInChildren<TurnOrderRouletteManager>(true).GetStopRouletteNo();
 			if (firstPlay) Assert.Equal(0, stop);
 			CharacterScript taker = Find<BallManager>().GetHaveChara();
