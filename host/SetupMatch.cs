@@ -18,6 +18,7 @@ namespace Host
 			Engine.RegisterPrefab("PauseManager", () =>
 			{
 				PauseManager pause = Pairs(Engine.Build<PauseManager>());
+				SetupSchoolEdit.SchoolDetails(SetupSchoolEdit.Get<SchoolDetailsDialog>(pause, "schoolDetailsDialog"));
 				Under(pause, "pauseObj", typeof(PauseManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Select(f => f.Name).Where(n => n != "pauseObj").ToArray());
 				return pause.gameObject;
 			});
