@@ -1,3 +1,4 @@
+using TrueSync;
 using UnityEngine;
 
 public class TimeLimitGauge : MonoBehaviour
