@@ -21,13 +21,12 @@ namespace Game.Tests
 
 		void Tap() => Run("touch 0 0", "release");
 
-		/// <summary>A signed-up profile in prefecture 12, where one stored school (青葉高校) plays. The match screen (issue 9), while not yet in the build, loads as a blank scene.</summary>
+		/// <summary>A signed-up profile in prefecture 12, where one stored school (青葉高校) plays.</summary>
 		void SignUp()
 		{
 			ToTitle();
 			Run("click SceneManager NextScene ONLINE_BATTLE OUT false 0", "wait 3", "click OnlineProfile InputName 星稜高校", "click OnlineProfile ClickAddress 12",
 				"click OnlineProfile ClickTactics 1", "click OnlineProfile ClickDecide", "wait 2");
-			if (typeof(Scene_Tournament).Assembly.GetType("Scene_MainGame") == null) Engine.RegisterPrefab("Scene_MainGame", () => new GameObject("Scene_MainGame"));
 		}
 
 		/// <summary>Event select, then its tournament button.</summary>
@@ -63,7 +62,7 @@ namespace Game.Tests
 			Run("wait 8");
 		}
 
-		/// <summary>Start → the match → its result recorded as ResultManager does (player's score first) → back on the bracket.</summary>
+		/// <summary>Start → the match, whose result is recorded as its result screen does (the player's score first) → back on the bracket.</summary>
 		void Play(int mine, int theirs)
 		{
 			Run("click Scene_Tournament ClickStartBtn", "wait 12", "click NativeAd_0 ClickStart", "wait 2");
@@ -145,6 +144,22 @@ namespace Game.Tests
 			Play(2, 0);
 			AssertRoundDecided(1);
 			Assert.Equal(2, GetTournamentBattleNum());
+		}
+
+		[Fact]
+		public void AWholeMatchPlayedToItsResultScreenIsDrawnOnTheBracket()
+		{
+			Enter();
+			int me = GetTournamentPtNo();
+			Run("click Scene_Tournament ClickStartBtn", "wait 12", "click NativeAd_0 ClickStart");
+			for (int i = 0; i < 300 && !Engine.SceneObjects().Any(g => g.GetComponent<ResultManager>() != null && g.activeInHierarchy); i++) Run("wait 0.5");
+			GameUiManager ui = SingletonCustom<GameUiManager>.Instance;
+			int mine = ui.GetTotalScore(0), theirs = ui.GetTotalScore(1);
+			Run("wait 3", "click ResultManager ClickRtnButton", "wait 10");
+			Assert.Equal("TOURNAMENT", GameHost.NowScene());
+			Assert.Equal((mine, theirs), (GetTournamentResultPoint(me & 1, 0, me / 2, TournamentType.MAX), GetTournamentResultPoint(1 - (me & 1), 0, me / 2, TournamentType.MAX)));
+			Assert.Equal(mine == theirs ? "font_rematch" : mine > theirs ? "font_start" : "font_notice", StartButton);
+			if (mine != theirs) AssertRoundDecided(0);
 		}
 
 		[Fact]
@@ -239,10 +254,11 @@ namespace Game.Tests
 			AssertRoundDecided(0);
 			Assert.Equal(1, GetTournamentBattleNum());
 
-			// The pause screen's title button in a tournament (PauseManager, issue 9): the match is retired, then the title.
-			Run("click Scene_Tournament ClickStartBtn", "wait 12", "click NativeAd_0 ClickStart", "wait 2");
-			TournamentRetire();
-			Run("click SceneManager NextScene TITLE OUT false 0", "wait 3");
+			// The pause screen's title button warns, and yes retires the match and opens the title.
+			Run("click Scene_Tournament ClickStartBtn", "wait 12", "click NativeAd_0 ClickStart", "wait 2",
+				"click Scene_MainGame ClickPauseButton", "click PauseManager ClickTitleButton", "click DM ClickButton 0", "wait 3");
+			Assert.Contains("DM: このままタイトルへ戻ると 試合を棄権することになり ます。よろしいでしょうか? [はい] [いいえ]", Log);
+			Assert.Equal("TITLE", GameHost.NowScene());
 			OpenTournament(20);
 			Assert.True(IsTournamentLose());
 			Assert.Equal(1 - ((me >> 1) & 1), GetTournamentBattleResult(1, me / 4));
