@@ -21,6 +21,9 @@ namespace Game.Tests
 
 		void Tap() => Run("touch 0 0", "release");
 
+		/// <summary>The elimination's three taps: the regret line, the encouraging line, the close.</summary>
+		void CloseElimination() { Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1"); }
+
 		/// <summary>A signed-up profile in prefecture 12, where one stored school (青葉高校) plays.</summary>
 		void SignUp()
 		{
@@ -175,7 +178,7 @@ namespace Game.Tests
 			Assert.False(SchoolData.IsUseTournament(1, SchoolData.DataType.OWN));
 			AssertRoundDecided(0);
 			Assert.Equal("１回戦 第" + "１２３４"[GetTournamentPtNo() / 2] + "試合", Field<TMPro.TextMeshPro>(Field<LoseProduction>(Scene, "loseProduction"), "battleDataText").text);
-			Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1");
+			CloseElimination();
 			Assert.Contains("DM: 次の大会は3日後に 開催されます 今しばらくお待ち下さい [OK]", Log);
 			Assert.Equal("font_notice", StartButton);
 		}
@@ -280,7 +283,7 @@ namespace Game.Tests
 			Assert.True(IsTournamentLose());
 			Assert.False(IsTournamentPt());
 			Assert.True(GetTournamentResultPoint(0, 1, GetTournamentPtNo() / 4, TournamentType.MAX) < 0);
-			Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1");
+			CloseElimination();
 			Assert.Contains("DM: 次の大会は2日後に 開催されます 今しばらくお待ち下さい [OK]", Log);
 			Assert.Equal("開催まであと 2 日", EventStatus());
 
@@ -311,7 +314,7 @@ namespace Game.Tests
 			string[] bracket = Enumerable.Range(0, 8).Select(School).ToArray();
 			Assert.Single(bracket, SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.TOURNAMENT_OWN));
 			Run("wait 8");
-			Tap(); Run("wait 2"); Tap(); Run("wait 1"); Tap(); Run("wait 1");
+			CloseElimination();
 			Assert.Contains(Log, l => l.StartsWith("DM: " + Field<TMPro.TextMeshPro>(Scene, "headLineText").text + "は 終了しました 次の大会は明日開催されます"));
 		}
 
