@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's physics: Rigidbody and colliders holding their values. Motion and contacts are
-// stepped by Engine.PhysicsStep once a physics stand-in registers there.
+// Stand-in for UnityEngine's physics types: Rigidbody and colliders holding their values. Motion and contacts are
+// stepped by PhysicsWorld (PhysicsStep.cs) on Engine.PhysicsStep.
 using System;
 
 namespace UnityEngine
@@ -10,6 +10,7 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
+		public Rigidbody() { PhysicsWorld.Add(this); }
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1;
@@ -38,6 +39,7 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
+		public Collider() { PhysicsWorld.Add(this); }
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; }
