@@ -377,9 +377,9 @@ public class GachaResult : MonoBehaviour {
 			yield return new WaitForSeconds( 0.4f );
 			colorTemp = rareStar[0].color;
 			colorTemp.a = 0;
-			colorTemp = rareStar[0].color;
+			rareStar[0].color = colorTemp;
 			colorTemp.a = 1;
-			iTween.ScaleTo(rareStar[0].gameObject, iTween.Hash( iTween.PARAM_LIST.COLOR, colorTemp, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
+			iTween.ColorTo(rareStar[0].gameObject, iTween.Hash( iTween.PARAM_LIST.COLOR, colorTemp, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
 			rareStar[0].transform.localScale = new Vector3( STAR_EXPAND_SACLE, STAR_EXPAND_SACLE, 1 );
 			iTween.ScaleTo(rareStar[0].gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
 
@@ -389,9 +389,9 @@ public class GachaResult : MonoBehaviour {
 			if( (int)SingletonCustom<ItemListManager>.Instance.GetData( sceneGacha.getItemNo ).rarity >= (int)GameDataParams.Rarity.RARE ){
 				colorTemp = rareStar[1].color;
 				colorTemp.a = 0;
-				colorTemp = rareStar[1].color;
+				rareStar[1].color = colorTemp;
 				colorTemp.a = 1;
-				iTween.ScaleTo(rareStar[1].gameObject, iTween.Hash( iTween.PARAM_LIST.COLOR, colorTemp, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
+				iTween.ColorTo(rareStar[1].gameObject, iTween.Hash( iTween.PARAM_LIST.COLOR, colorTemp, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
 				rareStar[1].transform.localScale = new Vector3( STAR_EXPAND_SACLE, STAR_EXPAND_SACLE, 1 );
 				iTween.ScaleTo(rareStar[1].gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
 			}
@@ -399,9 +399,9 @@ public class GachaResult : MonoBehaviour {
 			if( (int)SingletonCustom<ItemListManager>.Instance.GetData( sceneGacha.getItemNo ).rarity >= (int)GameDataParams.Rarity.SUPER_RARE ){
 				colorTemp = rareStar[2].color;
 				colorTemp.a = 0;
-				colorTemp = rareStar[2].color;
+				rareStar[2].color = colorTemp;
 				colorTemp.a = 1;
-				iTween.ScaleTo(rareStar[2].gameObject, iTween.Hash( iTween.PARAM_LIST.COLOR, colorTemp, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
+				iTween.ColorTo(rareStar[2].gameObject, iTween.Hash( iTween.PARAM_LIST.COLOR, colorTemp, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
 				rareStar[2].transform.localScale = new Vector3( STAR_EXPAND_SACLE, STAR_EXPAND_SACLE, 1 );
 				iTween.ScaleTo(rareStar[2].gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.4f, "islocal", true, "easetype", iTween.EaseType.linear));
 			}

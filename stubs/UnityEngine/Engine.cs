@@ -490,10 +490,22 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					t.TypeInitializer?.Invoke(null, null);
+					if (t.TypeInitializer != null) RunInitializer(t.TypeInitializer);
 				}
 				catch (Exception e) { Console.Error.WriteLine("reset " + t.Name + ": " + e.Message); }
 			}
+		}
+		/// <summary>Runs a static constructor's body again: reflection's Invoke does not re-run one that has run, so it is called
+		/// through its code pointer.</summary>
+		static void RunInitializer(ConstructorInfo cctor)
+		{
+			var dm = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, cctor.Module, true);
+			var il = dm.GetILGenerator();
+			il.Emit(System.Reflection.Emit.OpCodes.Ldc_I8, cctor.MethodHandle.GetFunctionPointer().ToInt64());
+			il.Emit(System.Reflection.Emit.OpCodes.Conv_I);
+			il.EmitCalli(System.Reflection.Emit.OpCodes.Calli, CallingConventions.Standard, typeof(void), Type.EmptyTypes, null);
+			il.Emit(System.Reflection.Emit.OpCodes.Ret);
+			dm.Invoke(null, null);
 		}
 	}
 }
