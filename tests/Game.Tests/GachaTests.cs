@@ -10,8 +10,9 @@ namespace Game.Tests
 		/// <summary>Boot, close the start dialogs and open the gacha screen (1100 points: login bonus and gift).</summary>
 		Scene_Gacha ToGacha()
 		{
-			Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help ClickHelp", "wait 1", "click adObj ClickClose", "wait 3",
-				"click Scene_Title ClickGachaBtn", "wait 4");
+			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
+			for (int i = 0; i < 3; i++) Run("click Scene_Help ClickHelp", "wait 0.5");
+			Run("click adObj ClickClose", "wait 3", "click Scene_Title ClickGachaBtn", "wait 4");
 			return Object.FindObjectOfType<Scene_Gacha>();
 		}
 
