@@ -355,7 +355,7 @@ namespace UnityEngine
 				{
 					GameObject child = Build(null, f.Name, owner.transform, owner.mIsAsset);
 					child.mActiveSelf = true;
-					v = ft == typeof(GameObject) ? child : (object)child.AddComponent(ft);
+					v = ft == typeof(GameObject) ? child : (object)(child.GetComponent(ft) ?? child.AddComponent(ft));
 					if (v is Component comp && comp.GetType().Assembly != sStubs) Fill(comp, depth + 1, new HashSet<Type>(path) { ft });
 				}
 				else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && depth < 6)
