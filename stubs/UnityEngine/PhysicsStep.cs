@@ -113,14 +113,14 @@ namespace UnityEngine
 			if (col is SphereCollider sp)
 			{
 				Vector3 p = t.TransformPoint(sp.center);
-				return new Shape { a = p, b = p, c = p, r = sp.radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z)) };
+				return new Shape { a = p, b = p, r = sp.radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z)) };
 			}
 			var cap = (CapsuleCollider)col;
 			int d = cap.direction;
 			float r = cap.radius * Mathf.Max(s[(d + 1) % 3], s[(d + 2) % 3]);
 			float half = Mathf.Max(cap.height * s[d] / 2 - r, 0);
 			Vector3 axis = t.rotation * (d == 0 ? Vector3.right : d == 1 ? Vector3.up : Vector3.forward), mid = t.TransformPoint(cap.center);
-			return new Shape { a = mid - axis * half, b = mid + axis * half, c = mid, r = r };
+			return new Shape { a = mid - axis * half, b = mid + axis * half, r = r };
 		}
 
 		/// <summary>Whether two shapes overlap; the normal points from y towards x (the way to push x out).</summary>
