@@ -13,6 +13,9 @@ public class TouchManager : SingletonCustom<TouchManager>
 		MAX,
 	}
 
+	/// <summary>同時に扱うタッチの数（指0だけが Input のタッチ）</summary>
+	public const int TOUCH_MAX = 2;
+
 	/// <summary>計算用（どこからでも使う作業領域）</summary>
 	public Vector3 mCalcVector3;
 
@@ -20,9 +23,12 @@ public class TouchManager : SingletonCustom<TouchManager>
 	private Vector3 mPrevPos;
 	/// <summary>タッチを始めた座標</summary>
 	private Vector3 mDownPos;
+	/// <summary>前フレームのタッチの画面座標</summary>
+	private Vector3 mPrevScreenPos;
 
 	private void LateUpdate() {
 		mPrevPos = GetTouchPos();
+		mPrevScreenPos = Input.mousePosition;
 		if (Input.GetMouseButtonDown(0)) {
 			mDownPos = mPrevPos;
 		}
@@ -40,6 +46,9 @@ public class TouchManager : SingletonCustom<TouchManager>
 	/// タッチの状態（押した瞬間・押したまま動かす・離した瞬間）
 	/// </summary>
 	public bool CheckTouchFlg(TOUCH_TYPE _type, int _finger = 0) {
+		if (_finger != 0) {
+			return false;
+		}
 		switch (_type) {
 		case TOUCH_TYPE.DOWN:
 			return Input.GetMouseButtonDown(0);
@@ -49,6 +58,20 @@ public class TouchManager : SingletonCustom<TouchManager>
 			return Input.GetMouseButtonUp(0);
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// 指のタッチの画面座標（ピクセル）
+	/// </summary>
+	public Vector3 GetTouchPos(TOUCH_TYPE _type, int _finger) {
+		return Input.mousePosition;
+	}
+
+	/// <summary>
+	/// 指の前フレームのタッチの画面座標（ピクセル）
+	/// </summary>
+	public Vector3 GetTouchPosPrev(TOUCH_TYPE _type, int _finger) {
+		return mPrevScreenPos;
 	}
 
 	/// <summary>
