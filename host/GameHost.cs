@@ -1,5 +1,5 @@
 // Does the Unity player's part: boots the first scene, runs the frame loop and carries out the typed commands
-// (click, key, wait, scene, prefs, text). Tests drive the game through the same class.
+// (click, key, touch/release, wait, scene, prefs, text). Tests drive the game through the same class.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -37,6 +37,11 @@ namespace Host
 					if (Enum.TryParse(p.ElementAtOrDefault(1) ?? "", true, out KeyCode key)) { Input.PressKey(key); Engine.Step(); }
 					else Say("unknown key");
 					break;
+				case "touch":
+					Input.SetMouse(true, new Vector3(float.Parse(p.ElementAtOrDefault(1) ?? "0", CultureInfo.InvariantCulture), float.Parse(p.ElementAtOrDefault(2) ?? "0", CultureInfo.InvariantCulture), 0));
+					Engine.Step();
+					break;
+				case "release": Input.SetMouse(false, Input.mousePosition); Engine.Step(); break;
 				case "wait": Engine.Run(float.Parse(p.ElementAtOrDefault(1) ?? "1", CultureInfo.InvariantCulture)); break;
 				case "scene": Say("scene: " + NowScene()); break;
 				case "prefs": foreach (string s in PlayerPrefs.Dump()) Say(s); break;

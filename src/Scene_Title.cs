@@ -265,7 +265,7 @@ public class Scene_Title : MonoBehaviour
 
         // True once the seconds since the saved mini-game time reach the span. With no saved time,
         // the fallback is a fixed past moment, so the check usually passes.
-        if ((System.DateTime.Now - MiniGameGetSaveTime()).TotalSeconds >= MiniGameManager.PREF_MINIGAME_TIME_SPAN)
+        if ((System.DateTime.Now - MiniGameGetSaveTime()).TotalSeconds >= Scene_MiniGame.PREF_MINIGAME_TIME_SPAN)
         {
             return true;
         }
@@ -277,7 +277,7 @@ public class Scene_Title : MonoBehaviour
         // The fallback is serialized with ToBinary so it matches the format that FromBinary parses
         // below.
         string prefString = new System.DateTime(2000, 1, 1, 16, 32, 0, System.DateTimeKind.Local).ToBinary().ToString();
-        return System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME, prefString)));
+        return System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString(Scene_MiniGame.PREF_MINIGAME_SAVE_TIME, prefString)));
     }
 
     private void Show2020NewYear()
