@@ -353,10 +353,11 @@ namespace UnityEngine
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
 				else if (owner != null && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) && depth < 3 && !path.Contains(ft))
 				{
-					GameObject child = Build(ft == typeof(GameObject) ? null : ft, f.Name, owner.transform, owner.mIsAsset);
+					GameObject child = Build(null, f.Name, owner.transform, owner.mIsAsset);
 					child.mActiveSelf = true;
-					v = ft == typeof(GameObject) ? child : (object)child.GetComponent(ft);
-					if (v is Component comp && comp.GetType().Assembly != sStubs) Fill(comp, depth + 1, new HashSet<Type>(path) { ft });
+					v = ft == typeof(GameObject) ? child : (object)(child.GetComponent(ft) ?? child.AddComponent(ft));
+					// A placeholder is filled as deep as its own fields go; only a type already on the path is not built again.
+					if (v is Component comp && comp.GetType().Assembly != sStubs) Fill(comp, 0, new HashSet<Type>(path) { ft });
 				}
 				else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && depth < 6)
 				{
