@@ -701,8 +701,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         if (SchoolData.IsUseTournament(schoolNo, SchoolData.DataType.OWN))
         {
             SchoolData.SetSchoolData(schoolNo, SchoolData.DataType.OWN, 0, SchoolData.DataType.TOURNAMENT_OWN, false);
-            // Scene_Tournament.TournamentPtNo's value; that file is not in the build yet.
-            SchoolData.SetSchoolData(schoolNo, SchoolData.DataType.OWN, PlayerPrefs.GetInt("PREF_TOURNAMENT_PT_NO", 0), SchoolData.DataType.TOURNAMENT, false);
+            SchoolData.SetSchoolData(schoolNo, SchoolData.DataType.OWN, Scene_Tournament.TournamentPtNo, SchoolData.DataType.TOURNAMENT, false);
         }
 
         // Each setter above is called with a final false argument, and everything is written to
