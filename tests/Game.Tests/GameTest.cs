@@ -18,6 +18,7 @@ namespace Game.Tests
 		protected GameTest()
 		{
 			Debug.Output = s => Log.Add(s);
+			UnityEngine.Random.InitState(12345);	// the same draws whatever ran before
 			GameHost.Boot(SaveDir);
 		}
 
