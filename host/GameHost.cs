@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Host
@@ -28,8 +29,16 @@ namespace Host
 		/// <summary>Carries out one typed command; what it answers goes to the log.</summary>
 		public static void Execute(string line)
 		{
-			string[] p = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			// Words split at spaces; a word in double quotes may be empty or hold spaces.
+			string[] p = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
 			if (p.Length == 0) return;
+			try { Command(p); }
+			catch (FormatException) { Say("not a number in: " + line.Trim()); }
+			catch (OverflowException) { Say("not a number in: " + line.Trim()); }
+		}
+
+		static void Command(string[] p)
+		{
 			switch (p[0])
 			{
 				case "click": if (p.Length >= 3) Click(p[1], p[2], p.Skip(3).ToArray()); else Say("usage: click NAME METHOD [ARG...]"); break;
@@ -66,7 +75,8 @@ namespace Host
 			.Where(c => c.GetType().Name is "TextMeshPro" or "TextMeshProUGUI" or "TextMesh" or "tk2dTextMesh" or "Text")
 			.Select(c => (c.name, text: c.GetType().GetProperty("text").GetValue(c) as string)).Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text).ToArray();
 
-		/// <summary>A touch on a button whose event calls METHOD on the active component or GameObject NAME; runs a frame.</summary>
+		/// <summary>A touch on a button whose event calls METHOD on the active component or GameObject NAME: finger 0 goes
+		/// down for a frame, the call runs, and the finger comes up for a frame.</summary>
 		public static void Click(string name, string method, params string[] args)
 		{
 			foreach (GameObject g in Engine.SceneObjects().Where(g => g.activeInHierarchy).ToList())
@@ -79,7 +89,10 @@ namespace Host
 							.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
 					if (m == null) continue;
 					object[] a = m.GetParameters().Select((pi, i) => Convert(args[i], pi.ParameterType)).ToArray();
+					Input.SetMouse(true, Input.mousePosition);
+					Engine.Step();
 					try { m.Invoke(c, a); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+					Input.SetMouse(false, Input.mousePosition);
 					Engine.Step();
 					return;
 				}

@@ -10,11 +10,8 @@ namespace Host
 			Console.OutputEncoding = System.Text.Encoding.UTF8;
 			GameHost.Boot();
 			string line;
-			while (!UnityEngine.Engine.QuitRequested && (line = Console.ReadLine()) != null)
-			{
-				if (line.Trim() == "quit") break;
-				GameHost.Execute(line);
-			}
+			while (!UnityEngine.Engine.QuitRequested && (line = Console.ReadLine()) != null) GameHost.Execute(line);
+			if (!UnityEngine.Engine.QuitRequested) UnityEngine.Application.Quit();	// the end of the input quits too
 			return 0;
 		}
 	}

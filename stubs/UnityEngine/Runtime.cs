@@ -107,7 +107,8 @@ namespace UnityEngine
 		/// <summary>The save folder: $GAME_SAVE_DIR when set (tests use a temp folder), else ./save.</summary>
 		public static string persistentDataPath => Environment.GetEnvironmentVariable("GAME_SAVE_DIR") is string d && d != "" ? d : Path.GetFullPath("save");
 		public static void OpenURL(string url) => Debug.Output("OpenURL: " + url);
-		public static void Quit() { Debug.Output("Application.Quit"); Engine.QuitRequested = true; }
+		/// <summary>Ends the player; as in Unity, PlayerPrefs are written on the way out.</summary>
+		public static void Quit() { Debug.Output("Application.Quit"); PlayerPrefs.Save(); Engine.QuitRequested = true; }
 		public static void LoadLevel(string name) => Engine.LoadLevel(name);
 		public static string loadedLevelName => Engine.LoadedLevel;
 	}

@@ -13,7 +13,7 @@ namespace Game.Tests
 			Assert.True(Time.frameCount >= 50);
 			Assert.Equal("Scene_Main", Engine.LoadedLevel);
 			PlayerPrefs.SetInt("K", 7);
-			PlayerPrefs.Save();
+			Run("quit");
 			Restart();
 			Run("prefs");
 			Assert.Contains("K = 7", Log);

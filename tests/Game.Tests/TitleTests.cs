@@ -45,7 +45,7 @@ namespace Game.Tests
 			CloseHelp();
 			Assert.False(Scene_Help.Instance.IsOpen());
 			Assert.Equal(1, PlayerPrefs.GetInt("PREF_FIRST_HELPPLAY_DESC"));
-			PlayerPrefs.Save();
+			Run("quit");
 			Restart();
 			Run("wait 2", "click LoginBonus ClickClose", "wait 1");
 			Assert.False(Scene_Help.Instance.IsOpen());
@@ -72,7 +72,7 @@ namespace Game.Tests
 			int points = GameSaveData.GetHavePoint();
 			Assert.Equal(1100, points);
 			Assert.Equal(1, PlayerPrefs.GetInt("PREF_SKI_RELEASE"));
-			PlayerPrefs.Save();
+			Run("quit");
 			Restart();
 			ToTitle();
 			Assert.Equal(points, GameSaveData.GetHavePoint());
