@@ -1,5 +1,5 @@
 // Stand-in for Unity UI (UnityEngine.UI, EventSystems, Events): components that hold their values; Button.onClick
-// and InputField.onEndEdit run their listeners when invoked.
+// and InputField.onEndEdit run their listeners when invoked; Button.Press is a press on the button.
 using System;
 using System.Collections.Generic;
 
@@ -88,6 +88,8 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		/// <summary>Not a Unity API: a press on the button (host's `click NAME Press`); its onClick runs when it is active and interactable.</summary>
+		public void Press() { if (IsActive() && interactable) onClick.Invoke(); }
 	}
 	public class InputField : Selectable
 	{

@@ -88,9 +88,7 @@ namespace Game.Tests
 			for (int i = 0; i < 3; i++) ReviewDialog.Show();                          // the third time shows the LINE ad instead
 			Assert.True(House.IsShowNative());
 			int before = GameSaveData.GetHavePoint();
-			Button ad = House.adObj.adTex.GetComponent<Button>();
-			ad.onClick.Invoke();
-			ad.onClick.Invoke();
+			Run("click adTex Press", "click adTex Press");
 			Assert.Equal(2, Log.Count(l => l == "OpenURL: " + SetupAds.LINE_URL));
 			Assert.Equal(before + 1000, GameSaveData.GetHavePoint());
 		}

@@ -18,5 +18,13 @@ namespace Game.Tests
 			Run("prefs");
 			Assert.Contains("K = 7", Log);
 		}
+
+		[Fact]
+		public void ABadNumberIsAnsweredAndTheHostGoesOn()
+		{
+			Run("wait x", "touch a b", "click SceneManager NextScene ONLINE_BATTLE OUT x 0", "wait 1");
+			Assert.Equal(3, Log.Count(l => l.StartsWith("not a number in: ")));
+			Assert.True(Time.frameCount >= 50);
+		}
 	}
 }

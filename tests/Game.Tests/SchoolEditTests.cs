@@ -104,8 +104,7 @@ namespace Game.Tests
 		public void ABlankOrUnusableNameIsRefusedAndTheOldNameStays(string input, string dialog)
 		{
 			EditSchool(0);
-			Run("click schoolName OnClick");
-			GameHost.Click("schoolName", "Submit", input);
+			Run("click schoolName OnClick", "click schoolName Submit \"" + input + "\"");
 			Assert.Contains(dialog, Log);
 			Run("click DM ClickButton 0", "click Scene_SchoolEdit ClickDecisionBtn");
 			Assert.Equal("さくら高校", Name(0));

@@ -19,27 +19,11 @@ namespace Game.Tests
 				"click Scene_SchoolEditSelect ClickAreaSelectBtn", "wait 2");
 		}
 
-		/// <summary>A touch somewhere on the screen, as the finger that presses a button makes.</summary>
-		static void Tap()
+		/// <summary>A finger put on the screen at pixel x (mid-height), moved to x2 over ten frames, lifted, then two seconds.</summary>
+		void Swipe(int x, int x2)
 		{
-			Input.SetMouse(true, Vector3.zero);
-			Engine.Step();
-			Input.SetMouse(false, Vector3.zero);
-			Engine.Step();
-		}
-
-		/// <summary>A finger put on the list, moved dx world units over ten frames, lifted, then two seconds.</summary>
-		void Drag(ScrollManager scroll, float dx)
-		{
-			Vector3 from = Camera.main.WorldToScreenPoint(scroll.transform.position);
-			Vector3 to = Camera.main.WorldToScreenPoint(scroll.transform.position + new Vector3(dx, 0, 0));
-			for (int i = 0; i <= 10; i++)
-			{
-				Input.SetMouse(true, Vector3.Lerp(from, to, i / 10f));
-				Engine.Step();
-			}
-			Input.SetMouse(false, to);
-			Run("wait 2");
+			for (int i = 0; i <= 10; i++) Run("touch " + (x + (x2 - x) * i / 10) + " 667");
+			Run("release", "wait 2");
 		}
 
 		static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).GetValue(target);
@@ -76,13 +60,13 @@ namespace Game.Tests
 			Assert.Equal(1, scroll.GetNowAnchorNo());
 			Assert.Equal("2", Field<tk2dSpriteController>(Object.FindObjectOfType<Scene_AreaSelect>(), "nowPage").TextureName);
 			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
-			Tap();
-			Run("click Scene_AreaSelect ClickRightArrowBtn", "wait 1");
+			Run("click Scene_AreaSelect ClickRightArrowBtn", "wait 1", "click AreaBtn5 OnClick");
 			Assert.Equal(2, scroll.GetNowAnchorNo());
-			Drag(scroll, 100);
+			Assert.Equal(5, GameSaveData.GetSelectArea());
+			Swipe(200, 500);
 			Assert.Equal(1, scroll.GetNowAnchorNo());
 			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
-			Drag(scroll, 5);
+			Swipe(400, 405);
 			Assert.Equal(scroll.autoScrollAnchor[1].x, scroll.scrollObj.transform.localPosition.x);
 			Run("click Scene_AreaSelect ClickDecisionBtn", "wait 1");
 			Assert.True(AdManager.Instance.IsShowNativeAd(0));
@@ -204,11 +188,11 @@ namespace Game.Tests
 			ToItemSelect("ClickSingleBtn");
 			ScrollManager scroll = Object.FindObjectOfType<ScrollManager>();
 			float end = -(((ItemListManager.Instance.GetNum() + 1) / 2) - 3) * 48f;
-			Drag(scroll, -100);
+			Swipe(500, 400);
 			Assert.InRange(scroll.scrollObj.transform.localPosition.x, end, -90);
-			Drag(scroll, -1000);
+			Swipe(550, 100);
 			Assert.Equal(end, scroll.scrollObj.transform.localPosition.x);
-			Drag(scroll, 1000);
+			Swipe(200, 600);
 			Assert.Equal(0, scroll.scrollObj.transform.localPosition.x);
 		}
 

@@ -102,6 +102,10 @@ namespace Game.Tests
 			Assert.Equal("東京都大会", Field<TMPro.TextMeshPro>(Scene, "headLineText").text);
 			Assert.Equal(bracket, Field<TournamentSchoolData[]>(Scene, "schoolData").Select(p => Field<TMPro.TextMeshPro[]>(p, "schoolNameText")[0].text));
 			Assert.Equal("font_start", StartButton);
+			Run("click Scene_Tournament ClickSchoolBtn 5", "text");                     // a plate's school and its 11 players
+			Assert.Contains("schoolName: " + bracket[5], Log);
+			Assert.All(SchoolData.GetCharacters(5, SchoolData.DataType.TOURNAMENT).Take(11), c => Assert.Contains("nameText: " + c.name, Log));
+			Run("click SchoolDetailsDialog ClickCloseBtn", "wait 1");
 
 			Run("click Scene_Tournament ClickReturnBtn", "wait 3");
 			Assert.Equal("EVENT_SELECT", GameHost.NowScene());
