@@ -64,6 +64,8 @@ public class PlayerBehavior : TrueSyncBehaviour
 		bool jump = TrueSyncInput.GetBool(INPUT_JUMP);
 		bool kick = TrueSyncInput.GetBool(INPUT_KICK);
 		if (cpuFlg) CpuInput(out move, out jump, out kick);
+		//時計が止まっている間（キックオフ前、時間切れ後）は立ったまま
+		if (!ball.time.IsPlay()) { move = 0; jump = kick = false; }
 
 		TSVector2 velocity = tsRigidBody2D.velocity;
 		velocity.x = move * moveSpeed;

@@ -34,6 +34,9 @@ public class Time_Head : TrueSyncBehaviour
 		playFlg = true;
 	}
 
+	/// <summary>時計が動いているか</summary>
+	public bool IsPlay() { return playFlg; }
+
 	public override void OnSyncedUpdate()
 	{
 		if (!playFlg) return;
