@@ -274,7 +274,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 		// be starting the battle.
 		if( messageState == MESSAGE.FOUND ) return;
 		if( matchPlayer ) return;
-		// cancelFlg is polled by _Ready between waits to drop back to the idle message.
+		// cancelFlg is polled by _Ready between waits; on a cancel it stops at the idle message.
 		cancelFlg = true;
 		connectInterval = 2.0f ;
 		EndMatching() ;
@@ -588,21 +588,21 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 
 	/// <summary>
 	/// Shows found or not-found, then the CPU notice, then the rotate-to-landscape prompt, each for
-	/// 2s, and then broadcasts Ready. cancelFlg is checked between steps.
+	/// 2s, and then broadcasts Ready. cancelFlg is checked between steps, and a cancel ends it there.
 	/// </summary>
 	IEnumerator _Ready() {
 		//キャンセルしたか
 		if( cancelFlg )
 		{
 			messageState = MESSAGE.NONE;
-			yield return null;
+			yield break;
 		}
 		yield return new WaitForSeconds(2);
 		//キャンセルしたか
 		if( cancelFlg )
 		{
 			messageState = MESSAGE.NONE;
-			yield return null;
+			yield break;
 		}
 		if(messageState ==  MESSAGE.NOT_FOUND)
 		{
@@ -612,7 +612,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 			if( cancelFlg )
 			{
 				messageState = MESSAGE.NONE;
-				yield return null;
+				yield break;
 			}
 		}
 		//横向き確認
@@ -625,7 +625,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 		if( cancelFlg )
 		{
 			messageState = MESSAGE.NONE;
-			yield return null;
+			yield break;
 		}
 
 		readyFlg = true;
