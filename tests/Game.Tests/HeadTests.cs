@@ -84,6 +84,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void InACpuMatchNobodyPlaysBeforeTheClockStartsSoKickOffIsNilNil()
+		{
+			Open("RANDOM_MATCH");
+			Run("click Scene_RandomMatch ClickMatchingBtn", "wait 26");
+			Transform me = GameObject.Find("Player1").transform, cpu = GameObject.Find("Player2").transform;
+			Time_Head clock = GameObject.Find("Time").GetComponent<Time_Head>();
+			while (!clock.IsPlay() && Time.time < 100)
+			{
+				Assert.Equal((-4f, 4f), (me.position.x, cpu.position.x));
+				Run("key RightArrow", "key UpArrow", "key Space");
+			}
+			Assert.Equal(0, Score("Goal1") + Score("Goal2"));
+		}
+
+		[Fact]
+		public void ACancelDuringTheCpuNoticeLetsMatchingStartAFreshSearch()
+		{
+			Open("RANDOM_MATCH");
+			int points = GameSaveData.GetHavePoint();
+			Run("click Scene_RandomMatch ClickMatchingBtn", "wait 23", "text");
+			Assert.Contains("message: CPUとマッチングします", Log);
+			Run("click Scene_RandomMatch ClickMatchingCancelBtn", "wait 2.1", "click Scene_RandomMatch ClickMatchingBtn", "wait 5",
+				"click Scene_RandomMatch ClickMatchingCancelBtn", "wait 25");
+			Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
+			Assert.Equal(ConnectionState.Disconnected, PhotonNetwork.connectionState);
+			Assert.NotEqual("HeadSoccer", Engine.LoadedLevel);
+			Assert.Equal(points, GameSaveData.GetHavePoint());
+		}
+
+		[Fact]
 		public void NotEnoughPointsOffersTheVideoWhoseRewardAddsAHundred()
 		{
 			Open("RANDOM_MATCH");
