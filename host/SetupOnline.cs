@@ -9,7 +9,8 @@ namespace Host
 		public static void Register()
 		{
 			Engine.RegisterPrefab("Scene_OnlineBattle", BuildScene);
-			// Other players' schools on the server, and this week's matches among them (青葉 2 wins, 白鷺 a draw).
+			// The server's records of the save folder; on a first start, other players' schools and this week's matches among them (青葉 2 wins, 白鷺 a draw).
+			if (Server.Load()) return;
 			string[] names = { "青葉高校", "白鷺高校", "港中学" };
 			int[] address = { 12, 26, 39 };
 			var ids = new string[names.Length];

@@ -1,7 +1,10 @@
-// Stand-in for the game's online backend (a mobile BaaS: users, data store, server scripts): in process, records in memory, answers computed from them.
+// Stand-in for the game's online backend (a mobile BaaS: users, data store, server scripts): in process, records kept in a file of the save folder, answers computed from them.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace Backend
 {
@@ -60,6 +63,35 @@ namespace Backend
 			return w;
 		}
 
+		static string FilePath => Path.Combine(UnityEngine.Application.persistentDataPath, "Backend.txt");
+
+		/// <summary>Reads the records file beside PlayerPrefs (the host does this at every boot); false when there is none yet.</summary>
+		public static bool Load()
+		{
+			if (!File.Exists(FilePath)) return false;
+			foreach (string[] p in File.ReadAllLines(FilePath).Select(l => l.Split('\t')))
+				if (p[0] == "u") sUsers.Add(Read<User>(p)); else sWeekly.Add(Read<Weekly>(p));
+			return true;
+		}
+
+		/// <summary>Writes every user and weekly record, one "kind value value ..." line each (fields in order, escaped).</summary>
+		static void Save()
+		{
+			Directory.CreateDirectory(UnityEngine.Application.persistentDataPath);
+			File.WriteAllLines(FilePath, sUsers.Select(u => Line("u", u)).Concat(sWeekly.Select(w => Line("w", w))));
+		}
+
+		static string Line(string _kind, object _record) => _kind + "\t" + string.Join("\t", _record.GetType().GetFields().Select(f => f.GetValue(_record)).Select(v =>
+			Uri.EscapeDataString(v is DateTime d ? d.ToString("o") : Convert.ToString(v, CultureInfo.InvariantCulture))));
+
+		static T Read<T>(string[] _line) where T : new()
+		{
+			T r = new T();
+			FieldInfo[] fields = typeof(T).GetFields();
+			for (int i = 0; i < fields.Length; i++) fields[i].SetValue(r, Convert.ChangeType(Uri.UnescapeDataString(_line[i + 1]), fields[i].FieldType, CultureInfo.InvariantCulture));
+			return r;
+		}
+
 		public static ServerInfo GetInfo() { Open(); return Info; }
 
 		/// <summary>Stores a new school under a new id.</summary>
@@ -70,6 +102,7 @@ namespace Backend
 			_user.objectId = new string(Enumerable.Range(0, 20).Select(i => chars[sRandom.Next(chars.Length)]).ToArray());
 			_user.editableTime = _user.loginTime = Now;
 			sUsers.Add(_user);
+			Save();
 			return _user;
 		}
 
@@ -79,11 +112,12 @@ namespace Backend
 			Open();
 			User u = Find(_id);
 			u.loginTime = Now;
+			Save();
 			return u;
 		}
 
 		/// <summary>This week's record of a school.</summary>
-		public static Weekly GetWeekly(string _id) { Open(); Find(_id); return Week(_id, WeekStart(Now)); }
+		public static Weekly GetWeekly(string _id) { Open(); Find(_id); Weekly w = Week(_id, WeekStart(Now)); Save(); return w; }
 
 		/// <summary>Writes the profile (not the results, which only the server counts).</summary>
 		public static User Update(User _user, bool _edit)
@@ -94,6 +128,7 @@ namespace Backend
 			u.foundationDay = _user.foundationDay; u.teamData = _user.teamData; u.tactics = _user.tactics; u.platform = _user.platform;
 			u.achieve1 = _user.achieve1; u.achieve2 = _user.achieve2; u.achieveLink = _user.achieveLink;
 			if (_edit) u.editableTime = Now;
+			Save();
 			return u;
 		}
 
@@ -116,6 +151,7 @@ namespace Backend
 			rival.battleChallenged++;
 			w.weeklyScore += _score;
 			w.weeklyLost += _rivalScore;
+			Save();
 		}
 
 		/// <summary>Schools per prefecture, most first.</summary>
