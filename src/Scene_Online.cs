@@ -241,6 +241,14 @@ public class Scene_Online : StateBaseClass
 					}
 				});
 		}
+		else if(PlayerPrefs.GetInt(DEFINE_OPEN_RANKING,0) == 1)
+		{
+			// A signed-up school from the title's ranking button: the ranking, and the flag is cleared.
+			PlayerPrefs.SetInt(DEFINE_OPEN_RANKING,0);
+			StateType = STATE_TYPE.RANKING;
+			StateTypeBefore = STATE_TYPE.RANKING;
+			ToRanking (0.0f);
+		}
 		else
 			{
 				StateType = STATE_TYPE.MAIN;
