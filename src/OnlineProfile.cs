@@ -149,9 +149,12 @@ public class OnlineProfile : MonoBehaviour
 		UpdateText();
 	}
 
+	/// <summary>
+	/// 全国遠征に行く学校を選ぶ（学校選択へ。選んだ学校が選択枠2に入り、ここへ戻る）
+	/// </summary>
 	public void ClickSelect() {
 		if (!mInteractable) return;
-		Scene.ToSelect();
+		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.SCHOOL_EDIT_SELECT);
 	}
 
 	/// <summary>
@@ -191,9 +194,12 @@ public class OnlineProfile : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 登録できたら全国遠征のプロフィールへ写してメインへ
+	/// 登録できたら全国遠征のプロフィールへ写し、その学校に全国遠征中の印を付けて（ほかの学校は外す）メインへ
 	/// </summary>
 	private void Decided() {
+		for (int i = 0; i < OWN_SCHOOL_NUM; i++) {
+			SchoolData.SetIsUseNationalExpedition(i, i == SchoolNo(), SchoolData.DataType.OWN, true);
+		}
 		SchoolData.SetSchoolData(SchoolNo(), SchoolData.DataType.OWN, 0, SchoolData.DataType.NETWORK_PROFILE, false);
 		SchoolData.SetSchoolName(0, mName, SchoolData.DataType.NETWORK_PROFILE, false);
 		SchoolData.SetPrefectures(0, mAddress, SchoolData.DataType.NETWORK_PROFILE);

@@ -187,6 +187,7 @@ public static class SchoolData
 	public static void SetFormationNo(int _no, int _formationNo, DataType _type, bool _save) { Change(_no, _type, _save, d => d.formationNo = _formationNo); }
 	public static void SetPrefectures(int _no, int _pref, DataType _type) { Change(_no, _type, false, d => d.prefectures = _pref); }
 	public static void SetIsUseTournament(int _no, bool _use, DataType _type, bool _save) { Change(_no, _type, _save, d => d.isUseTournament = _use); }
+	public static void SetIsUseNationalExpedition(int _no, bool _use, DataType _type, bool _save) { Change(_no, _type, _save, d => d.isUseNationalExpedition = _use); }
 	public static void SetTeamStatusParams(int _no, int[] _params, DataType _type, bool _save) { Change(_no, _type, _save, d => d.teamStatus.statusParams = (int[])_params.Clone()); }
 
 	public static void SetCharacterData(int _no, int _charaNo, string _name, int _uniformNumber, int _itemNo, DataType _type, bool _save)
