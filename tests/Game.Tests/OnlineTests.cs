@@ -1,4 +1,5 @@
-// The online menu (issue 10): server check, profile sign-up, rival battle and its result, weekly ranking, failures, titles, the backend's debug panel.
+// The online menu (issues 10, 19): server check, profile sign-up, rival battle and its result, weekly ranking, failures, titles, the backend's debug panel,
+// a sign-up kept over a restart, the title's ranking button, the 全国遠征 school choice and its in-use mark.
 using System.Linq;
 using Backend;
 using Host;
@@ -94,6 +95,60 @@ namespace Game.Tests
 			Assert.True(Get<OnlineMain>().IsActive());
 			Assert.Contains(Log, s => s.StartsWith("text: " + shown + "\nvs " + Net.rivalData.schoolName + "\n星稜高校　通算 " + win + "勝" + lose + "敗" + draw + "分"));
 			Assert.Equal(0, PlayerPrefs.GetInt("DEFINE_BATTLE", 0));
+		}
+
+		[Fact]
+		public void ASignedUpSchoolLogsInWithItsRecordAfterAQuitAndRestart()
+		{
+			SignUp();
+			Run("click OnlineMain ClickFindRival", "wait 1");
+			FinishMatch(NiftyNetwork.BATTLE_RESULT.WIN, 2, 0);
+			Run("quit");
+			Restart();
+			Log.Clear();
+			EnterOnline();
+			Run("text");
+			Assert.True(Get<OnlineMain>().IsActive());
+			Assert.Contains("recordText: 星稜高校　通算 1勝0敗0分　今週 1勝0敗", Log);
+			Run("click OnlineMain ClickFindRival", "wait 1");
+			Assert.Contains(Net.rivalData.schoolName, StoredSchools);
+		}
+
+		[Fact]
+		public void TheTitlesRankingButtonOfASignedUpSchoolOpensTheRanking()
+		{
+			SignUp();
+			Run("key Escape", "wait 3", "click Scene_Title ClickRankingBtn", "wait 3");
+			Assert.True(Get<OnlineRanking>().IsActive());
+			Assert.False(Get<OnlineMain>().IsActive());
+			Assert.Equal(0, PlayerPrefs.GetInt(Scene_Online.DEFINE_OPEN_RANKING, 1));
+		}
+
+		[Fact]
+		public void TheProfilesSchoolChoiceIsTheNationalSchoolSelectWhichRefusesATournamentSchool()
+		{
+			SchoolData.SetIsUseTournament(1, true, SchoolData.DataType.OWN, false);
+			EnterOnline();
+			Run("click OnlineProfile ClickSelect", "wait 3", "text", "click Scene_SchoolEditSelect ClickSelectBtn 1", "wait 1");
+			Assert.Contains("pleaseChoiceEditSchoolText: 全国遠征に行くチームを\n選択してください", Log);
+			Assert.Contains("DM: イベントに参加中のため 選択できません [OK]", Log);
+			Run("click DM ClickButton 0", "click Scene_SchoolEditSelect ClickSelectBtn 2", "wait 4", "text");
+			Assert.True(Get<OnlineProfile>().IsActive());
+			Assert.Contains("schoolNameText: もみじ高校", Log);
+		}
+
+		[Fact]
+		public void TheRegisteredSchoolTakesTheNationalMarkAndIsBusyInTheTournamentSelect()
+		{
+			SignUp();
+			Run("click OnlineMain ClickProfile", "wait 1", "click OnlineProfile ClickSelect", "wait 3", "click Scene_SchoolEditSelect ClickSelectBtn 2", "wait 4",
+				"click OnlineProfile ClickDecide", "wait 2");
+			Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => SchoolData.IsUseNationalExpedition(i, SchoolData.DataType.OWN)));
+			Run("click SceneManager NextScene EVENT_SELECT OUT false 0", "wait 2", "click Scene_EventSelect ClickEventBtn 1", "wait 8", "touch 0 0", "release", "wait 2");
+			Assert.Equal(new[] { "SchoolSelectBtn2/joinObj0" }, Engine.SceneObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("joinObj")).Select(g => g.transform.parent.name + "/" + g.name));
+			Run("click Scene_SchoolEditSelect ClickSelectBtn 2", "wait 2");
+			Assert.Contains("DM: イベントに参加中のため 選択できません [OK]", Log);
+			Assert.Equal("SCHOOL_EDIT_SELECT", GameHost.NowScene());
 		}
 
 		[Fact]
