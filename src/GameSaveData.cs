@@ -271,7 +271,7 @@ public static class GameSaveData
 		SetInt("TOURNAMENT_RESULT_" + key, _point0 > _point1 ? 0 : _point0 < _point1 ? 1 : 2, _save);
 	}
 
-	/// <summary>結果を組み合わせ表に反映したか</summary>
+	/// <summary>結果を組み合わせ表に反映したか（印はその場で保存する）</summary>
 	public static bool IsTournamentBattled(int _battleNum, int _battleNo, TournamentType _type = TournamentType.MAX)
 	{
 		return GetInt("TOURNAMENT_BATTLED_" + MatchKey(ref _battleNum, ref _battleNo, _type)) != 0;
@@ -279,7 +279,7 @@ public static class GameSaveData
 
 	public static void SetTournamentBattled(bool _battled, int _battleNum, int _battleNo, TournamentType _type)
 	{
-		SetInt("TOURNAMENT_BATTLED_" + MatchKey(ref _battleNum, ref _battleNo, _type), _battled ? 1 : 0, false);
+		SetInt("TOURNAMENT_BATTLED_" + MatchKey(ref _battleNum, ref _battleNo, _type), _battled ? 1 : 0, true);
 	}
 
 	/// <summary>試合中に棄権した（プレイヤーの試合を不戦敗にする）</summary>

@@ -114,6 +114,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AWinIsCountedOnceWhenTheAppIsKilledAfterIt()
+		{
+			Enter();
+			int points = GetHavePoint();
+			Play(1, 0);
+			Restart();
+			ToTitle();
+			OpenTournament(10);
+			Assert.Equal(1, GetTournamentBattleNum());
+			Assert.Equal("font_start", StartButton);
+			Play(1, 0);
+			Play(1, 0);
+			Restart();
+			ToTitle();
+			OpenTournament(10);
+			Assert.Equal((points + 1000, 1), (GetHavePoint(), GetTournamentVictoryNum(TournamentType.PREFECTURAL_COMPE)));
+			Assert.Equal(2, GetTournamentBattleNum());
+		}
+
+		[Fact]
 		public void ARoundShowsThePlayersResultDecidesTheOtherMatchesAndTheWinnersMoveOn()
 		{
 			Enter();
