@@ -1581,7 +1581,7 @@ public class Scene_Tournament : MonoBehaviour
     public void ClickRewardBtn()
     {
         if (!IsButtonActive()) return;
-        tournamentRewardDialog.Open(showTounamentType);
+        tournamentRewardDialog.Open(showTounamentType, true);
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
     }
     /// <summary>

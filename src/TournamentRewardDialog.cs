@@ -54,7 +54,7 @@ public class TournamentRewardDialog : SimpleDialogBase
 	/// Help mode shows rule pages; otherwise the result dialog, plus an unlock page the first time
 	/// a national victory count threshold for uniform 37 or 38 is reached.
 	/// </summary>
-	public void Open( GameSaveData.TournamentType _type, bool _help = false )
+	public void Open( GameSaveData.TournamentType _type, bool _help  )
 	{
 		isHelp = _help;
 		pageNo = 0;

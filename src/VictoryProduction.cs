@@ -135,7 +135,7 @@ public class VictoryProduction : MonoBehaviour
 		navigatorBack.gameObject.SetActive(false);
 
         // 報酬ダイアログを閉じるまで待ち
-        tournamentRewardDialog.Open(GameSaveData.GetNowTournamentType());
+        tournamentRewardDialog.Open(GameSaveData.GetNowTournamentType(), false);
         // This polls every frame until the reward dialog closes.
         while (tournamentRewardDialog.IsOpen())
         {

@@ -134,6 +134,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheRewardButtonOpensTheRewardHelpPages()
+		{
+			Enter();
+			Run("click Scene_Tournament ClickRewardBtn", "wait 1");
+			TournamentRewardDialog dialog = Field<TournamentRewardDialog>(Scene, "tournamentRewardDialog");
+			Assert.Equal("helpDialog", dialog.GetDialog().name);
+			Run("click TournamentRewardDialog ClickPageChange");
+			Assert.Equal("helpPage0", dialog.GetDialog().name);
+		}
+
+		[Fact]
 		public void ARoundShowsThePlayersResultDecidesTheOtherMatchesAndTheWinnersMoveOn()
 		{
 			Enter();
