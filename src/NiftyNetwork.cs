@@ -163,10 +163,11 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 	}
 
 	/// <summary>
-	/// 大会の相手を探す（県大会は同じ県の学校。足りない分は空のまま）
+	/// 大会の相手を探す（県大会は同じ県の学校。県は全国遠征の画面がまだ動いていなければ保存したプロフィールの県。足りない分は空のまま）
 	/// </summary>
 	public void CallFindRivalCompetition(COMPETITION _competition, CallBackData _callBack) {
-		Access(_callBack, (data) => rivalDataList = Convert<UserData[]>(Server.FindRivals(myData.objectId, _competition == COMPETITION.PREFECTURAL ? myData.address : -1, COMPETITION_RIVAL_NUM)));
+		int address = myData.objectId == null ? SchoolData.GetPrefectures(0, SchoolData.DataType.NETWORK_PROFILE) : myData.address;
+		Access(_callBack, (data) => rivalDataList = Convert<UserData[]>(Server.FindRivals(myData.objectId, _competition == COMPETITION.PREFECTURAL ? address : -1, COMPETITION_RIVAL_NUM)));
 	}
 
 	/// <summary>

@@ -114,6 +114,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARestartedProfileMeetsTheSchoolsOfItsPrefecture()
+		{
+			SignUp();
+			Run("quit");
+			Restart();
+			ToTitle();
+			OpenTournament();
+			// 青葉高校, stored on the server in prefecture 12 with two wins.
+			Assert.Contains(Enumerable.Range(1, 7), i => School(i) == "青葉高校" && SchoolData.GetWinningPercentage(i, SchoolData.DataType.TOURNAMENT) == 1f);
+		}
+
+		[Fact]
 		public void AWinIsCountedOnceWhenTheAppIsKilledAfterIt()
 		{
 			Enter();
