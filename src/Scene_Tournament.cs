@@ -247,7 +247,7 @@ public class Scene_Tournament : MonoBehaviour
                     }
                     else
                     {
-                        SchoolData.CreateTournamentDamySchoolData();
+                        SchoolData.CreateTournamentDamySchoolData(_teamNo + 1);
                         SchoolData.SetSchoolData(SchoolData.GetTournamentDamySchoolData(), _teamNo + 1, SchoolData.DataType.TOURNAMENT, false);
                     }
                 }

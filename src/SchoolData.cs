@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 
@@ -282,11 +283,24 @@ public static class SchoolData
 	}
 
 	/// <summary>
-	/// 大会の穴埋め用の学校を作る
+	/// 大会の穴埋め用の学校を、TOURNAMENT の枠 _no に入れるために作る（枠 1〜(_no−1) は今回入れた学校）。
+	/// 県は今読み込む大会の地域（県大会はプロフィールの県、地方大会はその地方、全国大会はどこでも）から、まだ組み合わせにない県を先に選ぶ
+	/// （地方大会の組み合わせは1・2試合目に同じ県の学校を並べないので、同じ県ばかりでは組めない）。名前は組み合わせと自分の学校にない名前にする
 	/// </summary>
-	public static void CreateTournamentDamySchoolData()
+	public static void CreateTournamentDamySchoolData(int _no)
 	{
 		damyData = CreateRandomData();
+		int own = GetPrefectures(0, DataType.NETWORK_PROFILE);
+		GameSaveData.TournamentType type = GameSaveData.CheckNeedTournamentOpponent(SingletonCustom<NiftyNetwork>.Instance.GetClock());
+		// 北海道の地方大会は「北海道東北大会」なので、東北の県も入る
+		int[] area = Enumerable.Range(0, OnlineUserData.AddressList.Length).Where(p => p == own || type == GameSaveData.TournamentType.NATIONAL_COMPE
+			|| type == GameSaveData.TournamentType.REGIONAL_COMPE && (GameDataParams.GetRegionalName(p) == GameDataParams.GetRegionalName(own) || own == 0 && GameDataParams.GetRegionalName(p) == "東北")).ToArray();
+		SchoolTeamData[] bracket = Enumerable.Range(1, _no - 1).Select(i => GetSchoolData(i, DataType.TOURNAMENT)).ToArray();
+		int[] free = area.Where(p => p != own && !bracket.Any(d => d.prefectures == p)).ToArray();
+		damyData.prefectures = free.Length > 0 ? free[UnityEngine.Random.Range(0, free.Length)] : area[UnityEngine.Random.Range(0, area.Length)];
+		string[] names = bracket.Select(d => d.schoolName).Concat(Enumerable.Range(0, 4).Select(i => GetSchoolData(i, DataType.OWN).schoolName)).Append(GetSchoolData(0, DataType.TOURNAMENT_OWN).schoolName).ToArray();
+		string[] heads = SCHOOL_NAME_HEAD.Where(h => !names.Contains(h + schoolNameTypeList[0])).ToArray();
+		damyData.schoolName = heads[UnityEngine.Random.Range(0, heads.Length)] + schoolNameTypeList[0];
 	}
 
 	public static SchoolTeamData GetTournamentDamySchoolData()

@@ -99,6 +99,9 @@ namespace Game.Tests
 			Assert.Equal(SchoolData.GetSchoolName(1, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.OWN), bracket[me]);
 			Assert.Contains("青葉高校", bracket);
 			Assert.Equal(12, SchoolData.GetPrefectures(0, SchoolData.DataType.TOURNAMENT_OWN));
+			// Filler schools come from the player's prefecture, and no name is there twice.
+			Assert.All(Enumerable.Range(0, 8), i => Assert.Equal(12, SchoolData.GetPrefectures(i, SchoolData.DataType.TOURNAMENT)));
+			Assert.Equal(8, bracket.Distinct().Count());
 			Assert.Equal("東京都大会", Field<TMPro.TextMeshPro>(Scene, "headLineText").text);
 			Assert.Equal(bracket, Field<TournamentSchoolData[]>(Scene, "schoolData").Select(p => Field<TMPro.TextMeshPro[]>(p, "schoolNameText")[0].text));
 			Assert.Equal("font_start", StartButton);
@@ -265,6 +268,8 @@ namespace Game.Tests
 			{
 				if (type != TournamentType.PREFECTURAL_COMPE) NextDay();
 				Assert.Equal(type, GetNowTournamentType());
+				// The regional event's schools come from the player's region (関東).
+				if (type == TournamentType.REGIONAL_COMPE) Assert.All(Enumerable.Range(0, 8), i => Assert.Equal("関東", GameDataParams.GetRegionalName(SchoolData.GetPrefectures(i, SchoolData.DataType.TOURNAMENT))));
 				Play(1, 0);
 				Play(1, 0);
 				Play(1, 0);
