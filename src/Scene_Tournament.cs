@@ -247,7 +247,7 @@ public class Scene_Tournament : MonoBehaviour
                     }
                     else
                     {
-                        SchoolData.CreateTournamentDamySchoolData();
+                        SchoolData.CreateTournamentDamySchoolData(_teamNo + 1);
                         SchoolData.SetSchoolData(SchoolData.GetTournamentDamySchoolData(), _teamNo + 1, SchoolData.DataType.TOURNAMENT, false);
                     }
                 }
@@ -1581,7 +1581,7 @@ public class Scene_Tournament : MonoBehaviour
     public void ClickRewardBtn()
     {
         if (!IsButtonActive()) return;
-        tournamentRewardDialog.Open(showTounamentType);
+        tournamentRewardDialog.Open(showTounamentType, true);
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
     }
     /// <summary>

@@ -99,6 +99,9 @@ namespace Game.Tests
 			Assert.Equal(SchoolData.GetSchoolName(1, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.OWN), bracket[me]);
 			Assert.Contains("青葉高校", bracket);
 			Assert.Equal(12, SchoolData.GetPrefectures(0, SchoolData.DataType.TOURNAMENT_OWN));
+			// Filler schools come from the player's prefecture, and no name is there twice.
+			Assert.All(Enumerable.Range(0, 8), i => Assert.Equal(12, SchoolData.GetPrefectures(i, SchoolData.DataType.TOURNAMENT)));
+			Assert.Equal(8, bracket.Distinct().Count());
 			Assert.Equal("東京都大会", Field<TMPro.TextMeshPro>(Scene, "headLineText").text);
 			Assert.Equal(bracket, Field<TournamentSchoolData[]>(Scene, "schoolData").Select(p => Field<TMPro.TextMeshPro[]>(p, "schoolNameText")[0].text));
 			Assert.Equal("font_start", StartButton);
@@ -115,6 +118,49 @@ namespace Game.Tests
 			Assert.Equal(bracket, Enumerable.Range(0, 8).Select(School));
 			Assert.Equal(me, GetTournamentPtNo());
 			Assert.Equal(bracket, Field<TournamentSchoolData[]>(Scene, "schoolData").Select(p => Field<TMPro.TextMeshPro[]>(p, "schoolNameText")[0].text));
+		}
+
+		[Fact]
+		public void ARestartedProfileMeetsTheSchoolsOfItsPrefecture()
+		{
+			SignUp();
+			Run("quit");
+			Restart();
+			ToTitle();
+			OpenTournament();
+			// 青葉高校, stored on the server in prefecture 12 with two wins.
+			Assert.Contains(Enumerable.Range(1, 7), i => School(i) == "青葉高校" && SchoolData.GetWinningPercentage(i, SchoolData.DataType.TOURNAMENT) == 1f);
+		}
+
+		[Fact]
+		public void AWinIsCountedOnceWhenTheAppIsKilledAfterIt()
+		{
+			Enter();
+			int points = GetHavePoint();
+			Play(1, 0);
+			Restart();
+			ToTitle();
+			OpenTournament(10);
+			Assert.Equal(1, GetTournamentBattleNum());
+			Assert.Equal("font_start", StartButton);
+			Play(1, 0);
+			Play(1, 0);
+			Restart();
+			ToTitle();
+			OpenTournament(10);
+			Assert.Equal((points + 1000, 1), (GetHavePoint(), GetTournamentVictoryNum(TournamentType.PREFECTURAL_COMPE)));
+			Assert.Equal(2, GetTournamentBattleNum());
+		}
+
+		[Fact]
+		public void TheRewardButtonOpensTheRewardHelpPages()
+		{
+			Enter();
+			Run("click Scene_Tournament ClickRewardBtn", "wait 1");
+			TournamentRewardDialog dialog = Field<TournamentRewardDialog>(Scene, "tournamentRewardDialog");
+			Assert.Equal("helpDialog", dialog.GetDialog().name);
+			Run("click TournamentRewardDialog ClickPageChange");
+			Assert.Equal("helpPage0", dialog.GetDialog().name);
 		}
 
 		[Fact]
@@ -226,6 +272,8 @@ namespace Game.Tests
 			{
 				if (type != TournamentType.PREFECTURAL_COMPE) NextDay();
 				Assert.Equal(type, GetNowTournamentType());
+				// The regional event's schools come from the player's region (関東).
+				if (type == TournamentType.REGIONAL_COMPE) Assert.All(Enumerable.Range(0, 8), i => Assert.Equal("関東", GameDataParams.GetRegionalName(SchoolData.GetPrefectures(i, SchoolData.DataType.TOURNAMENT))));
 				Play(1, 0);
 				Play(1, 0);
 				Play(1, 0);
