@@ -163,11 +163,13 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 	}
 
 	/// <summary>
-	/// 大会の相手を探す（県大会は同じ県の学校。県は全国遠征の画面がまだ動いていなければ保存したプロフィールの県。足りない分は空のまま）
+	/// 大会の相手を探す（自分以外、県大会は同じ県の学校。全国遠征の画面がまだ動いていなければ保存した学校とプロフィールの県。足りない分は空のまま）
 	/// </summary>
 	public void CallFindRivalCompetition(COMPETITION _competition, CallBackData _callBack) {
-		int address = myData.objectId == null ? SchoolData.GetPrefectures(0, SchoolData.DataType.NETWORK_PROFILE) : myData.address;
-		Access(_callBack, (data) => rivalDataList = Convert<UserData[]>(Server.FindRivals(myData.objectId, _competition == COMPETITION.PREFECTURAL ? address : -1, COMPETITION_RIVAL_NUM)));
+		bool saved = myData.objectId == null;
+		string id = saved ? PlayerPrefs.GetString(DEFINE_SCHOOL_ID, string.Empty) : myData.objectId;
+		int address = saved ? SchoolData.GetPrefectures(0, SchoolData.DataType.NETWORK_PROFILE) : myData.address;
+		Access(_callBack, (data) => rivalDataList = Convert<UserData[]>(Server.FindRivals(id, _competition == COMPETITION.PREFECTURAL ? address : -1, COMPETITION_RIVAL_NUM)));
 	}
 
 	/// <summary>

@@ -130,6 +130,7 @@ namespace Game.Tests
 			OpenTournament();
 			// 青葉高校, stored on the server in prefecture 12 with two wins.
 			Assert.Contains(Enumerable.Range(1, 7), i => School(i) == "青葉高校" && SchoolData.GetWinningPercentage(i, SchoolData.DataType.TOURNAMENT) == 1f);
+			Assert.DoesNotContain(Enumerable.Range(1, 7), i => School(i) == "星稜高校");   // not its own record on the server
 		}
 
 		[Fact]
