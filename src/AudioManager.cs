@@ -675,7 +675,7 @@ public class AudioManager : SingletonCustom<AudioManager>
     }
 
     /// <summary>
-    /// Acts on the last BGM started. Before any play, lastBgmNo is 0, which is MAIN_GAME.
+    /// Acts on the last BGM asked for (recorded even while BGM is off).
     /// </summary>
     public void BgmVolumeChange(float _volume = 1f)
     {
@@ -717,6 +717,7 @@ public class AudioManager : SingletonCustom<AudioManager>
         // 無音設定
         if (mBgmFlg == 0)
         {
+            lastBgmNo = (int)_bgmIndex;
             yield break;
         }
         // A.まだ空だった場合
@@ -766,7 +767,7 @@ public class AudioManager : SingletonCustom<AudioManager>
     }
     public void RestartPlay()
     {
-        // Replays the last BGM started, always looping. It still waits for any playing BGM to stop
+        // Replays the last BGM asked for, always looping. It still waits for any playing BGM to stop
         // first.
         BgmPlay((BGM_INDEX)lastBgmNo, true);
     }

@@ -227,6 +227,8 @@ public class Scene_Title : MonoBehaviour
         else
         {
             SingletonCustom<AudioManager>.Instance.BgmStop(AudioManager.BGM_INDEX.MAX_NUM, true);
+            // Silent while BGM is off, but recorded, so switching BGM on plays the title music.
+            SingletonCustom<AudioManager>.Instance.BgmPlay(AudioManager.BGM_INDEX.MENU, true, 0f, 0.75f, 1f, 0f);
         }
 
         // The first enable after scene load shows no full-screen ad. Every later enable, such as
