@@ -821,10 +821,9 @@ public class AdManager : MonoBehaviour
 		// cannot, the iMobile rectangle is shown in its place. Any other number does nothing.
 		switch(_no) {
 		case 0:
-			// Slot 0 is set to _show once before the IsShow check and once again after it. The
-			// IsShow check looks at slot 1's object, not slot 0's.
+			// Slot 0 is set to _show once before the IsShow check and once again after it.
 			imNativeAdParam_0.adObj.Show(_show);
-			if(imNativeAdParam_1.adObj.IsShow()) {
+			if(imNativeAdParam_0.adObj.IsShow()) {
 				if(_show) {
 					//-----------セパレート用　リストにランダム情報
 					houseAdMng.RandomSelectNativeHouseAdNo();
