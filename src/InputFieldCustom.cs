@@ -1,14 +1,16 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 using TMPro;
 
 /// <summary>
 /// 文字入力欄
 /// タップでキーボードを開き（OnInputStart）、入力が確定すると Text を入力文字にしてから OnInputComplete を呼ぶ
 /// 入力不可（DisableFlg）の時はタップで OnInputOpenCancel を呼ぶ
+/// 確定した文字は InputCheck で空白・NGワードを消してから使う
 /// </summary>
-public class InputFieldCustom : MonoBehaviour
+public class InputFieldCustom : InputField
 {
 	/// <summary>全ての入力欄を無効にする</summary>
 	public static bool AllDisableFlg;
@@ -23,14 +25,14 @@ public class InputFieldCustom : MonoBehaviour
 	[SerializeField, Header("表示テキスト")]
 	private TextMeshPro inputText;
 
-	private string mText = "";
+	private InputCheck mInputCheck;
 	private bool mIsKeyboardOpen;
 	private bool mIsCanNotUseCharcterIncude;
 
 	public string Text {
-		get { return mText; }
+		get { return text; }
 		set {
-			mText = value;
+			text = value;
 			inputText.text = value;
 		}
 	}
@@ -40,6 +42,10 @@ public class InputFieldCustom : MonoBehaviour
 	/// </summary>
 	public bool IsCanNotUseCharcterIncude {
 		get { return mIsCanNotUseCharcterIncude; }
+	}
+
+	private void Awake() {
+		mInputCheck = gameObject.AddComponent<InputCheck>();
 	}
 
 	/// <summary>
@@ -80,15 +86,17 @@ public class InputFieldCustom : MonoBehaviour
 		}
 		mIsKeyboardOpen = false;
 		mIsCanNotUseCharcterIncude = false;
-		foreach (char c in _text) {
+		text = _text;
+		mInputCheck.Check();
+		foreach (char c in text) {
 			UnicodeCategory cat = char.GetUnicodeCategory(c);
 			if (char.IsSurrogate(c) || cat == UnicodeCategory.OtherSymbol || cat == UnicodeCategory.Control || cat == UnicodeCategory.PrivateUse) {
 				mIsCanNotUseCharcterIncude = true;
 			}
 		}
-		Text = _text;
+		Text = text;
 		if (OnInputComplete != null) {
-			OnInputComplete(_text);
+			OnInputComplete(text);
 		}
 	}
 

@@ -14,6 +14,8 @@ public class OnlineProfile : MonoBehaviour
 
 	[SerializeField]
 	private TextMeshPro schoolNameText;
+	[SerializeField, Header("学校名の入力欄")]
+	private InputFieldCustom schoolNameInput;
 	[SerializeField]
 	private TextMeshPro addressText;
 	[SerializeField]
@@ -43,6 +45,7 @@ public class OnlineProfile : MonoBehaviour
 		gameObject.SetActive(true);
 		Scene.StateType = Scene_Online.STATE_TYPE.PROFILE;
 		mInteractable = true;
+		schoolNameInput.OnInputComplete = InputName;
 		if (IsSignUp) {
 			NiftyNetwork.UserData my = Network.myData;
 			mName = my.schoolName;
