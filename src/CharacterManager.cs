@@ -24,7 +24,6 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 	private GameObject effect;
 
 	private int charaNo;
-	private bool isTitleVer;
 
 	/// <summary>
 	/// タイトル用にランダムなキャラクターを選ぶ
@@ -34,10 +33,10 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 	}
 
 	/// <summary>
-	/// タイトル用の見た目にする
+	/// 表示中のキャラクターをタイトル用の見た目にする
 	/// </summary>
 	public void ChangeTitleVer() {
-		isTitleVer = true;
+		chara.TextureName += "_title";
 	}
 
 	/// <summary>
@@ -48,8 +47,7 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 		chara.gameObject.SetActive(true);
 		chara.transform.position = _pos;
 		chara.transform.SetLocalScale(_scale, _scale, 1.0f);
-		chara.TextureName = "chara_" + _charaNo + "_" + _face.ToString().ToLower() + (isTitleVer ? "_title" : "");
-		isTitleVer = false;
+		chara.TextureName = "chara_" + _charaNo + "_" + _face.ToString().ToLower();
 	}
 
 	/// <summary>
