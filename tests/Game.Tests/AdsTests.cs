@@ -57,6 +57,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheFirstNativePanelShowsAHouseAd()
+		{
+			Run("click AdManager ShowNativeAd 0 true", "text");
+			Assert.Contains("adTitle: " + House.GetNativeHouseAdData().appName, Log);
+			Assert.DoesNotContain(Log, l => l.StartsWith("i-mobile: MediumRectangle"));
+		}
+
+		[Fact]
 		public void RewardedVideoPlaysToItsEndPaysOnceAndThenCoolsDown()
 		{
 			int before = GameSaveData.GetHavePoint();

@@ -59,6 +59,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheProfileNameIsTypedIntoAFilteredFieldAndSentFiltered()
+		{
+			EnterOnline();
+			Run("click schoolNameInput OnClick", "click schoolNameInput Submit \"星稜 高校死ね\"", "click OnlineProfile ClickDecide", "wait 2");
+			Assert.Equal("星稜高校", Server.Login(PlayerPrefs.GetString("DEFINE_SCHOOL_ID", "")).schoolName);
+		}
+
+		[Fact]
 		public void RivalSearchFindsAnotherStoredSchoolAndTheBattleStartsInNetworkMode()
 		{
 			SignUp();

@@ -112,6 +112,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SpacesAndListedWordsTypedIntoNamesAreRemovedBeforeSaving()
+		{
+			EditSchool(1);
+			Run("click schoolName OnClick", "click schoolName Submit \"桜 丘ばーか\"", "click characterName OnClick", "click characterName Submit \"山田\ttaro fuck\"");
+			Run("click Scene_SchoolEdit ClickDecisionBtn", "click DM ClickButton 0", "wait 2");
+			Assert.Equal(("桜丘高校", "山田taro"), (Name(1), SchoolData.GetCharacters(1, SchoolData.DataType.OWN)[0].name));
+		}
+
+		[Fact]
 		public void LeavingWithUnsavedChangesAsksFirst()
 		{
 			EditSchool(0);

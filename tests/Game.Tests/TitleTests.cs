@@ -66,6 +66,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BgmSwitchedBackOnAfterARestartPlaysTheTitleMusic()
+		{
+			ToTitle();
+			Run("click Scene_Title ClickSoundBtn", "click SoundManager ClickBgmBtn", "quit");
+			Restart();
+			Run("wait 3", "click Scene_Title ClickSoundBtn", "click SoundManager ClickBgmBtn", "wait 1");
+			Assert.Equal("AudioSource.Play: menu", Log.Last(l => l.StartsWith("AudioSource.Play: ")));
+		}
+
+		[Fact]
+		public void TheTitlesFirstNavigatorFaceIsTheTitleVersion()
+		{
+			Run("wait 2");
+			Assert.Matches("^chara_[01]_sp_1_title$", GameObject.Find("chara").GetComponent<tk2dSpriteController>().TextureName);
+		}
+
+		[Fact]
 		public void OneTimeGiftIsGivenOnceAndTheExpiredGiftIsNot()
 		{
 			ToTitle();
