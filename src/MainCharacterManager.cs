@@ -152,8 +152,8 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 				chara.SetPos(chara.GetPos(), controller.GetMoveDir(no));
 			}
 			if (controller.IsTap(no)) {
-				controller.ResetTapData(no);
 				EndRestart(chara.Dir, GetTapPower(no));
+				controller.ResetTapData(no);
 				return;
 			}
 			if (!SingletonCustom<GameUiManager>.Instance.IsTimeLimitFinish(no)) { return; }

@@ -147,6 +147,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALongHeldKickOffGoesFartherThanAShortOne()
+		{
+			StartMatch("ClickSingleBtn");
+			BallManager ball = Find<BallManager>();
+			Touch(new Vector3(600, 300), new Vector3(600, 300), 0.0f);
+			Run("wait 0.3");
+			float shortKick = ball.GetPos().z;
+			// team 1 scores (team 0's own goal), so team 0 kicks off again
+			ball.SetPos(new Vector3(2, 0, -50));
+			ball.Kick(Team(0)[9], Vector3.back, 30);
+			Run("wait 3.2");
+			Assert.Equal(Vector3.zero, ball.GetHaveChara().GetPos());
+			Touch(new Vector3(600, 300), new Vector3(600, 300), 0.9f);
+			Run("wait 0.3");
+			Assert.True(ball.GetPos().z > shortKick * 1.5f, shortKick + " " + ball.GetPos().z);
+		}
+
+		[Fact]
 		public void BallOverTheLinesGivesGoalsOwnGoalsThrowInsCornersAndGoalKicks()
 		{
 			StartMatch("ClickSingleBtn");
