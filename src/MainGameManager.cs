@@ -71,8 +71,10 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 			SingletonCustom<GameUiManager>.Instance.ChangeGameTye();
 			kickOffTeam = 1 - firstKickOffTeam;
 			waitTime = WAIT_TIME;
+			PlayReferee(AudioManager.SE_INDEX.WHISTLE_LONG, AudioManager.VOICE_GIRL_INDEX.END_FIRST_HALF);
 		} else {
 			isEnd = true;
+			PlayReferee(AudioManager.SE_INDEX.WHISTLE_LONG, AudioManager.VOICE_GIRL_INDEX.TIME_UP);
 			endCallback();
 		}
 	}
@@ -120,6 +122,30 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 	{
 		SingletonCustom<MainCharacterManager>.Instance.SetRestart(_teamNo, _pos, _chara);
 		SingletonCustom<GameUiManager>.Instance.TimeLimitStart(_type, _teamNo);
+		// 審判の笛と声（キーパーがキャッチした後のパントキックは鳴らない）
+		switch (_type) {
+		case TimeLimitGauge.TIME_LIMIT_TYPE.KICK_OFF:
+			PlayReferee(AudioManager.SE_INDEX.WHISTLE_SHORT, AudioManager.VOICE_GIRL_INDEX.KICK_OFF);
+			break;
+		case TimeLimitGauge.TIME_LIMIT_TYPE.GOAL_KICK:
+			PlayReferee(AudioManager.SE_INDEX.WHISTLE_SHORT, AudioManager.VOICE_GIRL_INDEX.GOAL_KICK);
+			break;
+		case TimeLimitGauge.TIME_LIMIT_TYPE.THROW_IN:
+			PlayReferee(AudioManager.SE_INDEX.WHISTLE_SHORT, AudioManager.VOICE_GIRL_INDEX.THROW_IN);
+			break;
+		case TimeLimitGauge.TIME_LIMIT_TYPE.CORNER_KICK:
+			PlayReferee(AudioManager.SE_INDEX.WHISTLE_SHORT, AudioManager.VOICE_GIRL_INDEX.CORNER_KICK);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// 審判の笛と声
+	/// </summary>
+	private void PlayReferee(AudioManager.SE_INDEX _whistle, AudioManager.VOICE_GIRL_INDEX _voice)
+	{
+		SingletonCustom<AudioManager>.Instance.SePlay(_whistle);
+		SingletonCustom<AudioManager>.Instance.VoicePlay(_voice);
 	}
 
 	/// <summary>

@@ -165,6 +165,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheRefereeWhistlesAndCallsTheKickOffThrowInHalfTimeAndTimeUp()
+		{
+			StartMatch("ClickSingleBtn");
+			void Heard(params string[] sounds) { foreach (string s in sounds) Assert.Contains("AudioSource.Play: " + s, Log); Log.Clear(); }
+			Heard("whistle_short", "kick_off");
+			Find<BallManager>().SetPos(new Vector3(32, 0, 0));
+			Find<BallManager>().Kick(Team(0)[9], Vector3.right, 30);
+			Run("wait 0.1");
+			Heard("whistle_short", "throw_in");
+			for (int i = 0; i < 100 && Find<MainGameManager>().IsFirstHalf(); i++) Run("wait 0.5");
+			Heard("whistle_long", "end_first_half");
+			Run("wait 40");
+			Heard("whistle_long", "time_up");
+		}
+
+		[Fact]
 		public void BallOverTheLinesGivesGoalsOwnGoalsThrowInsCornersAndGoalKicks()
 		{
 			StartMatch("ClickSingleBtn");
