@@ -57,14 +57,14 @@ public class BallManager : SingletonCustom<BallManager>
 	}
 
 	/// <summary>
-	/// 蹴る（蹴ったキャラはしばらく触れない）
+	/// 蹴る（強さは蹴ったキャラのキック力の倍率がかかる。蹴ったキャラはしばらく触れない）
 	/// </summary>
 	public void Kick(CharacterScript _chara, Vector3 _dir, float _power)
 	{
 		haveChara = null;
 		lastTouchChara = _chara;
 		_dir.y = 0.0f;
-		velocity = _dir.normalized * _power;
+		velocity = _dir.normalized * _power * _chara.GetParamRate(MainCharacterManager.Param.KICK);
 		_chara.SetTouchWait(0.3f);
 	}
 

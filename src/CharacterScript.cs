@@ -17,19 +17,27 @@ public class CharacterScript : MonoBehaviour
 	private Vector3 dir = Vector3.forward;
 	/// <summary>ボールに触れられるまでの時間</summary>
 	private float touchWait;
+	/// <summary>能力の倍率（MainCharacterManager.Param の順）</summary>
+	private float[] paramRate;
 
 	public int TeamNo { get { return teamNo; } }
 	public GameDataParams.PositionType PositionType { get { return positionType; } }
 	public Vector2 FormationPos { get { return formationPos; } }
 	public Vector3 Dir { get { return dir; } }
 
-	public void Init(int _teamNo, int _charaNo, PlayerData _data)
+	public void Init(int _teamNo, int _charaNo, PlayerData _data, float[] _paramRate)
 	{
+		paramRate = _paramRate;
 		teamNo = _teamNo;
 		charaNo = _charaNo;
 		positionType = _data.posType;
 		formationPos = _data.pos;
 		name = "Chara_" + _teamNo + "_" + _charaNo;
+	}
+
+	public float GetParamRate(MainCharacterManager.Param _param)
+	{
+		return paramRate[(int)_param];
 	}
 
 	public Vector3 GetPos()
@@ -49,7 +57,7 @@ public class CharacterScript : MonoBehaviour
 	{
 		Vector3 diff = _target - transform.position;
 		diff.y = 0.0f;
-		float step = RUN_SPEED * _speedRate * Scene_MainGame.debugSpeedMag * Time.deltaTime;
+		float step = RUN_SPEED * GetParamRate(MainCharacterManager.Param.SPEED) * _speedRate * Scene_MainGame.debugSpeedMag * Time.deltaTime;
 		if (diff.magnitude <= step) {
 			transform.position = _target;
 			return;
@@ -64,7 +72,7 @@ public class CharacterScript : MonoBehaviour
 	{
 		if (_dir.sqrMagnitude <= 0.0f) { return; }
 		dir = _dir.normalized;
-		Vector3 pos = transform.position + dir * RUN_SPEED * _speedRate * Scene_MainGame.debugSpeedMag * Time.deltaTime;
+		Vector3 pos = transform.position + dir * RUN_SPEED * GetParamRate(MainCharacterManager.Param.SPEED) * _speedRate * Scene_MainGame.debugSpeedMag * Time.deltaTime;
 		pos.x = Mathf.Clamp(pos.x, -FieldManager.HALF_WIDTH, FieldManager.HALF_WIDTH);
 		pos.z = Mathf.Clamp(pos.z, -FieldManager.HALF_LENGTH, FieldManager.HALF_LENGTH);
 		transform.position = pos;

@@ -152,6 +152,7 @@ public static class GameSaveData
 	public static void SetCpuStrength(int _strength, bool _save) { SetInt("CPU_STRENGTH", _strength, _save); }
 	public static void SetCpuStrength(GameDataParams.AiStrength _strength, bool _save = false) { SetInt("CPU_STRENGTH", (int)_strength, _save); }
 	public static void SetCpuTacticsType(GameDataParams.AiTacticsType _type) { cpuTacticsType = _type; }
+	public static GameDataParams.AiTacticsType GetCpuTacticsType() { return cpuTacticsType; }
 
 	// --------------------------------------------------
 	// 大会の日程（日付はサーバー時計の日付で数える）

@@ -26,10 +26,31 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 	private const float KICK_POWER_MIN = 14.0f;
 	private const float KICK_POWER_ADD = 16.0f;
 
+	/// <summary>選手の能力（チームステータスの4項目の順。守備はアイテムだけで上がる）</summary>
+	public enum Param { SPEED, KICK, AIM, CATCH, DEFENCE, MAX_NUM }
+	/// <summary>チームステータスの標準の値（倍率1になる値）</summary>
+	private const int STATUS_BASE = 5;
+	/// <summary>チームステータス・アイテムの1ポイントで上がる能力の倍率</summary>
+	private const float PARAM_RATE = 0.05f;
+	/// <summary>全能力が上がるアイテム</summary>
+	private const int ITEM_ALL = (int)Param.MAX_NUM;
+	/// <summary>
+	/// アイテム番号ごとに上がる能力（ItemListManager の説明：キック力・シュート力はキック力、パス精度は狙い、セービングはキャッチ。
+	/// スタミナ・ヘディングは試合にないので −1）。上がるポイントはレア度で小1・中2・大3
+	/// </summary>
+	private static readonly int[] ITEM_PARAM = {
+		-1, (int)Param.KICK, (int)Param.DEFENCE, -1, -1, (int)Param.SPEED, -1, -1, (int)Param.AIM, (int)Param.SPEED, (int)Param.AIM,
+		(int)Param.CATCH, (int)Param.DEFENCE, (int)Param.KICK, (int)Param.KICK, (int)Param.AIM, -1, (int)Param.KICK, (int)Param.SPEED, (int)Param.KICK, ITEM_ALL,
+	};
+	/// <summary>CPUの戦術ごとにフォーメーションから前へ出る距離（BALANCE, ATTACK, DEFENSE, TECHNIQUE）</summary>
+	private static readonly float[] TACTICS_FORWARD = { 0.0f, 8.0f, -8.0f, 0.0f };
+
 	/// <summary>観戦モード（CPU同士）</summary>
 	private static bool isGameWatchingMode;
 
 	private CharacterScript[][] charas = new CharacterScript[2][];
+	/// <summary>チームがフォーメーションから前へ出る距離</summary>
+	private float[] teamForward = new float[2];
 	/// <summary>リスタートで蹴るキャラ（リスタート中でなければ null）</summary>
 	private CharacterScript restartChara;
 	private float restartTime;
@@ -42,18 +63,40 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 		return isGameWatchingMode;
 	}
 
+	/// <summary>
+	/// 両チームの選手を作る。学校のチームステータスと各選手のアイテムで能力の倍率を決め、CPUの相手チームは戦術で前後する
+	/// </summary>
 	public void Init()
 	{
 		for (int i = 0; i < charas.Length; i++) {
 			PlayerData[] data = SingletonCustom<FormationListManager>.Instance.GetPlayerData(SingletonCustom<FieldManager>.Instance.GetFormationNo(i));
+			SchoolData.SchoolTeamData school = SchoolData.GetCommonSchoolData(i, SchoolData.ParamType.ALL, GameSaveData.MainGameMode.NONE);
 			charas[i] = new CharacterScript[TEAM_MEMBER_NUM];
 			for (int j = 0; j < TEAM_MEMBER_NUM; j++) {
 				GameObject obj = new GameObject();
 				obj.transform.SetParent(transform, false);
 				charas[i][j] = obj.AddComponent<CharacterScript>();
-				charas[i][j].Init(i, j, data[j]);
+				charas[i][j].Init(i, j, data[j], GetParamRate(school.teamStatus.statusParams, school.characters[j].itemNo));
 			}
+			teamForward[i] = (i == 1 && !IsPlayer(i)) ? TACTICS_FORWARD[(int)GameSaveData.GetCpuTacticsType()] : 0.0f;
 		}
+	}
+
+	/// <summary>
+	/// 選手の能力の倍率（Param の順）：チームステータスの標準からの差と、アイテムのポイント
+	/// </summary>
+	private float[] GetParamRate(int[] _status, int _itemNo)
+	{
+		float[] rate = new float[(int)Param.MAX_NUM];
+		int itemPoint = (int)SingletonCustom<ItemListManager>.Instance.GetData(_itemNo).rarity + 1;
+		for (int k = 0; k < rate.Length; k++) {
+			int point = (k < _status.Length) ? _status[k] - STATUS_BASE : 0;
+			if (ITEM_PARAM[_itemNo] == k || ITEM_PARAM[_itemNo] == ITEM_ALL) {
+				point += itemPoint;
+			}
+			rate[k] = 1.0f + point * PARAM_RATE;
+		}
+		return rate;
 	}
 
 	/// <summary>
@@ -134,7 +177,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 			_chara.Move(goal - _chara.GetPos(), GetCpuSpeedRate());
 			return;
 		}
-		goal.x = Random.Range(-1.0f, 1.0f) * FieldManager.GOAL_HALF_WIDTH * (1.5f - 0.2f * GameSaveData.GetCpuStrength());
+		goal.x = Random.Range(-1.0f, 1.0f) * FieldManager.GOAL_HALF_WIDTH * (1.5f - 0.2f * GameSaveData.GetCpuStrength()) / _chara.GetParamRate(Param.AIM);
 		SingletonCustom<BallManager>.Instance.Kick(_chara, goal - _chara.GetPos(), 20.0f + 2.0f * GameSaveData.GetCpuStrength());
 	}
 
@@ -202,10 +245,10 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 		if (touch == null) { return; }
 
 		if (have != null) {
-			if (Random.value >= STEAL_RATE * Time.deltaTime) { return; }
+			if (Random.value >= STEAL_RATE * touch.GetParamRate(Param.DEFENCE) * Time.deltaTime) { return; }
 			have.SetTouchWait(0.5f);
 		} else if (IsCatchKeeper(touch)) {
-			if (Random.value >= CATCH_RATE) {
+			if (Random.value >= CATCH_RATE * touch.GetParamRate(Param.CATCH)) {
 				touch.SetTouchWait(0.5f);
 				return;
 			}
@@ -273,7 +316,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 	private Vector3 GetBasePos(CharacterScript _chara, bool _kickOff)
 	{
 		int attackDir = SingletonCustom<MainGameManager>.Instance.GetAttackDir(_chara.TeamNo);
-		float z = -FieldManager.HALF_LENGTH + _chara.FormationPos.y * FieldManager.HALF_LENGTH;
+		float z = -FieldManager.HALF_LENGTH + _chara.FormationPos.y * FieldManager.HALF_LENGTH + teamForward[_chara.TeamNo];
 		z = _kickOff ? Mathf.Min(z, -1.0f) : Mathf.Clamp(z + SingletonCustom<BallManager>.Instance.GetPos().z * attackDir * 0.5f, -FieldManager.HALF_LENGTH, FieldManager.HALF_LENGTH);
 		return new Vector3((_chara.FormationPos.x - 0.5f) * 1.6f * FieldManager.HALF_WIDTH, 0.0f, z * attackDir);
 	}

@@ -180,6 +180,41 @@ namespace Game.Tests
 			Heard("whistle_long", "time_up");
 		}
 
+		/// <summary>Quits and starts again, the first-play roulette forced to team 0 as on the first run.</summary>
+		void Again() { Run("quit"); Restart(); PlayerPrefs.DeleteKey(TurnOrderRouletteManager.FIRST_PLAY); }
+
+		[Fact]
+		public void TheSchoolsKickStatusAndItemsKickTheSameKickOffFarther()
+		{
+			var z = new System.Collections.Generic.List<float>();
+			foreach ((int kick, int item) in new[] { (5, 0), (10, 0), (10, 14) })	// item 14: kick power, large
+			{
+				if (z.Count > 0) Again();
+				StartMatch("ClickSingleBtn", () => {
+					SchoolData.SetTeamStatusParams(0, new[] { 5, kick, 0, 5 }, SchoolData.DataType.OWN, false);
+					for (int j = 0; j < 11; j++) SchoolData.SetCharacterData(0, j, "", j + 1, item, SchoolData.DataType.OWN, false);
+				});
+				Touch(new Vector3(600, 300), new Vector3(600, 300), 0.0f);
+				Run("wait 0.3");
+				z.Add(Find<BallManager>().GetPos().z);
+			}
+			Assert.True(z[0] * 1.1f < z[1] && z[1] * 1.05f < z[2], string.Join(" ", z));
+		}
+
+		[Fact]
+		public void ACpuWithAttackTacticsStandsFartherForwardThanOneWithDefense()
+		{
+			float[] forward = new float[2];
+			for (int i = 0; i < 2; i++)
+			{
+				if (i > 0) Again();
+				StartMatch("ClickSingleBtn", () => GameSaveData.SetCpuTacticsType(i == 0 ? GameDataParams.AiTacticsType.ATTACK : GameDataParams.AiTacticsType.DEFENSE));
+				Run("wait 2");
+				forward[i] = -Team(1).Sum(c => c.GetPos().z);	// team 1 attacks -z in the first half
+			}
+			Assert.True(forward[0] > forward[1] + 11 * 4, string.Join(" ", forward));
+		}
+
 		[Fact]
 		public void BallOverTheLinesGivesGoalsOwnGoalsThrowInsCornersAndGoalKicks()
 		{
