@@ -64,11 +64,12 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 	}
 
 	/// <summary>
-	/// 両チームの選手を作る。学校のチームステータスと各選手のアイテムで能力の倍率を決め、CPUの相手チームは戦術で前後する
+	/// 両チームの選手を作る。学校のチームステータス、各選手のアイテムと試合前にそのチームが選んだアイテムで能力の倍率を決め、CPUの相手チームは戦術で前後する
 	/// </summary>
 	public void Init()
 	{
 		for (int i = 0; i < charas.Length; i++) {
+			int matchItemNo = GetMatchItemNo(i);
 			PlayerData[] data = SingletonCustom<FormationListManager>.Instance.GetPlayerData(SingletonCustom<FieldManager>.Instance.GetFormationNo(i));
 			SchoolData.SchoolTeamData school = SchoolData.GetCommonSchoolData(i, SchoolData.ParamType.ALL, GameSaveData.MainGameMode.NONE);
 			charas[i] = new CharacterScript[TEAM_MEMBER_NUM];
@@ -76,7 +77,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 				GameObject obj = new GameObject();
 				obj.transform.SetParent(transform, false);
 				charas[i][j] = obj.AddComponent<CharacterScript>();
-				charas[i][j].Init(i, j, data[j], GetParamRate(school.teamStatus.statusParams, school.characters[j].itemNo));
+				charas[i][j].Init(i, j, data[j], GetParamRate(school.teamStatus.statusParams, school.characters[j].itemNo, matchItemNo));
 			}
 			teamForward[i] = (i == 1 && !IsPlayer(i)) ? TACTICS_FORWARD[(int)GameSaveData.GetCpuTacticsType()] : 0.0f;
 		}
@@ -85,18 +86,30 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
 	/// <summary>
 	/// 選手の能力の倍率（Param の順）：チームステータスの標準からの差と、アイテムのポイント
 	/// </summary>
-	private float[] GetParamRate(int[] _status, int _itemNo)
+	private float[] GetParamRate(int[] _status, params int[] _itemNo)
 	{
 		float[] rate = new float[(int)Param.MAX_NUM];
-		int itemPoint = (int)SingletonCustom<ItemListManager>.Instance.GetData(_itemNo).rarity + 1;
 		for (int k = 0; k < rate.Length; k++) {
 			int point = (k < _status.Length) ? _status[k] - STATUS_BASE : 0;
-			if (ITEM_PARAM[_itemNo] == k || ITEM_PARAM[_itemNo] == ITEM_ALL) {
-				point += itemPoint;
+			foreach (int item in _itemNo) {
+				if (ITEM_PARAM[item] == k || ITEM_PARAM[item] == ITEM_ALL) {
+					point += (int)SingletonCustom<ItemListManager>.Instance.GetData(item).rarity + 1;
+				}
 			}
 			rate[k] = 1.0f + point * PARAM_RATE;
 		}
 		return rate;
+	}
+
+	/// <summary>
+	/// 1人用・対戦の試合前のアイテム選択でそのチーム（プレイヤー・CPU）が選んだアイテム（1人用のプレイヤーは別の枠）。ほかのモードは無し
+	/// </summary>
+	private int GetMatchItemNo(int _teamNo)
+	{
+		if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.SINGLE)) {
+			return GameSaveData.GetSelectItemNo(_teamNo == 0 ? -1 : _teamNo);
+		}
+		return GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) ? GameSaveData.GetSelectItemNo(_teamNo) : 0;
 	}
 
 	/// <summary>

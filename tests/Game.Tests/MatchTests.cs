@@ -202,6 +202,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AKickItemPickedBeforeTheMatchKicksTheKickOffFarther()
+		{
+			var z = new System.Collections.Generic.List<float>();
+			foreach (int item in new[] { 0, 14 })	// none, then kick power large
+			{
+				if (z.Count > 0) Again();
+				Random.InitState(3);
+				Run("wait 2", "click LoginBonus ClickClose", "wait 1", "click Scene_Help CloseHelp", "wait 1", "click adObj ClickClose", "wait 3");
+				GameSaveData.AddItemHaveNum(item);
+				Run("click Scene_Title ClickSingleBtn", "wait 2", "click Scene_MatchTimeSelect ClickDecisionBtn", "wait 2", "click Scene_ItemSelect ClickItemSelectBtn " + item + " " + item,
+					"click Scene_ItemSelect ClickDecisionBtn", "click Scene_ItemSelect ClickDecisionBtn", "click Scene_ItemSelect ClickAreaSelectBtn", "wait 2",
+					"click AreaBtn1 OnClick", "click Scene_AreaSelect ClickDecisionBtn", "wait 8", "click NativeAd_0 ClickStart", "wait 2");
+				Assert.Equal("MAIN_GAME", Host.GameHost.NowScene());
+				Touch(new Vector3(600, 300), new Vector3(600, 300), 0.0f);
+				Run("wait 0.3");
+				z.Add(Find<BallManager>().GetPos().z);
+			}
+			Assert.True(z[0] * 1.1f < z[1], string.Join(" ", z));
+		}
+
+		[Fact]
 		public void ACpuWithAttackTacticsStandsFartherForwardThanOneWithDefense()
 		{
 			float[] forward = new float[2];
