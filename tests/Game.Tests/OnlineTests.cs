@@ -41,8 +41,7 @@ namespace Game.Tests
 		public void SignUpStoresTheSchoolAndOpensTheMainPanelAnEditUpdatesItAndAnEmptyNameIsRefused()
 		{
 			EnterOnline();
-			Get<OnlineProfile>().InputName("");
-			Run("click OnlineProfile ClickDecide", "wait 1");
+			Run("click schoolNameInput OnClick", "click schoolNameInput Submit \"\"", "click OnlineProfile ClickDecide", "wait 1");
 			Assert.Contains("DM: 学校名を入力してください [OK]", Log);
 			Assert.Equal(0, PlayerPrefs.GetInt("DEFINE_SIGN_UP", 0));
 
