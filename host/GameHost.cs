@@ -33,8 +33,7 @@ namespace Host
 			string[] p = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
 			if (p.Length == 0) return;
 			try { Command(p); }
-			catch (FormatException) { Say("not a number in: " + line.Trim()); }
-			catch (OverflowException) { Say("not a number in: " + line.Trim()); }
+			catch (Exception e) when (e is FormatException || e is OverflowException) { Say("not a number in: " + line.Trim()); }
 		}
 
 		static void Command(string[] p)

@@ -59,7 +59,7 @@ namespace Backend
 		static Weekly Week(string _id, DateTime _start)
 		{
 			Weekly w = sWeekly.FirstOrDefault(x => x.userId == _id && x.weekStart == _start);
-			if (w == null) sWeekly.Add(w = new Weekly { userId = _id, weekStart = _start });
+			if (w == null) { sWeekly.Add(w = new Weekly { userId = _id, weekStart = _start }); Save(); }
 			return w;
 		}
 
@@ -117,7 +117,7 @@ namespace Backend
 		}
 
 		/// <summary>This week's record of a school.</summary>
-		public static Weekly GetWeekly(string _id) { Open(); Find(_id); Weekly w = Week(_id, WeekStart(Now)); Save(); return w; }
+		public static Weekly GetWeekly(string _id) { Open(); Find(_id); return Week(_id, WeekStart(Now)); }
 
 		/// <summary>Writes the profile (not the results, which only the server counts).</summary>
 		public static User Update(User _user, bool _edit)
