@@ -173,11 +173,12 @@ public class AddScoreProduction : MonoBehaviour
 			"islocal", true,
 			"easetype", iTween.EaseType.linear));
 		isChangeScoreColor = true;
-		StartCoroutine (_HideAddScoreObj ());
+		StopCoroutine ("_HideAddScoreObj");
+		StartCoroutine ("_HideAddScoreObj");
 	}
 
 	/// <summary>
-	/// Each call starts its own 3 s timer.
+	/// Each call restarts the 3 s timer.
 	/// </summary>
 	public IEnumerator _HideAddScoreObj()
 	{

@@ -434,12 +434,12 @@ public class GameUiManager : SingletonCustom<GameUiManager>
 		if(GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) && _teamNo == 1)
 		{
 			addScoreObj.transform.SetLocalEulerAnglesZ(180.0f);
-			addScoreObj.transform.AddLocalPositionY(56.0f);
+			addScoreObj.transform.SetLocalPositionY(56.0f);
 		}
 		else
 		{
 			addScoreObj.transform.SetLocalEulerAnglesZ(0.0f);
-			addScoreObj.transform.AddLocalPositionY(0.0f);
+			addScoreObj.transform.SetLocalPositionY(0.0f);
 		}
 
 		addScoreObj.SetActive(true);
@@ -520,9 +520,10 @@ public class GameUiManager : SingletonCustom<GameUiManager>
 		// 加点してる間は金色
 		isChangeScoreColor = true;
 
-		// Each call starts its own 3 s hide timer. With several points in quick succession, the
-		// earliest timer can hide a later display early.
-		StartCoroutine(_HideAddScoreObj());
+		// Each call restarts the 3 s hide timer, so a point scored soon after another gets its full
+		// display.
+		StopCoroutine("_HideAddScoreObj");
+		StartCoroutine("_HideAddScoreObj");
 	}
 
 	// 加点時のスコアオブジェクト非表示までの待機処理
@@ -661,7 +662,7 @@ public class GameUiManager : SingletonCustom<GameUiManager>
 		iTween.ColorTo(fade.gameObject, iTween.Hash(iTween.PARAM_LIST.COLOR, col, iTween.PARAM_LIST.TIME, (_time * 0.5f), iTween.PARAM_LIST.DELAY, ((_time * 0.5f) + _delay), iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutCubic, iTween.PARAM_LIST.CALL_END_METHOD, new System.Action(() =>
 		{
 			fade.ColorA = 0.0f;
-			fade.gameObject.SetActive(fade);
+			fade.gameObject.SetActive(false);
 		})));
 	}
 

@@ -272,6 +272,27 @@ namespace Game.Tests
 			Assert.Equal(1, Find<GameUiManager>().GetTotalScore(0) + Find<GameUiManager>().GetTotalScore(1));
 		}
 
+		[Fact]
+		public void InATwoPlayerMatchTeam1sScorePopupSitsAtTheSameHeightForEachGoal()
+		{
+			StartMatch("ClickMultiBtn");
+			Run("wait 2");
+			BallManager ball = Find<BallManager>();
+			var y = new System.Collections.Generic.List<float>();
+			for (int i = 0; i < 2; i++)
+			{
+				// team 1 attacks -z in the first half
+				foreach (CharacterScript c in Object.FindObjectsOfType<CharacterScript>()) c.SetTouchWait(1);
+				ball.SetPos(new Vector3(2, 0, -50));
+				ball.Kick(Team(1)[9], Vector3.back, 30);
+				Run("wait 0.1");
+				y.Add(GameObject.Find("addScoreObj").transform.localPosition.y);
+				Run("wait 3.2");
+			}
+			Assert.Equal(2, Find<GameUiManager>().GetTotalScore(1));
+			Assert.Equal(y[0], y[1]);
+		}
+
 		void Touch(Vector3 from, Vector3 to, float seconds)
 		{
 			Input.SetMouse(true, from);
