@@ -135,6 +135,8 @@ public class Character_Head : MonoBehaviour
 
         teamNo = _teamNo;
 
+        positionType = _positionType;
+
         formationAnchor = _formationAnchor;
 
         nowPos = prevPos = this.transform.position;

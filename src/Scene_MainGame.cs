@@ -154,11 +154,11 @@ public class Scene_MainGame : StateBaseClass {
 		} else {
 			// ポーズ解除処理
 			if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.NETWORK) && !isShowCutNetworkDialog) {
-				isShowCutNetworkDialog = true;
-
 				// Away for 60 seconds or more: for example, leaving at 10:00:00 and returning at
 				// 10:01:05 gives 65 s, which shows the dialog and returns to title.
 				if ((DateTime.Now - this.saveTime).TotalSeconds >= 60.0d) {
+					isShowCutNetworkDialog = true;
+
 					SingletonCustom<DM>.Instance.OpenDialog (new object[] {
 						DM.PARAM_LIST.DIALOG_TEXT, "通信が切断されました" + System.Environment.NewLine + "タイトルへ戻ります",
 						DM.PARAM_LIST.SHOW_BACK_FADE, true,

@@ -340,8 +340,11 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 				// Timeout fallback to a CPU match: the room is closed and hidden so that no player
 				// joins after the switch, and this client takes PLAYER_1.
 				SINGLE_PLAY = true;
-				PhotonNetwork.room.IsOpen = false;
-				PhotonNetwork.room.IsVisible = false;
+				if( PhotonNetwork.room != null )
+				{
+					PhotonNetwork.room.IsOpen = false;
+					PhotonNetwork.room.IsVisible = false;
+				}
 				playerNum = PLAYER_NUM.PLAYER_1;
 				matchingFlg = false;
 				messageState = MESSAGE.NOT_FOUND;
@@ -548,6 +551,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 			//サーバーに接続対象が揃った
 			messageState = MESSAGE.FOUND ;
 			matchPlayer = true ;
+			matchingFlg = false ;
 			StartCoroutine( _ReadyWait() ) ;
 			SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.GACHA_RARE_AURA ) ;
 		}
@@ -582,6 +586,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 			StartCoroutine ( _Ready() );
 			messageState = MESSAGE.FOUND ;
 			matchPlayer = true ;
+			matchingFlg = false ;
 			SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.GACHA_RARE_AURA ) ;
 		}
 	}

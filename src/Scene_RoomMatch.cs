@@ -534,6 +534,8 @@ public class Scene_RoomMatch : Photon.PunBehaviour
             stringBuilder.Append(nextCharacter);
         }
 
+        random.Dispose();
+
         return stringBuilder.ToString();
     }
 

@@ -43,6 +43,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnOpponentFoundJustBeforeTheCpuTimeIsStillTheRival()
+		{
+			Open("RANDOM_MATCH");
+			Run("click Scene_RandomMatch ClickMatchingBtn", "wait 17", "click Opponent Match Rival區x區3", "wait 7");
+			Assert.Equal("HeadSoccer", Engine.LoadedLevel);
+			Assert.False(Scene_RandomMatch.SINGLE_PLAY);
+			Assert.Contains("Name2: Rival", GameHost.Texts());
+		}
+
+		[Fact]
 		public void JoiningTheOpponentsRoomMakesPlayerTwoAndAnIdleMatchIsADraw()
 		{
 			Open("RANDOM_MATCH");
