@@ -477,12 +477,16 @@ public class AdManager : MonoBehaviour
 			//-------------------------------------------------------
 			//iMobile広告枠の登録
 			IMobileSdkAdsUnityPlugin.registerFullScreen(IM_PUBLISHER_ID, IM_MEDIA_ID, IM_FULLSCREEN_ID_0);
+			IMobileSdkAdsUnityPlugin.registerFullScreen(IM_PUBLISHER_ID, IM_MEDIA_ID, IM_INTERSTITIAL_ID_0);
+			IMobileSdkAdsUnityPlugin.registerFullScreen(IM_PUBLISHER_ID, IM_MEDIA_ID, IM_INTERSTITIAL_ID_1);
 			IMobileSdkAdsUnityPlugin.registerFullScreen(IM_PUBLISHER_ID, IM_MEDIA_ID, IM_TEXTPOPUP_ID);
 			IMobileSdkAdsUnityPlugin.registerInline(IM_PUBLISHER_ID, IM_MEDIA_ID, IM_RECTANGLE_ID);
 
 			//コールバッククラス登録
 			IMobileSdkAdsUnityPlugin.addObserver(this.gameObject.name);
 			//追加した広告枠の広告取得
+			IMobileSdkAdsUnityPlugin.start(IM_INTERSTITIAL_ID_0);
+			IMobileSdkAdsUnityPlugin.start(IM_INTERSTITIAL_ID_1);
 			IMobileSdkAdsUnityPlugin.start(IM_TEXTPOPUP_ID);
 			IMobileSdkAdsUnityPlugin.start(IM_RECTANGLE_ID);
 
@@ -1556,9 +1560,9 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	public void ShowAdMobInterstitial()
 	{
-		// An interstitial that exists but has not loaded is replaced with a new load. Because of
-		// the null check, the first interstitial is never made here.
-		if (adMobInterstitialAd != null && !adMobInterstitialAd.IsLoaded()) {
+		// The first call makes the interstitial, and one that exists but has not loaded is
+		// replaced with a new load.
+		if (adMobInterstitialAd == null || !adMobInterstitialAd.IsLoaded()) {
 			string unitId = FDP_UNIT_INST_ID_ANDROID;
 			adMobInterstitialAd = new InterstitialAd(unitId);
 			AdRequest request = new GoogleMobileAds.Api.AdRequest.Builder().Build();

@@ -445,6 +445,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             mSeIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
@@ -456,6 +457,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             mBgmIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
@@ -463,10 +465,11 @@ public class AudioManager : SingletonCustom<AudioManager>
         public void tagVoicePlayList(VOICE_GIRL_INDEX _index, bool _active = true, float _waitTime = 0f, bool _loop = false,
                           float _setTime = 0f, float _volume = 1f)
         {
-            mType = AUDIO_TYPE.BGM;
+            mType = AUDIO_TYPE.VOICE_GIRL;
             mVoiceGirlIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
@@ -474,10 +477,11 @@ public class AudioManager : SingletonCustom<AudioManager>
         public void tagVoicePlayList(VOICE_BOY_INDEX _index, bool _active = true, float _waitTime = 0f, bool _loop = false,
                   float _setTime = 0f, float _volume = 1f)
         {
-            mType = AUDIO_TYPE.BGM;
+            mType = AUDIO_TYPE.VOICE_BOY;
             mVoiceBoyIndex = _index;
             mActive = _active;
             mWaitTime = _waitTime;
+            mLoopFlg = _loop;
             mSetTime = _setTime;
             mVolume = _volume;
         }
@@ -721,7 +725,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             yield break;
         }
         // A.まだ空だった場合
-        if (!mBgmObjs[(int)_bgmIndex])
+        if (_bgmIndex < BGM_INDEX.MAX_NUM && !mBgmObjs[(int)_bgmIndex])
         {
             // 生成
             mBgmObjs[(int)_bgmIndex] = new GameObject(_bgmIndex.ToString()).AddComponent<AudioSource>();
@@ -749,6 +753,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 
             // 音
             mBgmObjs[(int)_bgmIndex].volume = 0f;
+            mBgmObjs[(int)_bgmIndex].pitch = _pitch;
             // Volume starts at 0 so nothing is heard at full level before the fade's first update.
             mBgmObjs[(int)_bgmIndex].Play();
 
@@ -982,7 +987,6 @@ public class AudioManager : SingletonCustom<AudioManager>
     }
 
     private int lastVoiceGirlNo;
-    private int selectVoiceGirlNo;
     private IEnumerator _VoicePlay(VOICE_GIRL_INDEX _voiceIndex, bool _loop = false, float _setTime = 0f, float _volume = 1f,
                                 float _pitch = 1f, float _delay = 0f, bool _fade = false)
     {
@@ -995,7 +999,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             yield break;
         }
         // A.まだ空だった場合
-        if (!mVoiceGirlObjs[(int)_voiceIndex])
+        if (_voiceIndex < VOICE_GIRL_INDEX.MAX_NUM && !mVoiceGirlObjs[(int)_voiceIndex])
         {
             // 生成
             mVoiceGirlObjs[(int)_voiceIndex] = new GameObject(_voiceIndex.ToString()).AddComponent<AudioSource>();
@@ -1020,7 +1024,7 @@ public class AudioManager : SingletonCustom<AudioManager>
                 mVoiceGirlObjs[(int)_voiceIndex].volume = 0f;
                 iTween.ValueTo(mVoiceGirlObjs[(int)_voiceIndex].gameObject,
                     iTween.Hash("from", 0f, "to", _volume, "time", 0.25f,
-                    "easetype", iTween.EaseType.linear, "onupdate", "SetVoiceGirlFade", iTween.PARAM_LIST.TARGET_UPDATE_METHOD, this.gameObject, iTween.PARAM_LIST.IGNORE_TIME_SCLAE, true));
+                    "easetype", iTween.EaseType.linear, "onupdate", (Action<object>)(_value => SetVoiceGirlFade((int)_voiceIndex, (float)_value)), iTween.PARAM_LIST.IGNORE_TIME_SCLAE, true));
             }
             else
             {
@@ -1029,6 +1033,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 
             // 時間
             mVoiceGirlObjs[(int)_voiceIndex].time = _setTime;
+            mVoiceGirlObjs[(int)_voiceIndex].pitch = _pitch;
 
             // 音
             mVoiceGirlObjs[(int)_voiceIndex].Play();
@@ -1037,8 +1042,6 @@ public class AudioManager : SingletonCustom<AudioManager>
             mVoiceGirlObjs[(int)_voiceIndex].loop = _loop;
 
             lastVoiceGirlNo = (int)_voiceIndex;
-            // Routes SetVoiceGirlFade and CompleteFadeVoiceGirl to this voice.
-            selectVoiceGirlNo = (int)_voiceIndex;
         }
         else
         {
@@ -1082,7 +1085,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             yield break;
         }
         // A.まだ空だった場合
-        if (!mVoiceBoyObjs[(int)_voiceIndex])
+        if (_voiceIndex < VOICE_BOY_INDEX.MAX_NUM && !mVoiceBoyObjs[(int)_voiceIndex])
         {
             // 生成
             mVoiceBoyObjs[(int)_voiceIndex] = new GameObject(_voiceIndex.ToString()).AddComponent<AudioSource>();
@@ -1113,6 +1116,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 
             // 時間
             mVoiceBoyObjs[(int)_voiceIndex].time = _setTime;
+            mVoiceBoyObjs[(int)_voiceIndex].pitch = _pitch;
 
             // 音
             mVoiceBoyObjs[(int)_voiceIndex].Play();
@@ -1161,7 +1165,6 @@ public class AudioManager : SingletonCustom<AudioManager>
             }
             else
             {
-                selectVoiceGirlNo = (int)_voiceIndex;
                 for (int i = 0; i < mVoiceGirlObjs.Length; i++)
                 {
                     if (mVoiceGirlObjs[i] && mVoiceGirlObjs[i].isPlaying)
@@ -1170,8 +1173,8 @@ public class AudioManager : SingletonCustom<AudioManager>
                         // Runs from 1 to 0 over 0.5 s. In "all" mode the callback only lowers
                         // volumes, so quieter voices hold until the value passes them.
                         iTween.ValueTo(mVoiceGirlObjs[i].gameObject, iTween.Hash("from", 1f, "to", 0f, "time", 0.5f,
-                            "easetype", iTween.EaseType.linear, "onupdate", "SetVoiceGirlFade", "oncomplete", "CompleteFadeVoiceGirl",
-                                iTween.PARAM_LIST.TARGET_UPDATE_METHOD, gameObject, iTween.PARAM_LIST.CALL_END_METHOD_TARGET, gameObject, iTween.PARAM_LIST.IGNORE_TIME_SCLAE, true));
+                            "easetype", iTween.EaseType.linear, "onupdate", (Action<object>)(_value => SetVoiceGirlFade((int)_voiceIndex, (float)_value)), "oncomplete", (Action)(() => CompleteFadeVoiceGirl((int)_voiceIndex)),
+                                iTween.PARAM_LIST.IGNORE_TIME_SCLAE, true));
                     }
                 }
             }
@@ -1186,13 +1189,12 @@ public class AudioManager : SingletonCustom<AudioManager>
                 }
                 else
                 {
-                    selectVoiceGirlNo = (int)_voiceIndex;
-                    if (mVoiceGirlObjs[selectVoiceGirlNo])
+                    if (mVoiceGirlObjs[(int)_voiceIndex])
                     {
-                        iTween.Stop(mVoiceGirlObjs[selectVoiceGirlNo].gameObject);
-                        iTween.ValueTo(mVoiceGirlObjs[selectVoiceGirlNo].gameObject, iTween.Hash("from", mVoiceGirlObjs[selectVoiceGirlNo].volume, "to", 0f, "time", 0.5f,
-                            "easetype", iTween.EaseType.linear, "onupdate", "SetVoiceGirlFade", "oncomplete", "CompleteFadeVoiceGirl",
-                                iTween.PARAM_LIST.TARGET_UPDATE_METHOD, gameObject, iTween.PARAM_LIST.CALL_END_METHOD_TARGET, gameObject, iTween.PARAM_LIST.IGNORE_TIME_SCLAE, true));
+                        iTween.Stop(mVoiceGirlObjs[(int)_voiceIndex].gameObject);
+                        iTween.ValueTo(mVoiceGirlObjs[(int)_voiceIndex].gameObject, iTween.Hash("from", mVoiceGirlObjs[(int)_voiceIndex].volume, "to", 0f, "time", 0.5f,
+                            "easetype", iTween.EaseType.linear, "onupdate", (Action<object>)(_value => SetVoiceGirlFade((int)_voiceIndex, (float)_value)), "oncomplete", (Action)(() => CompleteFadeVoiceGirl((int)_voiceIndex)),
+                                iTween.PARAM_LIST.IGNORE_TIME_SCLAE, true));
                     }
                 }
             }
@@ -1260,11 +1262,11 @@ public class AudioManager : SingletonCustom<AudioManager>
         }
     }
     /// <summary>
-    /// Shared by every running girl voice fade. Its target follows the latest selectVoiceGirlNo.
+    /// Girl voices may overlap, so each fade passes the voice it runs for (MAX_NUM for all).
     /// </summary>
-    private void SetVoiceGirlFade(float _value)
+    private void SetVoiceGirlFade(int _no, float _value)
     {
-        if (selectVoiceGirlNo == (int)VOICE_GIRL_INDEX.MAX_NUM)
+        if (_no == (int)VOICE_GIRL_INDEX.MAX_NUM)
         {
             for (int i = 0; i < mVoiceGirlObjs.Length; i++)
             {
@@ -1276,7 +1278,7 @@ public class AudioManager : SingletonCustom<AudioManager>
         }
         else
         {
-            mVoiceGirlObjs[selectVoiceGirlNo].volume = _value;
+            mVoiceGirlObjs[_no].volume = _value;
         }
     }
     private void SetVoiceBoyFade(float _value)
@@ -1297,11 +1299,11 @@ public class AudioManager : SingletonCustom<AudioManager>
         }
     }
     /// <summary>
-    /// Runs when a girl voice fade-out finishes, stopping all girl voices or only the selected one.
+    /// Runs when a girl voice fade-out finishes, stopping all girl voices or only the given one.
     /// </summary>
-    private void CompleteFadeVoiceGirl()
+    private void CompleteFadeVoiceGirl(int _no)
     {
-        if (selectVoiceGirlNo == (int)VOICE_GIRL_INDEX.MAX_NUM)
+        if (_no == (int)VOICE_GIRL_INDEX.MAX_NUM)
         {
             for (int i = 0; i < mVoiceGirlObjs.Length; i++)
             {
@@ -1313,7 +1315,7 @@ public class AudioManager : SingletonCustom<AudioManager>
         }
         else
         {
-            mVoiceGirlObjs[selectVoiceGirlNo].Stop();
+            mVoiceGirlObjs[_no].Stop();
         }
     }
     private void CompleteFadeVoiceBoy()
@@ -1452,7 +1454,7 @@ public class AudioManager : SingletonCustom<AudioManager>
             yield break;
         }
 
-        if (!(mSeObjs[(int)_seIndex]))
+        if (_seIndex < SE_INDEX.MAX_NUM && !(mSeObjs[(int)_seIndex]))
         {
             // 生成
             mSeObjs[(int)_seIndex] = new GameObject(_seIndex.ToString()).AddComponent<AudioSource>();

@@ -286,6 +286,10 @@ public class HouseAdManager : SingletonCustom<HouseAdManager>
 				{
 					showNativeData = ",0,";
 				}
+				else
+				{
+					showNativeData = ",";
+				}
 
 				for ( int i = 1; i < (int)HouseAdType.MAX; ++i )
 				{

@@ -62,7 +62,7 @@ public class NativeAdTextScroll : MonoBehaviour
 			// テキストの長さ分スクロールしたら画面外にいったので折り返し位置へもどす
 			if ( mText.rectTransform.localPosition.x - mPosXDef <= -mText.preferredWidth )
 			{
-				mText.rectTransform.localPosition = new Vector3( mText.rectTransform.rect.width, 0.0f, mText.rectTransform.localPosition.z );
+				mText.rectTransform.localPosition = new Vector3( mPosXDef + mText.rectTransform.rect.width, 0.0f, mText.rectTransform.localPosition.z );
 			}
 		}
 	}

@@ -75,6 +75,29 @@ namespace Game.Tests
 			Assert.Equal("AudioSource.Play: menu", Log.Last(l => l.StartsWith("AudioSource.Play: ")));
 		}
 
+		static AudioSource Source(string name) => SingletonCustom<AudioManager>.Instance.transform.Find(name).GetComponent<AudioSource>();
+
+		[Fact]
+		public void BgmAndVoicePlayAtTheAskedPitch()
+		{
+			ToTitle();
+			Run("click AudioManager BgmStop MAX_NUM false", "click AudioManager BgmPlay GACHA true 0 1 1.5 0", "click AudioManager VoicePlay GOAL_11 false 0 1 0.8 0 false", "wait 0.5");
+			Assert.Equal(1.5f, Source("GACHA").pitch);
+			Assert.Equal(0.8f, Source("GOAL_11").pitch);
+		}
+
+		[Fact]
+		public void GirlVoicesFadeInAndOutEachOnItsOwn()
+		{
+			ToTitle();
+			Run("click AudioManager VoicePlay GOAL_11 true 0 1 1 0 true", "click AudioManager VoicePlay GOAL_12 true 0 1 1 0 true", "wait 0.5");
+			Assert.Equal(1f, Source("GOAL_11").volume);
+			Assert.Equal(1f, Source("GOAL_12").volume);
+			Run("click AudioManager VoiceStop GOAL_11 true", "click AudioManager VoicePlay GOAL_13 true 0 1 1 0 false", "wait 1");
+			Assert.False(Source("GOAL_11").isPlaying);
+			Assert.True(Source("GOAL_13").isPlaying);
+		}
+
 		[Fact]
 		public void TheTitlesFirstNavigatorFaceIsTheTitleVersion()
 		{
