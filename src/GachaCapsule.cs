@@ -182,8 +182,8 @@ public class GachaCapsule : MonoBehaviour
 	////////////////////////////////////
 	public bool IsPocketIn()
 	{
-		// Requires at least 0.5 s inside the pocket, so a capsule that only bounces through does
-		// not count.
+		// True 0.5 s after the capsule first reached the pocket, even if it has bounced out since,
+		// so the opening always follows the shot.
 		return (isPocketIn && pocketInTime >= 0.5f);
 	}
 

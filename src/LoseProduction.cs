@@ -214,8 +214,7 @@ public class LoseProduction : MonoBehaviour
         //現状表示、次に進むボタン(消す)
         Fade(navigatorBack, 0.0f, 0.5f);
         yield return new WaitForSeconds(0.5f);
-        // The navigator background stays active even though it has faded to alpha 0.
-        navigatorBack.gameObject.SetActive(true);
+        navigatorBack.gameObject.SetActive(false);
 
         //タッチ待ち
         while (!SingletonCustom<TouchManager>.Instance.CheckHitObject(back.gameObject))

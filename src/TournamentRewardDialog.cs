@@ -79,8 +79,8 @@ public class TournamentRewardDialog : SimpleDialogBase
 				pageChange.SetActive (true);
 			} else {
 				SetDialog (dialogList [3]);
-				// Uniform 37 is checked first; if both thresholds are newly met, 38 is left for a
-				// later opening.
+				// Uniform 37 is checked first; if both thresholds are newly met, 38's page follows
+				// 37's in ClickPageChange.
 				if (GameSaveData.GetTournamentVictoryNum (GameSaveData.TournamentType.NATIONAL_COMPE) >= GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_NEED_NUM [37] && !IsUniformGetDialog (37)) {
 					SetUniformGetDialog (37);
 					pageNo = 0;
@@ -150,6 +150,7 @@ public class TournamentRewardDialog : SimpleDialogBase
 					SetDialog (pageObjList [1].page [1]);
 					pageObjList [1].page [1].transform.SetLocalScale (1.0f, 1.0f, 1.0f);
 					GetDialog ().SetActive (true);
+					SetUniformGetDialog (38);
 					pageChange.SetActive (false);
 				}
 			}

@@ -72,8 +72,8 @@ public class VictoryProduction : MonoBehaviour
         colorTemp.a = 0f;
         victorySchoolName.color = colorTemp;
         victorySchoolName.gameObject.SetActive(true);
-        // The winner's name is looked up with the tournament number stored under
-        // TournamentType.MAX.
+        // The winner is the player: its entry number in the current tournament (MAX stands for
+        // the current one).
         victorySchoolName.text = SchoolData.GetSchoolName(GameSaveData.GetTournamentPtNo(GameSaveData.TournamentType.MAX), SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.TOURNAMENT);
 
         // 指定時間待機
