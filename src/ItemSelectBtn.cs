@@ -65,6 +65,7 @@ public class ItemSelectBtn : MonoBehaviour
     public void SetData(int _no, int _itemNo,ItemSelectBtn.BtnCallBack _btnCallBack, bool _unlock)
     {
         //アイテムオブジェクト作成
+        if (itemObj != null) Destroy(itemObj.gameObject);
         itemObj = SingletonCustom<ItemListManager>.Instance.InstantiateObj(_itemNo, transform.position, Quaternion.identity);
         itemObj.transform.parent = frame.transform;
         itemObj.transform.SetLocalPositionZ(-1);

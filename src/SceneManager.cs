@@ -142,11 +142,11 @@ public class SceneManager : SingletonCustom<SceneManager>
     private void Update()
     {
         // エスケープキー
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && mLayerCloseList.Count > 0)
         {
             SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
-            // Back key runs only the newest registered close callback; with an empty list this
-            // index is -1 and throws.
+            // Back key runs only the newest registered close callback; with none registered it
+            // does nothing.
             mLayerCloseList[mLayerCloseList.Count - 1].Invoke(SceneManager.LayerCloseType.BACK_KEY);
             return;
         }

@@ -491,6 +491,10 @@ public class Scene_FormationSelect : MonoBehaviour
 			// StartCallBack.
 			AdManager.Instance.NativeLoadStart(StartCallBack);
 		}
+		else
+		{
+			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.ITEM_SELECT, LoadingManager.FADE_TYPE.OUT);
+		}
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 	}
 

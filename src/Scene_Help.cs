@@ -282,16 +282,18 @@ public class Scene_Help : SingletonCustom<Scene_Help>
 
     /// <summary>
     /// Called by name from iTween. IsOpen turns false here because the background is hidden. The
-    /// callback is cleared after it runs so it fires only once per open.
+    /// callback is cleared before it runs so it fires only once per open, and a help that it opens
+    /// keeps its own callback.
     /// </summary>
     public void CloseComplete()
     {
         backGround.gameObject.SetActive(false);
         isDialogAnimation = false;
-        if(closeCallBack != null)
+        System.Action callBack = closeCallBack;
+        closeCallBack = null;
+        if(callBack != null)
         {
-            closeCallBack();
-            closeCallBack = null;
+            callBack();
         }
 
         // Tells SceneManager that the layer has finished closing.

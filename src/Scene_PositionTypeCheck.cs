@@ -87,6 +87,8 @@ public class Scene_PositionTypeCheck : MonoBehaviour
 
 		// A deep copy, so swaps here don't touch the saved data until ClickReturnBtn stores them.
 		nowCharaData = DeepCopyHelper.DeepCopy(GameSaveData.GetSchoolEditSelectCharaData());
+		selectPlayerNo = -1;
+		isCanChangePlayer = true;
 
 		for (int i = 0; i < selectFrame.Length; i++)
 		{

@@ -151,6 +151,7 @@ public class Scene_SchoolEdit : MonoBehaviour
             schoolName.OnInputOpenCancel = DontEditSchoolName;
 
             SingletonCustom<Scene_Help>.Instance.ShowHelp(Scene_Help.HelpType.SCHOOL_EDIT_MODE, null, true);
+            StartCoroutine(_HideTouchChangeDesc());
 
             isInit = true;
         }

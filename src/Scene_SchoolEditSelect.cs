@@ -514,6 +514,11 @@ public class Scene_SchoolEditSelect : MonoBehaviour
     /// </summary>
     public void ClickGameWatchingBtn()
     {
+        if (!IsActive())
+        {
+            return;
+        }
+
         // The balloon fades immediately, without the delay used on enable.
         iTween.ColorTo(gameWatchingBtnBaloon.gameObject,
             iTween.Hash(

@@ -163,6 +163,7 @@ public class Scene_SchoolSeries : MonoBehaviour
 		OpenLayer();
 
 		// Random shaking only begins after 4 s, once the intro animations are done.
+		isApperPanel = false;
 		StartCoroutine( _OnApperPanel( 4f ) );
 	}
 

@@ -216,6 +216,8 @@ public class Scene_TeamStatus : MonoBehaviour
 		this.SetSelectTeamStatus (this.TeamStatusParamTemp);
 		if(GameSaveData.IsEditSchoolData()){
 			SingletonCustom<SceneManager>.Instance.NextScene (SceneManager.SceneType.SCHOOL_EDIT, LoadingManager.FADE_TYPE.OUT);
+		}else{
+			SingletonCustom<SceneManager>.Instance.NextScene (SceneManager.SceneType.ITEM_SELECT, LoadingManager.FADE_TYPE.OUT);
 		}
 	}
     /// <summary>
@@ -235,6 +237,8 @@ public class Scene_TeamStatus : MonoBehaviour
 			// In single mode the main game scene is entered from StartCallBack, once the native ad
 			// load begins.
 			AdManager.Instance.NativeLoadStart(StartCallBack);
+        }else{
+			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.ITEM_SELECT,LoadingManager.FADE_TYPE.OUT);
         }
 		SingletonCustom<AudioManager>.Instance.SePlay (AudioManager.SE_INDEX.BUTTON_COMMON);
     }

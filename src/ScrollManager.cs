@@ -745,9 +745,8 @@ public class ScrollManager : StateBaseClass
         //自スクロール方向以外を無視した配列に入れ替える
         for (int i = 0; i < autoScrollAnchor.Length; i++)
         {
-            // Anchors are offset by startPos here but used unoffset as move targets elsewhere, so
-            // the two agree only when startPos is zero.
-            autoScrollAnchorBuf[i] = autoScrollAnchor[i] + startPos;
+            // Anchors are local positions, the same ones used as move targets.
+            autoScrollAnchorBuf[i] = autoScrollAnchor[i];
 
             // Non-scrolling axes copy the current position, so distance is measured only along
             // scroll axes.

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -152,6 +154,19 @@ namespace Game.Tests
 			Assert.Contains("OpenURL: market://details?id=jp.co.dravito.lormerio.golfondesk&hl=jp", Log);
 			Run("click Scene_SchoolSeries ClickReturnBtn", "wait 2");
 			Assert.Equal("TITLE", GameHost.NowScene());
+		}
+
+		[Fact]
+		public void SchoolSeriesPanelsPlayTheirWholeIntroWhenTheScreenIsOpenedAgain()
+		{
+			Open(GameSaveData.MainGameMode.NONE, "SCHOOL_SERIES");
+			Scene_SchoolSeries series = Object.FindObjectOfType<Scene_SchoolSeries>();
+			Run("wait 4.1");
+			float shakeIn = (float)typeof(Scene_SchoolSeries).GetField("vibrationInterval", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(series);
+			Run("wait " + (shakeIn - 0.8f).ToString(CultureInfo.InvariantCulture), "click Scene_SchoolSeries ClickReturnBtn", "wait 2");
+			Run("click SceneManager NextScene SCHOOL_SERIES OUT false 0", "wait 3");
+			tk2dButtonController[] panels = (tk2dButtonController[])typeof(Scene_SchoolSeries).GetField("appPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(series);
+			Assert.All(panels, p => Assert.Equal(1f, p.ColorA));
 		}
 	}
 }

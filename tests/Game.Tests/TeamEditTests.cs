@@ -58,6 +58,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OutsideEditModeTheFormationIsKeptForThePlayerAndDecideGoesOnToItemSelect()
+		{
+			Run("wait 2");
+			GameSaveData.AddFormationHaveNum(1, 1, false);
+			GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.MULTI);
+			Run("click SceneManager NextScene FORMATION_SELECT OUT false 0", "wait 2", "click Scene_FormationSelect ClickFormationSelectBtn 1 1", "click Scene_FormationSelect ClickDecisionBtn", "wait 2");
+			Assert.Equal("ITEM_SELECT", GameHost.NowScene());
+			Assert.Equal(1, GameSaveData.GetSelectFormationNo(0));
+		}
+
+		[Theory]
+		[InlineData(GameSaveData.MainGameMode.SINGLE, "ClickReturnBtn", 5)]
+		[InlineData(GameSaveData.MainGameMode.MULTI, "ClickReturnBtn", 5)]
+		[InlineData(GameSaveData.MainGameMode.MULTI, "ClickDecisionBtn", 6)]
+		public void OutsideEditModeTeamStatusLeavesForItemSelect(GameSaveData.MainGameMode mode, string button, int kick)
+		{
+			Run("wait 2");
+			GameSaveData.AddTeamStatusPoint(1, false);
+			GameSaveData.SetSelectMainGameMode(mode);
+			Run("click SceneManager NextScene TEAM_STATUS OUT false 0", "wait 2", "click gauge0 ClickRightArrow", "click Scene_TeamStatus " + button, "wait 2");
+			Assert.Equal("ITEM_SELECT", GameHost.NowScene());
+			Assert.Equal(kick, GameSaveData.GetTeamStatus(mode == GameSaveData.MainGameMode.SINGLE ? -1 : 0)[0]);
+		}
+
+		[Fact]
 		public void ASecondTapOnALockedUniformShowsHowToUnlockItAndJumpsToItsEvent()
 		{
 			EditThen("ClickUniformBtn");
@@ -115,6 +140,20 @@ namespace Game.Tests
 			Save();
 			string[] after = SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
 			Assert.Equal((before[9], before[0]), (after[0], after[9]));
+		}
+
+		[Fact]
+		public void APickLeftOnThePositionCheckIsDroppedWhenItOpensAgain()
+		{
+			string[] before = SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
+			EditThen("ClickPositionTypeCheckBtn");
+			Run("click Scene_PositionTypeCheck ClickPlayer 0", "click Scene_PositionTypeCheck ClickReturnBtn", "wait 2");
+			Run("click Scene_SchoolEdit ClickPositionTypeCheckBtn", "wait 2");
+			Run("click Scene_PositionTypeCheck ClickPlayer 5", "click Scene_PositionTypeCheck ClickPlayer 9", "wait 1");
+			Run("click Scene_PositionTypeCheck ClickReturnBtn", "wait 2");
+			Save();
+			string[] after = SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
+			Assert.Equal((before[0], before[9], before[5]), (after[0], after[5], after[9]));
 		}
 
 		[Fact]
