@@ -1,4 +1,4 @@
-// The online menu (issues 10, 19): server check, profile sign-up, rival battle and its result, weekly ranking, failures, titles, the backend's debug panel,
+// The online menu: server check, profile sign-up, rival battle and its result, weekly ranking, failures, titles, the backend's debug panel,
 // a sign-up kept over a restart, the title's ranking button, the 全国遠征 school choice and its in-use mark.
 using System.Linq;
 using Backend;
@@ -17,7 +17,7 @@ namespace Game.Tests
 		/// <summary>The event menu's friend battle: DEFINE_OPEN_RANKING is 0 at the title, then the scene change.</summary>
 		void EnterOnline() { ToTitle(); Run("click SceneManager NextScene ONLINE_BATTLE OUT false 0", "wait 3"); }
 		void SignUp() { EnterOnline(); Run("click OnlineProfile InputName 星稜高校", "click OnlineProfile ClickAddress 16", "click OnlineProfile ClickTactics 1", "click OnlineProfile ClickDecide", "wait 2"); }
-		/// <summary>What the NETWORK match's result screen does (ResultManager, issue 9): the result key, the server record, back to the menu.</summary>
+		/// <summary>What the NETWORK match's result screen does (ResultManager): the result key, the server record, back to the menu.</summary>
 		void FinishMatch(NiftyNetwork.BATTLE_RESULT result, int score, int rivalScore)
 		{
 			PlayerPrefs.SetInt("DEFINE_BATTLE", 1);

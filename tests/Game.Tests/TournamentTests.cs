@@ -1,4 +1,4 @@
-// The tournament (issue 11): entry and bracket, a round, a loss, the final and its rewards, draws and forfeits, the days, the navigator's lines.
+// The tournament: entry and bracket, a round, a loss, the final and its rewards, draws and forfeits, the days, the navigator's lines.
 using System;
 using System.Collections.Generic;
 using System.Linq;
