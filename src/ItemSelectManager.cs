@@ -86,7 +86,7 @@ public class ItemSelectManager : MonoBehaviour
             backItemObj[selectItemNo] = SingletonCustom<ItemListManager>.Instance.InstantiateObj(selectItemNo, itemCreateAnchor.position, Quaternion.identity);
             itemObj[selectItemNo].transform.parent = rootItemOperation;
             backItemObj[selectItemNo].transform.parent = rootItemOperation;
-            itemObj[selectItemNo].transform.SetLocalPositionZ(-15);
+            itemObj[selectItemNo].transform.SetLocalPositionZ(-OFFSET_ITEM_POS);
             // The back copy sits behind the front one, turned 180° around Y, so the back face
             // shows while the item rotates.
             backItemObj[selectItemNo].transform.SetLocalPositionZ(OFFSET_ITEM_POS);

@@ -86,12 +86,12 @@ public class LoseProduction : MonoBehaviour
         OnFinishProduction = _OnFinishProduction;
         if (isActive)
         {
-            StartCoroutine(_BattleStartProduction(_delay));
+            StartCoroutine(_LoseProduction(_delay));
         }
     }
 
-    //試合開始演出本体
-    IEnumerator _BattleStartProduction(float _time)
+    //敗北演出本体
+    IEnumerator _LoseProduction(float _time)
     {
         yield return new WaitForSeconds(_time);
 

@@ -195,7 +195,7 @@ public class MiniGameCharacter : SingletonCustom<MiniGameCharacter>
 		if (SingletonCustom<ControllerManager>.Instance.GetTapTime(0) > 0)
 		{
 			// ゲージの設定
-			cursor.SetGauge (Mathf.Min((float)SingletonCustom<ControllerManager>.Instance.GetTapTime(0) / SHOOT_NEED_TIME, 1.0f));
+			cursor.SetGauge (Mathf.Min(SingletonCustom<ControllerManager>.Instance.GetTapTime(0) / SHOOT_NEED_TIME, 1.0f));
 		}
 		else
 		{
@@ -207,7 +207,7 @@ public class MiniGameCharacter : SingletonCustom<MiniGameCharacter>
 		{
 			// Power is the hold time divided by SHOOT_NEED_TIME, capped at 1. For example, a 0.4 s
 			// hold gives 0.4, and anything over 1 s gives full power.
-			KickBall(Mathf.Min((float)SingletonCustom<ControllerManager>.Instance.GetTapTime(0) / SHOOT_NEED_TIME, 1.0f));
+			KickBall(Mathf.Min(SingletonCustom<ControllerManager>.Instance.GetTapTime(0) / SHOOT_NEED_TIME, 1.0f));
 		}
 	}
 

@@ -505,13 +505,12 @@ public class OnlineUserData : MonoBehaviour {
         // For example, [37, 170] is stored as "37,170", and an empty list is stored as an empty
         // string.
         int[] newAchieveArray = newAchieveList.ToArray();
-        string[] c = new string[newAchieveArray.Length];
+        string[] parts = new string[newAchieveArray.Length];
         for(int i=0; i<newAchieveArray.Length; i++)
         {
-            c[i] = newAchieveArray[i].ToString();
+            parts[i] = newAchieveArray[i].ToString();
         }
-        string nowAch = string.Join(",", c);
-        PlayerPrefs.SetString("NEW_ACHIEVE_FLG", nowAch);
+        PlayerPrefs.SetString("NEW_ACHIEVE_FLG", string.Join(",", parts));
     }
     
     /// <summary>
@@ -528,12 +527,12 @@ public class OnlineUserData : MonoBehaviour {
         }
         else
         {
-            string[] a = loadList.Split(new char[] { ',' });
-            int[] newachive = new int[a.Length];
+            string[] parts = loadList.Split(new char[] { ',' });
+            int[] newachive = new int[parts.Length];
             for(int i=0; i<newachive.Length; i++)
             {
                 // A piece that is not an integer throws here.
-                newachive[i] = int.Parse(a[i]);
+                newachive[i] = int.Parse(parts[i]);
             }
             // This replaces the list, so entries added since the last save are discarded.
             newAchieveList = new List<int>(newachive);
@@ -661,8 +660,7 @@ public class OnlineUserData : MonoBehaviour {
         if(PlayerPrefs.GetInt(OnlineUserData.ACHIEVE_OPEN+index, 0)==0)
         {
             PlayerPrefs.SetInt(OnlineUserData.ACHIEVE_OPEN+index, 1);
-            int abc = index;
-            newAchieveList.Add(abc);
+            newAchieveList.Add(index);
         }
     }
 

@@ -67,7 +67,6 @@ public class PauseManager : SingletonCustom<PauseManager>
     bool IsActive() {
         return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd;
     }
-    static Action kj;
 
     public void Open()
     {
@@ -103,9 +102,9 @@ public class PauseManager : SingletonCustom<PauseManager>
         schoolNameText[1].text = SchoolData.GetCommonSchoolName(1, false, GameSaveData.MainGameMode.NONE);
         // If either side reaches two digits, both scores and the hyphen shrink together, so the
         // two sides stay the same size.
-        var cond1 = SingletonCustom<GameUiManager>.Instance.GetTotalScore(0, false) >= 10 || SingletonCustom<GameUiManager>.Instance.GetTotalScore(1, false) >= 10;
+        var twoDigitScore = SingletonCustom<GameUiManager>.Instance.GetTotalScore(0, false) >= 10 || SingletonCustom<GameUiManager>.Instance.GetTotalScore(1, false) >= 10;
 
-        if (cond1)
+        if (twoDigitScore)
         {
             hyphen.SetScale(.6f);
         }
@@ -134,7 +133,7 @@ public class PauseManager : SingletonCustom<PauseManager>
                 scorePlayer0[i].transform.SetLocalPositionX(0);
             }
 
-            if (cond1)
+            if (twoDigitScore)
             {
                 scorePlayer0[i].SetScale(.85f);
             }
@@ -162,7 +161,7 @@ public class PauseManager : SingletonCustom<PauseManager>
                 scorePlayer1[i].transform.SetLocalPositionX(0);
             }
 
-            if (cond1)
+            if (twoDigitScore)
             {
                 scorePlayer1[i].SetScale(.85f);
             }

@@ -115,7 +115,7 @@ public class ResultManager : MonoBehaviour
                     crown.transform.position = playerMark[(int)resultData].position;
                     crown.transform.AddLocalPositionX(PLAYER_MARK_OFFSET);
 
-                    if ((int)resultData == 0)
+                    if (resultData == ResultData.WIN)
                     {
                         playerMark[0].AddLocalPositionX(-PLAYER_MARK_OFFSET);
                     }
@@ -354,16 +354,16 @@ public class ResultManager : MonoBehaviour
             {
                 // The minute is cut to a whole number, so 23.9 shows as 23; own goals use a
                 // different colour from normal goals.
-                string textColor = (SingletonCustom<MainGameManager>.Instance.GetGoalDataListTeam(i)[i2].isFirstHalf ? "前半" : "後半") + ((int)SingletonCustom<MainGameManager>.Instance.GetGoalDataListTeam(i)[i2].time) + "分";
+                string timeText = (SingletonCustom<MainGameManager>.Instance.GetGoalDataListTeam(i)[i2].isFirstHalf ? "前半" : "後半") + ((int)SingletonCustom<MainGameManager>.Instance.GetGoalDataListTeam(i)[i2].time) + "分";
                 if (SingletonCustom<MainGameManager>.Instance.GetGoalDataListTeam(i)[i2].isOwn)
                 {
-                    textColor = "<color=#E94173FF>" + textColor + "</color>";
+                    timeText = "<color=#E94173FF>" + timeText + "</color>";
                 }
                 else
                 {
-                    textColor = "<color=#F9E00FFF>" + textColor + "</color>";
+                    timeText = "<color=#F9E00FFF>" + timeText + "</color>";
                 }
-                goalTimeList[i].text += textColor;
+                goalTimeList[i].text += timeText;
 
                 if (SingletonCustom<MainGameManager>.Instance.GetGoalDataListTeam(i)[i2].isOwn)
                 {

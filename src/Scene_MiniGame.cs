@@ -259,8 +259,6 @@ public class Scene_MiniGame : StateBaseClass {
 
     // 時間経過チェック
     private bool CheckTime() {
-        System.DateTime currentTime = System.DateTime.Now;
-
         // 日付比較 
         if ((System.DateTime.Now - GetSaveTime()).TotalSeconds >= PREF_MINIGAME_TIME_SPAN) {
             return true;
@@ -291,7 +289,7 @@ public class Scene_MiniGame : StateBaseClass {
         Vector3 rotVector = Vector3.zero;
 
         // Position and rotation tweens both work in the parent's local space.
-        bool addWorkLocal = true;
+        bool isLocal = true;
 
         // 各カメラパターンに合わせてポジションを設定する
         switch (_type) {
@@ -323,11 +321,11 @@ public class Scene_MiniGame : StateBaseClass {
             "position", posVector,
             "delay", _delayTime,
             "time", _moveTime, 
-            "islocal", addWorkLocal,
+            "islocal", isLocal,
             "easetype", _easeType));
 
         // ローカルかどうかで回転の挙動が変わる
-        if (addWorkLocal) {
+        if (isLocal) {
             // Y rotation snaps at once; only X is tweened, with the same delay and time as the
             // move.
             mainCamera.transform.parent.SetLocalEulerAnglesY(rotVector.y);
@@ -339,7 +337,7 @@ public class Scene_MiniGame : StateBaseClass {
             "x", rotVector.x, 
             "delay", _delayTime, 
             "time", _moveTime, 
-            "islocal", addWorkLocal, 
+            "islocal", isLocal, 
             "easetype", _easeType));
     }
 
@@ -371,10 +369,9 @@ public class Scene_MiniGame : StateBaseClass {
         SetState(StateStartInit, StateStart);
 
         // プレイ時刻を保存
-        System.DateTime noPlayTime = System.DateTime.Now;
         // Saving the time here starts the 5 h wait. The start button does not check the time
         // itself.
-        PlayerPrefs.SetString(PREF_MINIGAME_SAVE_TIME, noPlayTime.ToBinary().ToString());
+        PlayerPrefs.SetString(PREF_MINIGAME_SAVE_TIME, System.DateTime.Now.ToBinary().ToString());
 
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON, false);
     }

@@ -750,15 +750,15 @@ public class ScrollManager : StateBaseClass
 
             // Non-scrolling axes copy the current position, so distance is measured only along
             // scroll axes.
-            if ((int)scrollTypeVertical == 0)
+            if (scrollTypeVertical == SCROLL_TYPE.NONE)
             {
                 autoScrollAnchorBuf[i].y = scrollObj.transform.localPosition.y;
             }
-            if ((int)scrollTypeHorizon == 0)
+            if (scrollTypeHorizon == SCROLL_TYPE.NONE)
             {
                 autoScrollAnchorBuf[i].x = scrollObj.transform.localPosition.x;
             }
-            if ((int)scrollTypeDepth == 0)
+            if (scrollTypeDepth == SCROLL_TYPE.NONE)
             {
                 autoScrollAnchorBuf[i].z = scrollObj.transform.localPosition.z;
             }

@@ -207,7 +207,7 @@ public class TimeLimitGauge : MonoBehaviour
         // ゲーム内のUI描画にScreenToWorldPointを使用していたため、そちらに合わせた計算方法を使用。
         Vector3 screenPos = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera<Camera>().ScreenToWorldPoint(_charaScreenPos);
         // ポジションセット
-        (transform as Transform).SetPosition(screenPos.x, screenPos.y + _offset, transform.position.z);
+        transform.SetPosition(screenPos.x, screenPos.y + _offset, transform.position.z);
 
         // キャラクターポジションセット
         charaPos = _charaPos;
