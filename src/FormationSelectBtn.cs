@@ -10,8 +10,8 @@ public class FormationSelectBtn : MonoBehaviour
     /// ボタンコンポーネントコールバックデリゲート
     /// </summary>
     /// <param name="_no">表示番号</param>
-    /// <param name="_racketNo">ラケット番号</param>
-    public delegate void BtnCallBack(int _no, int _racketNo);
+    /// <param name="_formationNo">フォーメーション番号</param>
+    public delegate void BtnCallBack(int _no, int _formationNo);
 
     /// <summary>
     /// 仮のフォーメーション名

@@ -314,15 +314,15 @@ public class GachaResult : MonoBehaviour {
 
 		yield return new WaitForSeconds( 0.2f );
 
-		GameObject getItemType = titleItemGet;
+		GameObject getItemTitle = titleItemGet;
 		if( sceneGacha.CheckGetItemType( Scene_Gacha.GetItemType.ITEM ) ){
-			getItemType = titleItemGet;
+			getItemTitle = titleItemGet;
 		} else if( sceneGacha.CheckGetItemType( Scene_Gacha.GetItemType.UNIFORM ) ){
-			getItemType = titleUniformGet;
+			getItemTitle = titleUniformGet;
 		} else {
-			getItemType = titleFormationGet;
+			getItemTitle = titleFormationGet;
 		}
-		iTween.ScaleTo(getItemType, iTween.Hash("x", 1f, "y", 1f, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutBounce));
+		iTween.ScaleTo(getItemTitle, iTween.Hash("x", 1f, "y", 1f, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutBounce));
 
 		if( sceneGacha.CheckGetItemType( Scene_Gacha.GetItemType.ITEM ) || sceneGacha.CheckGetItemType( Scene_Gacha.GetItemType.FORMATION ) ){
 			iTween.MoveTo(itemName, iTween.Hash("islocal", true, "x", -191.1f, "time", 0.2f, "easetype", iTween.EaseType.linear));
@@ -343,7 +343,7 @@ public class GachaResult : MonoBehaviour {
 		pointGetBt.enabled = true;
 		// After the bounce-in, the title keeps pulsing between 1 and 1.15 for as long as the
 		// screen is shown.
-		iTween.ScaleTo(getItemType, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 1, "islocal", true, "loopType", iTween.LoopType.pingPong, "easetype", iTween.EaseType.easeInOutQuad));
+		iTween.ScaleTo(getItemTitle, iTween.Hash("x", 1.15f, "y", 1.15f, "time", 1, "islocal", true, "loopType", iTween.LoopType.pingPong, "easetype", iTween.EaseType.easeInOutQuad));
 
 		if( sceneGacha.CheckGetItemType( Scene_Gacha.GetItemType.ITEM ) ){
 			//レア度表示

@@ -16,12 +16,12 @@ public class ItemControllerLimited : UIBehaviour, IInfiniteScrollSetup
         var scrollRect = GetComponentInParent<UnityEngine.UI.ScrollRect>();
         scrollRect.movementType = UnityEngine.UI.ScrollRect.MovementType.Elastic;
 
-        RectTransform rect1 = GetComponent<RectTransform>();
-        Vector2 delta1 = rect1.sizeDelta;
+        RectTransform rectTransform = GetComponent<RectTransform>();
+        Vector2 delta = rectTransform.sizeDelta;
         // The content height holds exactly max items. Example: ItemScale 100 and max 30 give a
         // height of 3000.
-        delta1.y = infiniteScroll.ItemScale * max;
-        rect1.sizeDelta = delta1;
+        delta.y = infiniteScroll.ItemScale * max;
+        rectTransform.sizeDelta = delta;
     }
 
     public void OnUpdateItem(int itemCount, GameObject obj)

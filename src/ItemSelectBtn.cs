@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ItemSelectBtn : MonoBehaviour
 {
-    public delegate void BtnCallBack(int _no, int _racketNo);
+    public delegate void BtnCallBack(int _no, int _itemNo);
 
     private float ITEM_SIZE_CORR = 150;
 

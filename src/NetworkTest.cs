@@ -273,20 +273,20 @@ public class NetworkTest : MonoBehaviour
                 return;
             }
             Debug.Log("通信成功");
-            string _data2 = "対戦相手:\n";
+            string logText = "対戦相手:\n";
             // Reads the shared rivalDataList after the request completes, not anything in _data,
             // so the result relies on CallFindRivalCompetition having stored its rivals there
             // first.
             for (int i = 0; i < SingletonCustom<NiftyNetwork>.Instance.rivalDataList.Length; i++)
             {
-                _data2 += (i + 1) + ":" + SingletonCustom<NiftyNetwork>.Instance.rivalDataList[i].schoolName + "\n";
+                logText += (i + 1) + ":" + SingletonCustom<NiftyNetwork>.Instance.rivalDataList[i].schoolName + "\n";
             }
-            Debug.Log(_data2);
+            Debug.Log(logText);
         });
 
         // The competition level is fixed here; change this value to test other tiers.
-        NiftyNetwork.COMPETITION Network = NiftyNetwork.COMPETITION.NATIONAL;
-        SingletonCustom<NiftyNetwork>.Instance.CallFindRivalCompetition(Network, _callBackData);
+        NiftyNetwork.COMPETITION competition = NiftyNetwork.COMPETITION.NATIONAL;
+        SingletonCustom<NiftyNetwork>.Instance.CallFindRivalCompetition(competition, _callBackData);
     }
 
     // 対戦相手のデータの更新を通知する
@@ -318,17 +318,17 @@ public class NetworkTest : MonoBehaviour
                 return;
             }
             Debug.Log("通信成功");
-            string _data2 = "全体数:" + _data.profileRanking.addressRankAll + "\n";
+            string logText = "全体数:" + _data.profileRanking.addressRankAll + "\n";
             // Each entry's index is used as the row of NetworkFieldList.AddressList, so an index
             // outside that table throws inside the callback.
             for (int i = 0; i < _data.profileRanking.addressRankArray.Length; i++)
             {
                 // Example: an entry with index 12 and count 40 logs the NAME column of row 12
                 // followed by ":40".
-                _data2 += NetworkFieldList.AddressList[_data.profileRanking.addressRankArray[i].index, NetworkFieldList.NAME] + ":" 
+                logText += NetworkFieldList.AddressList[_data.profileRanking.addressRankArray[i].index, NetworkFieldList.NAME] + ":" 
                     + _data.profileRanking.addressRankArray[i].count + "\n";
             }
-            Debug.Log(_data2);
+            Debug.Log(logText);
         });
 
         SingletonCustom<NiftyNetwork>.Instance.CallGetProfileRanking(_callBackData);
@@ -347,13 +347,13 @@ public class NetworkTest : MonoBehaviour
                 return;
             }
             Debug.Log("通信成功");
-            string _data2 = "順位:\n";
+            string logText = "順位:\n";
             // Rank is position plus one, so the array is assumed to be sorted best first.
             for (int i = 0; i < _data.dailyRanking.rankArray.Length; i++)
             {
-                _data2 += (i + 1) + ":" + _data.dailyRanking.rankArray[i].schoolData.schoolName + "\n";
+                logText += (i + 1) + ":" + _data.dailyRanking.rankArray[i].schoolData.schoolName + "\n";
             }
-            Debug.Log(_data2);
+            Debug.Log(logText);
             Debug.Log(_data.dailyRanking.startDate.ToString());
             Debug.Log(_data.dailyRanking.endDate.ToString());
         });

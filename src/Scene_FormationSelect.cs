@@ -360,12 +360,12 @@ public class Scene_FormationSelect : MonoBehaviour
 	////////////////////////////////////
 	// フォーメーションのロックを確認する
 	////////////////////////////////////
-	private bool CheckUnlockRacket(int _racketNo)
+	private bool CheckUnlockFormation(int _formationNo)
 	{
 		// 解放しているか
 		for(int i = 0;i < selectFormationBtn.Length;i++)
 		{
-			if(SingletonCustom<FormationListManager>.Instance.GetSelectFormationOrder()[i] == _racketNo)
+			if(SingletonCustom<FormationListManager>.Instance.GetSelectFormationOrder()[i] == _formationNo)
 			{
 				// A formation missing from the display order counts as locked.
 				return selectFormationBtn[i].IsUnlock();
@@ -377,7 +377,7 @@ public class Scene_FormationSelect : MonoBehaviour
 	////////////////////////////////////
 	// 選択できないフォーメーションを開くとき
 	////////////////////////////////////
-	private void OpenDialogSeleCanNotUseRacket()
+	private void OpenDialogSeleCanNotUseFormation()
 	{
 		SingletonCustom<DM>.Instance.OpenDialog(new object[] { DM.PARAM_LIST.DIALOG_TEXT, "解放されていないフォーメーションが" + System.Environment.NewLine + "選択されています" });
 	}
@@ -466,9 +466,9 @@ public class Scene_FormationSelect : MonoBehaviour
 		}
 
 		// 解放されていないフォーメーションが選ばれているとき
-		if(!CheckUnlockRacket(GetSelectFormationNo()))
+		if(!CheckUnlockFormation(GetSelectFormationNo()))
 		{
-			OpenDialogSeleCanNotUseRacket(); return;
+			OpenDialogSeleCanNotUseFormation(); return;
 		}
 
 		// 残り使用できないものを選んでいるか

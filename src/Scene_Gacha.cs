@@ -62,7 +62,7 @@ public class Scene_Gacha : StateBaseClass
 
     [SerializeField, Header("シュートターゲット")]
     private Transform[] shootTarget = null;
-    private float GRAVITY_MAG = 200.0f;
+    private float CAPSULE_ROT_SPEED = 200.0f;
 
     [SerializeField, Header("キャラ移動パス")]
     private GachaCharaMovePath[] charaMovePath = null;
@@ -276,7 +276,7 @@ public class Scene_Gacha : StateBaseClass
         {
             for (int i = 0; i < capsuleObj.Length; i++)
             {
-                capsuleObj[i].transform.Rotate(Vector3.right, GRAVITY_MAG * Time.deltaTime);
+                capsuleObj[i].transform.Rotate(Vector3.right, CAPSULE_ROT_SPEED * Time.deltaTime);
             }
         }
     }

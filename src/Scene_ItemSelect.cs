@@ -97,11 +97,11 @@ public class Scene_ItemSelect : MonoBehaviour {
 	void Start() {
 		selectItemBtn = new ItemSelectBtn[ SingletonCustom<ItemListManager>.Instance.GetNum() ];
 
-		bool isEvenGap = false;
+		bool haveComingsoon = false;
 		// With an odd number of items, the last column has an empty lower slot. The coming-soon
 		// tile fills that slot.
 		if( ( selectItemBtn.Length % 2 ) != 0 ) {
-			isEvenGap = true;
+			haveComingsoon = true;
 		}
 
 		CalcManager.mCalcVector3.z = 0f;
@@ -117,7 +117,7 @@ public class Scene_ItemSelect : MonoBehaviour {
 			selectItemBtn[ i ].SetData( i, itemNoTemp, ClickItemSelectBtn, GameSaveData.IsUnlockItem( itemNoTemp ) );
 		}
 
-		if( isEvenGap ) {
+		if( haveComingsoon ) {
 			// This reuses the grid formula with index = item count. For example, with 7 items the
 			// tile lands at x = 3*48, y = -48, which is the lower slot of the last column.
 			CalcManager.mCalcVector3.x = (float)( selectItemBtn.Length / 2 ) * BUTTON_HORIZONTAL_GAP;

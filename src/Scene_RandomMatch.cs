@@ -365,16 +365,16 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 		// Cast assumes messageState lies inside messageList; MESSAGE has six values and the list
 		// has six strings in the same order, so a new MESSAGE value needs a matching string at the
 		// same index.
-		string mes1 = messageList[(int)messageState];
+		string mes = messageList[(int)messageState];
 		//マッチング中なら
 		if(  messageState == MESSAGE.MATCHING )
 		{
 			switch( messageAnimeIndex )
 			{
-				case 0:mes1 = "マッチング中です";break;
-				case 1:mes1 = "マッチング中です.";break;
-				case 2:mes1 = "マッチング中です..";break;
-				case 3:mes1 = "マッチング中です...";break;
+				case 0:mes = "マッチング中です";break;
+				case 1:mes = "マッチング中です.";break;
+				case 2:mes = "マッチング中です..";break;
+				case 3:mes = "マッチング中です...";break;
 			}
 
 			if( messageAnimeInterval < 0.5f )
@@ -399,7 +399,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 			{
 				message.gameObject.SetActive( false ) ;
 			}
-			messageCpu.text = ( mes1 ) ;
+			messageCpu.text = ( mes ) ;
 		}
 		else
 		{
@@ -411,7 +411,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 			{
 				message.gameObject.SetActive( true ) ;
 			}
-			message.text = ( mes1 ) ;
+			message.text = ( mes ) ;
 		}
 	}
 #endregion
@@ -436,12 +436,12 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 
 		// Uses the uniform number of the first of four own slots marked for national expedition.
 		// If no slot is marked, the number is 0.
-		int schoolIndex = 0;
+		int uniformNo = 0;
 		for( int i = 0; i < 4; i++ )
 		{
 			if( SchoolData.IsUseNationalExpedition( i, SchoolData.DataType.OWN ) )
 			{
-				schoolIndex = SchoolData.GetUniformNo( i, SchoolData.DataType.OWN );
+				uniformNo = SchoolData.GetUniformNo( i, SchoolData.DataType.OWN );
 				break;
 			}
 		}
@@ -453,7 +453,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 					OnlineUserData.AchiveList[ PlayerPrefs.GetInt( "PREF_TEMP_ACHIEVE_1", 1 ), 0] +
 					OnlineUserData.AchiveLinkList[PlayerPrefs.GetInt( "PREF_TEMP_ACHIEVE_LINK", 0 )] +
 					OnlineUserData.AchiveList[ PlayerPrefs.GetInt( "PREF_TEMP_ACHIEVE_2", 0 ), 0] +
-					"區" + schoolIndex;
+					"區" + uniformNo;
 		PhotonNetwork.playerName = playerName ;
 	}
 

@@ -56,7 +56,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
     private SchoolData.CharacterData characterDataTemp = new SchoolData.CharacterData();
     private int[] teamStatusParams = new int[4];
-    private int isReplaceAnimation;
+    private int replaceAnimationCount;
 
     [SerializeField][Header("学校名プルダウン")]
     private GameObject[] schoolNamePulldownList;
@@ -197,7 +197,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
         // Any swap tween cut short by iTween.Stop above never runs its end callback, so the
         // counter is reset here. Otherwise the screen would stay locked.
-        isReplaceAnimation = 0;
+        replaceAnimationCount = 0;
 
         // editType records which sub-select scene was opened. The result is read back only if that
         // scene really was the previous one, and then editType is cleared so it is not applied
@@ -299,8 +299,8 @@ public class Scene_SchoolEdit : MonoBehaviour
     {
         // Input only works while this screen's close callback is the current layer, which means no
         // dialog or other layer is above it. It is also blocked while a swap animation is playing.
-        scrollManager.SetDisableFlg(!IsActive() || isReplaceAnimation > 0);
-        InputFieldCustom.AllDisableFlg = !IsActive() || scrollManager.IsScrollMove() || isReplaceAnimation > 0;
+        scrollManager.SetDisableFlg(!IsActive() || replaceAnimationCount > 0);
+        InputFieldCustom.AllDisableFlg = !IsActive() || scrollManager.IsScrollMove() || replaceAnimationCount > 0;
 
         // A touch released anywhere outside the pulldown entries closes it. When it is already
         // closed, ShowSchoolNamePulldown(false) does nothing.
@@ -508,7 +508,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
     public void FinishReplaceAnimation()
     {
-        isReplaceAnimation--;
+        replaceAnimationCount--;
     }
 
     public void ClickUniformNumberBtn(int _characterNo)
@@ -557,7 +557,7 @@ public class Scene_SchoolEdit : MonoBehaviour
                 iTween.MoveFrom(characterDataPlates[_characterNo].gameObject, iTween.Hash(iTween.PARAM_LIST.IS_LOCAL, true, iTween.PARAM_LIST.Y, CalcManager.mCalcFloat, iTween.PARAM_LIST.TIME, 0.75f, iTween.PARAM_LIST.CALL_END_METHOD, (Action)(() => FinishReplaceAnimation()), iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutQuart, iTween.PARAM_LIST.DELAY, 0.2f));
                 // Two tweens are running and each end callback decrements this once. Buttons,
                 // scrolling and input stay blocked until it is back to 0.
-                isReplaceAnimation = 2;
+                replaceAnimationCount = 2;
             }
             selectFrame.gameObject.SetActive(false);
 
@@ -642,7 +642,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
     bool IsButtonActive()
     {
-        return isReplaceAnimation == 0 && IsActive() && !scrollManager.IsScrollMove();
+        return replaceAnimationCount == 0 && IsActive() && !scrollManager.IsScrollMove();
     }
 
     public void ClickHelpBtn()

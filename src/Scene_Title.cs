@@ -183,7 +183,7 @@ public class Scene_Title : MonoBehaviour
 
     private bool CustomerSupport()
     {
-        bool _booty = false;
+        bool _granted = false;
 
         Debug.Log(PlayerPrefs.GetString("DEFINE_SCHOOL_ID", "00000000000") + string.Empty);
 
@@ -203,9 +203,9 @@ public class Scene_Title : MonoBehaviour
             PlayerPrefs.SetInt("PREF_KITAUJI", 1);
             // Returning true makes CallBackLoginBonusClose skip the start ad, so two dialogs do
             // not overlap.
-            _booty = true;
+            _granted = true;
         }
-        return _booty;
+        return _granted;
     }
 
     private void FirstHelpCallBack()
@@ -263,8 +263,6 @@ public class Scene_Title : MonoBehaviour
 
     private bool MiniGameCheckTime()
     {
-        System.DateTime time = System.DateTime.Now;
-
         // True once the seconds since the saved mini-game time reach the span. With no saved time,
         // the fallback is a fixed past moment, so the check usually passes.
         if ((System.DateTime.Now - MiniGameGetSaveTime()).TotalSeconds >= Scene_MiniGame.PREF_MINIGAME_TIME_SPAN)

@@ -261,7 +261,7 @@ public class Scene_Tournament : MonoBehaviour
                 if (GameSaveData.IsTournamentPt() && !GameSaveData.IsTournamentLose() && !CalcManager.CheckRange(GameSaveData.GetTournamentBattleResult(2, 0), 0, 1))
                 {
                     Debug.Log("大会の途中で日をまたいだので敗退");
-                    Battlefield();
+                    ForfeitBattle();
                 }
                 // 途中段階で次の日を迎え、対戦相手が決定した場合
                 else if (GameSaveData.IsTournamentPt() && CalcManager.CheckRange(GameSaveData.GetTournamentBattleResult(2, 0), 0, 1) && !GameSaveData.IsTournamentBattled(2, 0))
@@ -643,7 +643,7 @@ public class Scene_Tournament : MonoBehaviour
             // no opening is shown.
             if (isAlreadyFinishNextTournament)
             {
-                Battlefield();
+                ForfeitBattle();
                 if (startBtnType == StartBtnType.MAX)
                 {
                     startBtnType = StartBtnType.LOSE;
@@ -1524,7 +1524,7 @@ public class Scene_Tournament : MonoBehaviour
         return "全国大会";
     }
 
-    void Battlefield()
+    void ForfeitBattle()
     {
         // Rounds that already hold a 0/1 result are stepped over, so the forfeit is written to the
         // first round with no result.

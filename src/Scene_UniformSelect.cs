@@ -453,11 +453,11 @@ public class Scene_UniformSelect : MonoBehaviour {
     /// <summary>
     /// ユニフォーム解放チェック
     /// </summary>
-    bool CheckUnlockRacket( int _racketNo ) {
+    bool CheckUnlockUniform( int _uniformNo ) {
         // Searches by uniform number through the display order. A number that is not listed counts
         // as locked.
         for( int i = 0; i < selectUniformBtn.Length; i++ ) {
-            if( SingletonCustom<UniformListManager>.Instance.GetSelectuniformOrder()[ i ] == _racketNo ) {
+            if( SingletonCustom<UniformListManager>.Instance.GetSelectuniformOrder()[ i ] == _uniformNo ) {
                 return selectUniformBtn[ i ].IsUnlock();
             }
         }
@@ -467,7 +467,7 @@ public class Scene_UniformSelect : MonoBehaviour {
     /// <summary>
     /// ダイアログ開封選択ユニフォーム使用不可能
     /// </summary>
-    void OpenDialogSeleCanNotUseRacket() {
+    void OpenDialogSeleCanNotUseUniform() {
         SingletonCustom<DM>.Instance.OpenDialog( new object[]{
             DM.PARAM_LIST.DIALOG_TEXT, "解放されていないユニフォームが" + System.Environment.NewLine + "選択されています"
         } );
@@ -551,8 +551,8 @@ public class Scene_UniformSelect : MonoBehaviour {
         }
 
         // アンロックチェック
-        if( !CheckUnlockRacket( SelectUniformNo() ) ) {
-            OpenDialogSeleCanNotUseRacket();
+        if( !CheckUnlockUniform( SelectUniformNo() ) ) {
+            OpenDialogSeleCanNotUseUniform();
             return;
         }
         // ユニフォーム残数チェック

@@ -171,5 +171,5 @@ public class UniformSelectBtn : MonoBehaviour {
     /// <summary>
     /// ユニフォームボタンのコールバック
     /// </summary>
-    public delegate void BtnCallBack( int _no, int _racketNo );
+    public delegate void BtnCallBack( int _no, int _uniformNo );
 }
