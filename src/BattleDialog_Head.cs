@@ -29,7 +29,7 @@ public class BattleDialog_Head : MonoBehaviour
 	/// <summary>閉じるボタン</summary>
 	public void ClickCloseBtn()
 	{
-		if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != new SceneManager.LayerClose(LayerEnd)) return;
+		if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != LayerEnd) return;
 		SingletonCustom<SceneManager>.Instance.CloseComplete();
 		gameObject.SetActive(false);
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);

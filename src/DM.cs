@@ -78,7 +78,7 @@ public class DM : SingletonCustom<DM>
 	/// ボタン：一番上のダイアログを閉じて、そのボタンのコールバックを呼ぶ
 	/// </summary>
 	public void ClickButton(int _no) {
-		if (openList.Count == 0 || SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != new SceneManager.LayerClose(LayerClose)) {
+		if (openList.Count == 0 || SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != LayerClose) {
 			return;
 		}
 		DialogData data = openList[openList.Count - 1];

@@ -200,7 +200,7 @@ public class GachaCapsule : MonoBehaviour
 	{
 		// The 0.7 s delay lines the aura up with the opening animation; the indices mean 0 is the
 		// aura and 1 is the shoot effect.
-		Invoke(new System.Action(DelayRareAuraEffect).Method.Name, 0.7f);
+		Invoke(nameof(DelayRareAuraEffect), 0.7f);
 	}
 
 	private void DelayRareAuraEffect()

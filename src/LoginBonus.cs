@@ -42,7 +42,7 @@ public class LoginBonus : MonoBehaviour
 	/// 閉じるボタン
 	/// </summary>
 	public void ClickClose() {
-		if (!isOpen || SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != new SceneManager.LayerClose(LayerClose)) {
+		if (!isOpen || SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != LayerClose) {
 			return;
 		}
 		isOpen = false;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 /// <summary>
 /// Ball for the kick mini-game. It tracks its own per-frame movement, draws a height-based shadow
@@ -302,7 +301,7 @@ public class MiniGameBall : MonoBehaviour
 		if (_col.gameObject.tag == "MiniGameTarget")
 		{
 			// 0.05秒後にコライダーを変更する
-			Invoke(new Action(DelayChangeCollider).Method.Name,0.05f);
+			Invoke(nameof(DelayChangeCollider),0.05f);
 		}
 	}
 
@@ -320,8 +319,7 @@ public class MiniGameBall : MonoBehaviour
 		// ターゲットの大きさ変更
 		for (int i = 0; i < targetCollider.Length; i++) 
 		{
-			// Runs 0.05 s after a target hit. The method name passed to Invoke comes from the
-			// delegate, so renaming it stays in sync. Repeat hits just reapply the same sizes.
+			// Runs 0.05 s after a target hit. Repeat hits just reapply the same sizes.
 			targetCollider[i].center = new Vector3(0,0,0);
 			targetCollider[i].size   = new Vector3(1.9f,0.72f,0.1f);
 

@@ -50,12 +50,12 @@ public class NativeAdManager : MonoBehaviour
 
 	private void OpenLayer()
 	{
-		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack( new SceneManager.LayerClose( LayerEnd ) );
+		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack( LayerEnd );
 	}
 
 	private bool IsActive()
 	{
-		if( SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == new SceneManager.LayerClose( LayerEnd ) )
+		if( SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd )
 		{
 			return true;
 		}

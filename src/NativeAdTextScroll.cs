@@ -56,8 +56,7 @@ public class NativeAdTextScroll : MonoBehaviour
 		}
 		else
 		{
-			RectTransform rect = mText.rectTransform;
-			rect.Translate( -SCROLL_SPEED * Time.deltaTime, 0.0f , 0.0f );
+			mText.rectTransform.Translate( -SCROLL_SPEED * Time.deltaTime, 0.0f , 0.0f );
 
 			// テキストの長さ分スクロールしたら画面外にいったので折り返し位置へもどす
 			if ( mText.rectTransform.localPosition.x - mPosXDef <= -mText.preferredWidth )

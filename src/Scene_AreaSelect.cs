@@ -142,8 +142,7 @@ public class Scene_AreaSelect : MonoBehaviour {
 		// A button index equal to the stage count is the random button; it picks one of the real
 		// areas 0 to count-1, since Random.Range with int arguments excludes the upper bound.
 		if(_areaNo == SingletonCustom<StageListManager>.Instance.GetStageNum()){
-			int ranArea = 0;
-			ranArea = Random.Range(0,_areaNo);
+			int ranArea = Random.Range(0,_areaNo);
 			GameSaveData.SetSelectArea(ranArea);
 		}else{
 			// Other indices are clamped to the last real stage, so buttons past the stage list

@@ -73,14 +73,14 @@ public class Scene_FormationSelect : MonoBehaviour
 
 	private void OpenLayer()
 	{
-		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack(new SceneManager.LayerClose(LayerEnd));
+		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack(LayerEnd);
 	}
 
 	private bool IsActive()
 	{
 		// The current layer's close callback matches only when this scene's LayerEnd is on top, so
 		// that equality decides whether this scene is the active one.
-		return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == new SceneManager.LayerClose(LayerEnd);
+		return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd;
 	}
 
 	private void OnEnable()
@@ -101,9 +101,7 @@ public class Scene_FormationSelect : MonoBehaviour
 		AdManager.Instance.ShowFullScreen(0);
 		AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM);
 
-		// Passing the method name through a delegate keeps Invoke working if the method is
-		// renamed.
-		Invoke(new System.Action(PlayTutorial).Method.Name, 0.1f);
+		Invoke(nameof(PlayTutorial), 0.1f);
 	}
 
 	void Start()

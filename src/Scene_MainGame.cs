@@ -48,7 +48,7 @@ public class Scene_MainGame : StateBaseClass {
 		SingletonCustom<CharacterNameManager>.Instance.Init ();
 		SingletonCustom<MainCharacterManager>.Instance.Init ();
 		// MainGameManager is given the callback that switches to the game-end state.
-		SingletonCustom<MainGameManager>.Instance.Init (new Action(delegate () { SetState (StateGameEndInit, StateGameEnd); }));
+		SingletonCustom<MainGameManager>.Instance.Init (delegate () { SetState (StateGameEndInit, StateGameEnd); });
 		SingletonCustom<GameUiManager>.Instance.Init ();
 
 		// Start moves straight on to Main on its first update.

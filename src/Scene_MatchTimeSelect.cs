@@ -135,7 +135,7 @@ public class Scene_MatchTimeSelect : MonoBehaviour
 	private bool IsActive()
 	{
 		// レイヤ毎のクローズ処理が「LayerEnd」のものと違うなら
-		if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack () != new SceneManager.LayerClose(LayerEnd))
+		if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack () != LayerEnd)
 		{
 			// Delegate equality compares the target and the method. Once another layer registers
 			// its own close callback, this no longer matches LayerEnd and clicks on this screen

@@ -97,7 +97,7 @@ public class Scene_MiniGame : StateBaseClass {
     public bool IsActive() {
         // Delegates compare equal when method and target match, so this is true only while this
         // scene's LayerEnd is the newest close callback.
-        return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == new SceneManager.LayerClose(LayerEnd);
+        return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd;
     }
 
     private void ReturnScene() {

@@ -165,13 +165,12 @@ public class Scene_PositionTypeCheck : MonoBehaviour
 
 				if (selectPlayerNo != _no)
 				{
-					SchoolData.CharacterData[] tempCharaData = new SchoolData.CharacterData[nowCharaData.Length];
 					Debug.Log(_no + "をタッチ");
 					Debug.Log(selectPlayerNo + "と" + _no + "を入れ替え");
 
 					// The copy keeps the picked player's data after nowCharaData[selectPlayerNo]
 					// is overwritten. The labels below are read from it for the same reason.
-					tempCharaData = DeepCopyHelper.DeepCopy(nowCharaData);
+					SchoolData.CharacterData[] tempCharaData = DeepCopyHelper.DeepCopy(nowCharaData);
 					nowCharaData[selectPlayerNo] = nowCharaData[_no];
 					nowCharaData[_no] = tempCharaData[selectPlayerNo];
 

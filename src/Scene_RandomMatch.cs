@@ -171,7 +171,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 	{
 		// A delegate compares equal when target and method match, so this is true only while
 		// LayerEnd is the top layer callback. That is, this screen is frontmost.
-		return ( SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == new SceneManager.LayerClose( LayerEnd ) ) ;
+		return ( SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd ) ;
 	}
 	//戦績表示更新
 	private void UpdateRecord()
@@ -793,7 +793,7 @@ public class Scene_RandomMatch : Photon.PunBehaviour
 	{
 		if( !CheckButton() ) return ;
 
-		GetPoint( new AdManager.CompleteVideoAdCallBack( CompleteVideoAd ), new System.Action( UpdateHavePoint ) ) ;
+		GetPoint( CompleteVideoAd, UpdateHavePoint ) ;
 		SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.BUTTON_COMMON ) ;
 	}
 	//ポイント獲得ダイアログオープン

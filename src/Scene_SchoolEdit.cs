@@ -88,7 +88,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
     bool IsActive()
     {
-        return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == (SceneManager.LayerClose)LayerEnd;
+        return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd;
     }
 
     void OnEnable()
@@ -238,8 +238,7 @@ public class Scene_SchoolEdit : MonoBehaviour
             case EDIT_TYPE.POSITION_TYPE_CHECK:
                 if (SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.POSITION_TYPE_CHECK))
                 {
-                    SchoolData.CharacterData[] characterDatas = new SchoolData.CharacterData[11];
-                    characterDatas = DeepCopyHelper.DeepCopy(GameSaveData.GetSchoolEditSelectCharaData());
+                    SchoolData.CharacterData[] characterDatas = DeepCopyHelper.DeepCopy(GameSaveData.GetSchoolEditSelectCharaData());
 
                     for (int i = 0; i < characterDataPlates.Length; i++)
                     {

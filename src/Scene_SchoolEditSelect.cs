@@ -181,7 +181,7 @@ public class Scene_SchoolEditSelect : MonoBehaviour
         // Delegate equality compares both target and method, so this is true only while this
         // instance's LayerEnd is the current layer's close callback. Every click handler gates on
         // it, so input is ignored while another layer such as a dialog is on top.
-        if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == new SceneManager.LayerClose(LayerEnd))
+        if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd)
         {
             return true;
         }
@@ -224,8 +224,7 @@ public class Scene_SchoolEditSelect : MonoBehaviour
             // on isSelectSchool.
             decisionBtn.ColorA = 0.5f;
 
-            var text = decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>();
-            text.color = new Color(1f, 1f, 1f, 0.5f);
+            decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 0.5f);
             // この値がないと選択フレーム更新時にIndexOutOf～がでる
             currentChooseNo = 0;
 
@@ -666,8 +665,7 @@ public class Scene_SchoolEditSelect : MonoBehaviour
 
             decisionBtn.ColorA = 1f;
 
-            var text = decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>();
-            text.color = new Color(1f, 1f, 1f, 1f);
+            decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 1f);
 
             // 選択フレームの座標を更新する
             UpdateSelectFramePos(currentChooseNo);
@@ -739,15 +737,13 @@ public class Scene_SchoolEditSelect : MonoBehaviour
         {
             decisionBtn.ColorA = 1f;
 
-            var text = decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>();
-            text.color = new Color(1f, 1f, 1f, 1f);
+            decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 1f);
         }
         else
         {
             decisionBtn.ColorA = 0.5f;
 
-            var text = decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>();
-            text.color = new Color(1f, 1f, 1f, 0.5f);
+            decisionBtn.transform.Find("Text").GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 0.5f);
         }
 
         playerMark[_no].gameObject.SetActive(isSelectSchool[_no]);

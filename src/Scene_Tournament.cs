@@ -1043,7 +1043,7 @@ public class Scene_Tournament : MonoBehaviour
                                 }
                             }
                             // 報酬を加算
-                            GameSaveData.AddHavePoint((int)TournamentRewardDialog.REWARD_POINT[(int)showTounamentType], true);
+                            GameSaveData.AddHavePoint(TournamentRewardDialog.REWARD_POINT[(int)showTounamentType], true);
                             // 地方大会の場合
                             if (showTounamentType == GameSaveData.TournamentType.PREFECTURAL_COMPE)
                             {
@@ -1288,7 +1288,7 @@ public class Scene_Tournament : MonoBehaviour
             // 2^battleNum. A bench number of 0 picks the next slot as the opponent and 1 picks the
             // previous slot. For example, number 6 in battle 1 is slot 3, and with bench 1 the
             // opponent is slot 2.
-            CalcManager.mCalcInt = tournamentSchoolList[(GameSaveData.GetTournamentBattleNum())][((int)((int)(GameSaveData.GetTournamentPtNo() / Mathf.Pow(2, GameSaveData.GetTournamentBattleNum())) + 1 - (GameSaveData.ConvertPtNoToBenchNo() * 2)))];
+            CalcManager.mCalcInt = tournamentSchoolList[GameSaveData.GetTournamentBattleNum()][(int)(GameSaveData.GetTournamentPtNo() / Mathf.Pow(2, GameSaveData.GetTournamentBattleNum())) + 1 - (GameSaveData.ConvertPtNoToBenchNo() * 2)];
             // The opponent's data is copied into BATTLE_OPPONENT slot 0. The winning percentage,
             // tactics and names below all read from that copy.
             SchoolData.SetSchoolData(CalcManager.mCalcInt, SchoolData.DataType.TOURNAMENT, 0, SchoolData.DataType.BATTLE_OPPONENT, false);

@@ -81,7 +81,7 @@ public class SimpleDialogBase : MonoBehaviour
 	}
 
 	private bool IsTopLayer() {
-		return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == new SceneManager.LayerClose(LayerClose);
+		return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerClose;
 	}
 
 	private void LayerClose(SceneManager.LayerCloseType _closeType) {

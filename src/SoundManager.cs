@@ -49,7 +49,7 @@ public class SoundManager : MonoBehaviour
 	}
 
 	public void ClickCloseBtn() {
-		if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != new SceneManager.LayerClose(LayerClose)) {
+		if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != LayerClose) {
 			return;
 		}
 		configPanel.SetActive(false);
