@@ -402,13 +402,12 @@ public class Scene_Gacha : StateBaseClass
                 )
             );
         }
-        // PLAY_POINT (500) is used here as the local y target that moves the prompt text.
         iTween.MoveTo
         (
             pleasePushBtnText,
             iTween.Hash(
                 iTween.PARAM_LIST.IS_LOCAL, true,
-                iTween.PARAM_LIST.Y, PLAY_POINT,
+                iTween.PARAM_LIST.Y, 500,
                 iTween.PARAM_LIST.TIME, CHARA_MOVE_TIME
             )
         );
