@@ -17,6 +17,7 @@ namespace Game.Tests
 
 		/// <summary>Saves the edit screen (and closes its dialog).</summary>
 		void Save() => Run("click Scene_SchoolEdit ClickDecisionBtn", "click DM ClickButton 0", "wait 2");
+		static string[] OwnNames() => SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
 
 		[Fact]
 		public void UniformGridHoldsEveryUniformAndAnOwnedOneIsSavedForTheEditSlot()
@@ -132,27 +133,27 @@ namespace Game.Tests
 		[Fact]
 		public void PositionCheckSwapsTwoPlayersAndBackSavesTheOrder()
 		{
-			string[] before = SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
+			string[] before = OwnNames();
 			EditThen("ClickPositionTypeCheckBtn");
 			Run("click Scene_PositionTypeCheck ClickPlayer 0", "click Scene_PositionTypeCheck ClickPlayer 9", "wait 1");
 			Run("click Scene_PositionTypeCheck ClickReturnBtn", "wait 2");
 			Assert.Equal("SCHOOL_EDIT", GameHost.NowScene());
 			Save();
-			string[] after = SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
+			string[] after = OwnNames();
 			Assert.Equal((before[9], before[0]), (after[0], after[9]));
 		}
 
 		[Fact]
 		public void APickLeftOnThePositionCheckIsDroppedWhenItOpensAgain()
 		{
-			string[] before = SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
+			string[] before = OwnNames();
 			EditThen("ClickPositionTypeCheckBtn");
 			Run("click Scene_PositionTypeCheck ClickPlayer 0", "click Scene_PositionTypeCheck ClickReturnBtn", "wait 2");
 			Run("click Scene_SchoolEdit ClickPositionTypeCheckBtn", "wait 2");
 			Run("click Scene_PositionTypeCheck ClickPlayer 5", "click Scene_PositionTypeCheck ClickPlayer 9", "wait 1");
 			Run("click Scene_PositionTypeCheck ClickReturnBtn", "wait 2");
 			Save();
-			string[] after = SchoolData.GetCharacters(0, SchoolData.DataType.OWN).Select(c => c.name).ToArray();
+			string[] after = OwnNames();
 			Assert.Equal((before[0], before[9], before[5]), (after[0], after[5], after[9]));
 		}
 
